@@ -1,0 +1,10 @@
+/// <summary>
+/// The kind of shot an arrow fires.
+/// </summary>
+public enum ArrowType
+{
+	NormalShot,
+	ExplosiveShot,
+	SplitShot,
+	Penetration
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using jalriNor.UI;
+using jalriNor.Unity;
+
+public class CoinState : AbsPanelState
+{
+	public override void Prepare()
+	{
+		// Starts hidden; PushIn makes it visible.
+		GameObjectPool.Instance.Find(GoName()).SetActiveRecursively(false);
+	}
+	
+	public override string Key()
+	{
+		return DoodleGameUIManager.STATE_COIN;
+	}
+
+	public override void Reset(IUIState state, params object[] messages)
+	{
+
+	}
+
+    public override string GoName()
+    {
+        // Must match the object name registered in GameObjectPool.
+        return "coinpanel";
+    }
+}

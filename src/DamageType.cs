@@ -1,0 +1,9 @@
+/// <summary>
+/// How an arrow hit applies damage.
+/// </summary>
+public enum DamageType
+{
+    Normal,
+    Explosive,
+    Penetration
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Enemy tier, from weakest to strongest.
+/// </summary>
+public enum EnemyType
+{
+    Normal,
+    Elite,
+    Boss
+}

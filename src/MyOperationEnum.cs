@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Direction of a value change.
+/// </summary>
+public enum MyOperationEnum
+{
+    Add,
+    Decrease
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Selects how spawning is run.
+/// </summary>
+public enum SpawnMode
+{
+    Default,
+    Inifity
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/Tween/Tween Sprite")]
+public class TweenSprite : UITweener
+{
+    public UISprite target;
+    public string from;
+    public string to;
+
+    /// <summary>
+    /// Swaps from one sprite to the other at the halfway point, and always finishes on to.
+    /// </summary>
+    protected override void OnUpdate(float factor, bool isFinished) 
+    {
+        if (isFinished)
+        {
+            target.spriteName = to;
+        }
+        else
+        {
+            if (factor < 0.5f)
+            {
+                target.spriteName = from;
+            }
+            else
+            {
+                target.spriteName = to;
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ak_DebugInfo : MonoBehaviour {
+    GUIStyle style;
+}

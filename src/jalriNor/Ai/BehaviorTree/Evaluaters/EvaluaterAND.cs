@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace jalriNor.Ai.BehaviorTree.Evaluaters
+{
+    public class EvaluaterAND<TInput> : EvaluaterList<TInput>
+    {
+        public EvaluaterAND(List<AbsEvaluater<TInput>> evaluaters) 
+            : base(evaluaters)
+        {
+        }
+
+        public EvaluaterAND(params AbsEvaluater<TInput>[] evaluaters)
+            : base(evaluaters)
+        {
+        }
+
+        override public bool Evaluate(TInput input)
+        {
+            bool flag = true;
+            foreach (AbsEvaluater<TInput> evaluater in evaluaters)
+            {
+                // &= does not short-circuit, so every child is evaluated even after one fails. An
+                // empty list yields true.
+                flag &= evaluater.Evaluate(input);
+            }
+
+            return flag;
+        }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace jalriNor.Legion.Routers.Action
+{
+    public interface IAction_Result_2 : IAction, IAction_Result
+    {
+        object ActWithResult<T1, T2>(params object[] data); 
+    }
+}
