@@ -15,7 +15,7 @@ public class ArcheryUnityHandler : MonoBehaviour
         DoodlePlatform.GetTime();
 
         int purchaseId = PlayerPrefs.GetInt("AAA", -1);
-        if (purchaseId > 0)
+        if (purchaseId >= 0)
         {
             OnPurchaseSuccess(purchaseId);
         }

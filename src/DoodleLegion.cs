@@ -3,7 +3,6 @@ using jalriNor.Legion;
 using jalriNor.Legion.Routers;
 using jalriNor.UI;
 using jalriNor.Unity.Scenes;
-using jalriNor.Unity.UI;
 
 public class DoodleLegion : AbsLegion<DoodleLegion> {
     public DoodleLegion() {

@@ -4,5 +4,6 @@
 public enum SpawnMode
 {
     Default,
-    Inifity
+    Inifity,
+    END
 }

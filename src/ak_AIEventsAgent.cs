@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using zennemex.Unity.Serializer;
 using jalriNor.Excel;
 
 

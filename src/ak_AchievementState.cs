@@ -39,7 +39,7 @@ public class ak_AchievementState : ak_NGUIPanelState {
 			// Must run before initItem, which reads the list count for both the y anchor and the
 			// item name.
 			updateAchvDict(achievements[i]);		//更新achievement的字典，用于每个item的布局
-			GameObject item = Instantiate(achvItemPref) as GameObject;
+			GameObject item = GameObject.Instantiate(achvItemPref) as GameObject;
 			achievements[i].button = item;		//将预设和成就配置对应起来
 
 			initItem(item, achievements[i], achvLeft.gameObject);
@@ -181,7 +181,7 @@ public class ak_AchievementState : ak_NGUIPanelState {
 		// The effect lives one second and is then destroyed; its lifetime depends on no animation
 		// callback.
 		SingletonScript<Handler>.Instance.HandleDelay (delegate(Handler.Message message) {
-			Destroy(effectGo);
+			GameObject.Destroy(effectGo);
 		}, 1.0f, false);
 	}
 

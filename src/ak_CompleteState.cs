@@ -7,7 +7,6 @@ using jalriNor.UI;
 
 using yX.Async;
 using jalriNor.Excel;
-using yX.Text;
 using jalriNor.Unity;
 using jalriNor.Unity.Scenes;
 

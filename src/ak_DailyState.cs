@@ -106,8 +106,8 @@ public class ak_DailyState : ak_NGUIDialogState
 	
 	private void claimDaily(GameObject btn, int i)
 	{
-		// Claim gates run in order: network up, not already claimed, and the slot must equal
-		// dailycount, the slot after the current day.
+		// Claim gates run in order: network up, not already claimed, and the slot must be one of
+		// the days reached so far (slots below dailycount).
 		DailyRewardInfo info = dailys[i];
 		
 		if(!isNetworkOk)
@@ -121,7 +121,7 @@ public class ak_DailyState : ak_NGUIDialogState
 		}
 		
 		Debug.Log("can not claim yet   签到------dailycount-----> "+ Singleton<GameContext>.Instance.dailycount);
-		if(i != Singleton<GameContext>.Instance.dailycount)
+		if(i >= Singleton<GameContext>.Instance.dailycount)
 		{
 			return;
 		}

@@ -170,6 +170,7 @@ public class ak_EnemySpawnPoint : MonoBehaviour
 
                 enemy = Enemys[spawnedCount];
                 spawnedCount++;
+                if (spawnedCount >= EnemyCount) Mode = SpawnMode.END;
 
                 break;
             case SpawnMode.Inifity:
@@ -292,6 +293,7 @@ public class ak_EnemySpawnPoint : MonoBehaviour
         switch (Mode)
         {
             case SpawnMode.Default:
+            case SpawnMode.END:
                 // Only the first spawnedCount entries have been activated, so unspawned enemies
                 // are not counted as alive.
                 for (int i = 0; i < spawnedCount; i++)

@@ -70,7 +70,7 @@ public class ak_EnergyDialog : ak_NGUIDialogState
 					SingletonScript<ak_NGUIManager>.Instance.IsLocked = false;
 					ItemConfig itemInfo1 = ak_GameData.Instance.GetItemConfig("item04");
 			
-					ShopType shopType = itemInfo1.price1.Equals("item01") ? ShopType.Diamond : ShopType.Gold;
+					ShopType shopType = itemInfo1.price1.Equals("item01") ? ShopType.Buck : ShopType.Gold;
 					Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(shopType);
 				}, 0.5f, true);
 				

@@ -153,8 +153,8 @@ public class ak_InGameManager : SingletonScript<ak_InGameManager> {
 	{
 		StageConfig stgeConfig = ak_Global.Instance.GetCurrStageConfig();
 		if(stgeConfig == null) {
-			// Without a stage config the player carries the normal and incendiary arrows.
-			CurrentArrowList = new List<int>{(int)ArrowType.NormalShot, (int)ArrowType.Incendiary};
+			// Without a stage config the player carries the normal and explosive arrows.
+			CurrentArrowList = new List<int>{(int)ArrowType.NormalShot, (int)ArrowType.ExplosiveShot};
 			return;
 		}
 		CurrentArrowList = new List<int>();
@@ -169,15 +169,14 @@ public class ak_InGameManager : SingletonScript<ak_InGameManager> {
 
 	void setArrowProperty()
 	{
-		// NormalShot is always added first, so if the stage also lists NormalShot in arrow_types,
-		// the second Add throws on the duplicate key. A duplicate type in arrow_types throws the
-		// same way.
+		// NormalShot is always added first; a type listed again in arrow_types just sets its entry
+		// again.
 		ArrowUpgrades = new Dictionary<ArrowType, UpgradeConfig>();
 		ArrowUpgrades.Add(ArrowType.NormalShot, ak_GameData.Instance.GetArrowUpgrade(ArrowType.NormalShot));
 		for(int i=0;i< CurrentArrowList.Count;i++)
 		{
 			ArrowType type = (ArrowType)CurrentArrowList[i];
-			ArrowUpgrades.Add(type, ak_GameData.Instance.GetArrowUpgrade(type));
+			ArrowUpgrades[type] = ak_GameData.Instance.GetArrowUpgrade(type);
 		}
 	}
 
@@ -622,7 +621,7 @@ public class ak_InGameManager : SingletonScript<ak_InGameManager> {
 	
 	public bool CanShoot()
 	{
-		if(playingState == ak_PlayingStateEnum.Waiting) {
+		if(playingState == ak_PlayingStateEnum.Paused) {
 			if(AkTutorialManager.Instance.IsRunning() && (AkTutorialManager.Instance.CurrentTutorial is GameplayShoot || AkTutorialManager.Instance.CurrentTutorial is GameplayExploShoot)) {
 				return true;
 			}

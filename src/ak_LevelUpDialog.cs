@@ -88,7 +88,7 @@ public class ak_LevelUpDialog : ak_NGUIDialogState
         }
         
         var eff=ak_ResourcesProvider.Instantiate<GameObject>("Prefabs/Effects/collectEffect");
-        ak_NGUIResHelper.PlayParticleAt(weapon.gameObject, eff);
+        ak_NGUIResHelper.PlayParticleAt(weapon.gameObject, eff, null);
         DoodlePlatform.ShowFeatureviewRect(DoodlePlatform.LAND_BOTTOM);
 
     }

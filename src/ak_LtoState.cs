@@ -1,4 +1,3 @@
-using jalriNor.UI.State;
 using UnityEngine;
 using jalriNor.Unity;
 using jalriNor.Excel;

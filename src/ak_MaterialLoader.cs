@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using jalriNor.Loader;
 
 [RequireComponent(typeof(Renderer))] // for look-up convenience
 public class ak_MaterialLoader : MonoBehaviour

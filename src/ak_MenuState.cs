@@ -3,7 +3,6 @@ using UnityEngine;
 using jalriNor.Cs;
 using jalriNor.Excel;
 using jalriNor.UI;
-using jalriNor.UI.State;
 using jalriNor.Unity;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using jalriNor.UI;
-using jalriNor.UI.State;
 using UnityEngine;
 using System.Collections;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ShopType = ak_ConfigManager.ShopType;
 using yX;
 using jalriNor.Unity;
 using System.Collections.Generic;
@@ -181,8 +180,8 @@ public class ak_PlayingUIManager : SingletonScript<ak_PlayingUIManager>
         }
         
         // Every call, pause or resume, leaves the battle for the main scene.
-        Cs.Singleton<DoodleLegion>.Instance.UINext<ak_LoadingState>();
-        Cs.Singleton<DoodleLegion>.Instance.SceneLoadAsync("Main", "LoadingScene");
+        jalriNor.Cs.Singleton<DoodleLegion>.Instance.UINext<ak_LoadingState>();
+        jalriNor.Cs.Singleton<DoodleLegion>.Instance.SceneLoadAsync("Main", "LoadingScene");
     }
     
     void OnSetting(GameObject sender, object obj){

@@ -184,7 +184,7 @@ public class ak_SimpleConctrol : SingletonScript<ak_SimpleConctrol>
             }
             else
             {
-                SingletonScript<ak_InGameManager>.Instance.FindEnemy(false);
+                SingletonScript<ak_InGameManager>.Instance.FindEnemy(false, null);
             }
         }
 
@@ -221,7 +221,7 @@ public class ak_SimpleConctrol : SingletonScript<ak_SimpleConctrol>
         }
         else
         {
-            SingletonScript<ak_InGameManager>.Instance.FindEnemy(false);
+            SingletonScript<ak_InGameManager>.Instance.FindEnemy(false, null);
         }
     }
 

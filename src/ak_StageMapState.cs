@@ -85,9 +85,8 @@ public class ak_StageMapState : ak_NGUIPanelState {
 				if(currentChapterNumber > MAX_CHAPTER_ID){
 					currentChapterNumber = MAX_CHAPTER_ID;
 				}
-				// The id is upper-cased here, and the rest of the screen compares and looks up
-				// chapters by this exact string.
-				ak_Global.Instance.CurrentChapterId = string.Format("chapter{0}",currentChapterNumber).ToUpper();
+				// The rest of the screen compares and looks up chapters by this exact string.
+				ak_Global.Instance.CurrentChapterId = string.Format("chapter{0}",currentChapterNumber);
 				// The tween direction is the opposite of the paging step: going back slides the
 				// old page right, going forward slides it left.
 				swithChapterEffect(go.name.Equals("level_chapterSelect_before")?1:-1);

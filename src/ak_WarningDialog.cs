@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.dongle.tao;
 using yX;
 using jalriNor.Excel;
 
@@ -32,10 +31,10 @@ public class ak_WarningDialog : ak_NGUIDialogState {
                 }
                 break;
             case "level3_upgrade":
-                // The warning dialog is closed before the upgrade screen is pushed.
+                // The warning dialog is closed first; the upgrade screen is pushed once the map is back.
                 DoodleLegion.Instance.UILast();
                 DoodlePlatform.HideFeatureview();
-                DoodleLegion.Instance.UINext<ak_WeaponUpgradeState>();
+                Handler.Instance.HandleDelay(delegate(Handler.Message message) { DoodleLegion.Instance.UINext<ak_WeaponUpgradeState>(); }, 0.2f, true);
                 SoundManager.Instance.PlayEffect("system_button", false);
                 break;
             case "level3_close":

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DoodleList;
 using LitJson;
 using yX.Items;
 using jalriNor.Excel;
@@ -355,8 +354,8 @@ public class ak_WaveManager : MonoBehaviour {
 		// triggers start fresh.
 		if (currentWave != -1) {
 			hideWave(currentWave);	
-			DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().win_trigger, onWin);
-			DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().lose_trigger, onLose);
+			DoodleLegion.Instance.StopListening(GetCurrentWave().win_trigger, onWin);
+			DoodleLegion.Instance.StopListening(GetCurrentWave().lose_trigger, onLose);
 			GameContext.Instance.wave_time_used = 0;
 			timer.Stop();
 		}
@@ -369,11 +368,11 @@ public class ak_WaveManager : MonoBehaviour {
 		// count spawn point -> "can turn to" state
 		int pointCount = 0;
 		for (int i = 0; i < Waves[index].SpawnPoints.Length; i++) {
-			if (Waves[index].SpawnPoints[i].SpawnType == ak_SpawnType.Guard) {
+			if (Waves[index].SpawnPoints[i].SpawnType == SpawnType.Enemy) {
 				pointCount++;
 			}
 		}
-		// The turn button is shown only for a Twoway wave that has more than one Guard spawn
+		// The turn button is shown only for a Twoway wave that has more than one enemy spawn
 		// point.
 		bool turnable = Waves[index].Mode == WaveMode.Twoway && pointCount > 1;
 		ak_PlayingUIManager.Instance.ShowTurnButton(turnable);
@@ -390,8 +389,8 @@ public class ak_WaveManager : MonoBehaviour {
 		// the new wave's triggers.
 		currentWave = index;
 
-		DoodleLegion.Instance.StartListening<string, object>(GetCurrentWave().win_trigger, onWin);
-		DoodleLegion.Instance.StartListening<string, object>(GetCurrentWave().lose_trigger, onLose);
+		DoodleLegion.Instance.StartListening(GetCurrentWave().win_trigger, onWin);
+		DoodleLegion.Instance.StartListening(GetCurrentWave().lose_trigger, onLose);
 	}
 
 	private void onWin(string key, object[] messages) {
@@ -414,8 +413,8 @@ public class ak_WaveManager : MonoBehaviour {
 				return;
 			}
 
-			DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().win_trigger, onWin);
-			DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().lose_trigger, onLose);
+			DoodleLegion.Instance.StopListening(GetCurrentWave().win_trigger, onWin);
+			DoodleLegion.Instance.StopListening(GetCurrentWave().lose_trigger, onLose);
 			ak_InGameManager.Instance.OnStageComplete();
 		}
 	}
@@ -436,15 +435,15 @@ public class ak_WaveManager : MonoBehaviour {
 
 		Debug.Log("lose game on wave" + currentWave);
 		// stop listening
-		DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().win_trigger, onWin);
-		DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().lose_trigger, onLose);
+		DoodleLegion.Instance.StopListening(GetCurrentWave().win_trigger, onWin);
+		DoodleLegion.Instance.StopListening(GetCurrentWave().lose_trigger, onLose);
 		
 		ak_InGameManager.Instance.OnStageFailed(desc);
 	}
 
 	public void StopCurrentTriggerListening() {
-		DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().win_trigger, onWin);
-		DoodleLegion.Instance.StopListening<string, object>(GetCurrentWave().lose_trigger, onLose);
+		DoodleLegion.Instance.StopListening(GetCurrentWave().win_trigger, onWin);
+		DoodleLegion.Instance.StopListening(GetCurrentWave().lose_trigger, onLose);
 	}
 
 	private void setCountDown() {

@@ -1,0 +1,26 @@
+using UnityEngine;
+using jalriNor.UI;
+using jalriNor.Unity;
+
+public class SpecialofferState : AbsPanelState
+{
+	public override void Prepare()
+	{
+		GameObjectPool.Instance.Find(GoName()).SetActiveRecursively(false);
+	}
+
+	public override string Key()
+	{
+		return DoodleGameUIManager.STATE_SPECIALOFFER;
+	}
+
+	public override void Reset(IUIState state, params object[] messages)
+	{
+
+	}
+
+	public override string GoName()
+	{
+		return "specialofferpanel";
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A patrol path an enemy may follow.
+/// </summary>
+public class ak_PatrolRoute : MonoBehaviour
+{
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine (UnityEngine): AnimationClip, a blank placeholder with a length (1 s unless declared).
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        public float length { get; internal set; } = 1f;
+        public float frameRate { get; set; } = 30f;
+        public WrapMode wrapMode { get; set; }
+    }
+}
