@@ -1,10 +1,50 @@
+using System.Text;
+using UnityEngine;
+
 namespace ArcheryHost
 {
-    // PlayingScene's objects (written with the stage step).
+    // PlayingScene's objects: the view Prefabs/Scenes/PlayingScene (put in by Scenes.Load), plus what a view can't set.
     public static class PlayingScene
     {
-        public static void Build() { }
+        public static void Build()
+        {
+            // The sway curves of the main camera (a view has no curve values): one slow loop per Period.
+            var cc = (ak_CameraController)Object.FindObjectOfType(typeof(ak_CameraController));
+            cc.CurveX = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 1f), new Keyframe(0.75f, -1f), new Keyframe(1f, 0f));
+            cc.CurveY = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, -1f), new Keyframe(1f, 1f));
+        }
 
-        public static string Describe() { return ""; }
+        // In a stage: the wave, the player's health and arrow, each enemy in view with its health, and what the
+        // crosshair points at.
+        public static string Describe()
+        {
+            var m = (ak_InGameManager)Object.FindObjectOfType(typeof(ak_InGameManager));
+            if (m == null || m.WaveManager == null) return "";
+            var sb = new StringBuilder();
+            var hp = m.player.GetComponent<ak_Player>().playerHealth;
+            sb.AppendFormat("stage {0} wave {1}/{2} {3} hp {4}/{5} arrow {6}\n", m.CurrentStageId, m.WaveManager.CurrentWaveIndex() + 1,
+                m.WaveManager.Waves.Length, m.playingState, hp.currentHealth, hp.StartingHealth, m.CurrentArrowType);
+            Camera cam = m.GetMainCamera();
+            foreach (ak_Enemy e in m.enemies)
+                if (e != null && e.gameObject.activeInHierarchy && !e.IsDead() && e.IsInView())
+                {
+                    // Where its head is from the crosshair: degrees right and up (a drag of dx turns 1.6*dx right, dy looks dy up).
+                    Vector3 h = cam.transform.InverseTransformPoint(e.HeadTrans.position);
+                    sb.AppendFormat("enemy {0} hp {1}/{2} {3:0.0} m, head {4:0.0} deg right {5:0.0} deg up\n", e.SpawnItemConfig.id, e.health.currentHealth,
+                        e.health.StartingHealth, h.magnitude, Mathf.Atan2(h.x, h.z) * Mathf.Rad2Deg, Mathf.Atan2(h.y, new Vector2(h.x, h.z).magnitude) * Mathf.Rad2Deg);
+                }
+            RaycastHit hit;
+            string aim = "nothing";
+            if (Physics.Raycast(cam.ScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2)), out hit, Mathf.Infinity))
+            {
+                ak_BaseGameEntity en = ak_BaseGameEntity.GetRealEntity(hit.collider.gameObject);
+                var enemy = en as ak_Enemy;
+                aim = enemy != null ? "enemy " + enemy.SpawnItemConfig.id + (enemy.IsHeadShoot(hit.collider) ? " head" : " body") + (enemy.IsDead() ? " (dead)" : "")
+                    : en is ak_EnemyWeaponShield ? "shield" : hit.collider.name;
+                aim += string.Format(" {0:0.0} m", hit.distance);
+            }
+            sb.Append("crosshair: " + aim + "\n");
+            return sb.ToString();
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace ArcheryHost
 
         public static Type GameType(string name)
         {
-            return typeof(Handler).Assembly.GetType(name);
+            return typeof(Handler).Assembly.GetTypes().First(t => t.Name == name);
         }
 
         public static void BuildBoot()

@@ -115,7 +115,7 @@ public class GameContext : Singleton<GameContext>
     }
 
     /// <summary>
-    /// A fresh install's values: settings on and in the middle.
+    /// A fresh install's values: settings on and in the middle, the power of the starting weapons.
     /// </summary>
     private object Default(string key, object value)
     {
@@ -127,6 +127,8 @@ public class GameContext : Singleton<GameContext>
                 return true;
             case "setting_sensitivity":
                 return 50;
+            case "player_power":
+                return (int)ak_GameData.Instance.CalcPower(ak_GameData.Instance.GetEquipedBowInfo());
         }
         return value;
     }
