@@ -109,7 +109,7 @@ namespace ArcheryHost
             sb.AppendLine("  sprites: " + string.Join(" ", ui.Where(t => Shown(t.GetComponent<UISprite>()))
                 .Select(t => t.name + Fill(t.GetComponent<UISprite>()))));
             sb.AppendLine("  buttons: " + string.Join(" ", ui.Where(t => t.GetComponent<Collider>() != null && t.GetComponent<Collider>().enabled).Select(t => t.name)));
-            var arrow = ui.FirstOrDefault(t => t.name == "guideArrow" && t.parent.parent.name == "TutorialPanel");
+            var arrow = ui.FirstOrDefault(t => t.name == "guideArrow" && t.parent.parent.name.StartsWith("TutorialPanel"));
             if (arrow != null && arrow.GetComponent<UIAnchor>().container != null)
                 sb.AppendLine("  tutorial points at " + arrow.GetComponent<UIAnchor>().container.name);
             sb.Append(PlayingScene.Describe());
