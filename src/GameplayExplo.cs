@@ -30,7 +30,7 @@ public class GameplayExplo:AkTutorial
 
 		SingletonScript<Handler>.Instance.HandleDelay ((obj)=>{
 			TutorialEnd();
-		},4f);
+		},4f, true);
 	}
 	
 	protected override void onEnd ()
