@@ -15,7 +15,7 @@ namespace UnityEngine
             get { return m_persistent; }
             set { if (m_persistent == value) return; m_persistent = value; PlayerPrefs.Reload(); }
         }
-        public static string loadedLevelName { get; set; } = "";
+        public static string loadedLevelName { get; private set; } = "";
         public static int loadedLevel { get { int i = levels.IndexOf(loadedLevelName); if (i < 0) { levels.Add(loadedLevelName); i = levels.Count - 1; } return i; } }
         public static bool isQuitting { get; private set; }
 

@@ -9,15 +9,6 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        static readonly int[] ignored = new int[32];
-
-        // The project's layer collision matrix (trigger messages only; raycasts use their layer mask).
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { ignored[layer1] |= 1 << layer2; ignored[layer2] |= 1 << layer1; }
-            else { ignored[layer1] &= ~(1 << layer2); ignored[layer2] &= ~(1 << layer1); }
-        }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignored[layer1] & (1 << layer2)) != 0; }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -75,7 +66,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (rb[i] == rb[j] || (!a.isTrigger && !b.isTrigger) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !a.Overlaps(b)) continue;
+                    if (rb[i] == rb[j] || (!a.isTrigger && !b.isTrigger) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b)) && !touching.Contains((b, a))) enter.Add((a, b));
                 }

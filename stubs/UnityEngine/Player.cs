@@ -13,8 +13,6 @@ namespace UnityEngine
         public static Action<string> OnSceneLoad;
         // Raised by Application.Quit.
         public static Action OnQuit;
-        // Exceptions thrown by game code inside engine calls (logged and swallowed as Unity does).
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         public static void PressKey(KeyCode k) { Input.pressed.Add(k); }
 
@@ -74,7 +72,8 @@ namespace UnityEngine
             return !mb.destroyed && mb.enableSent;
         }
 
-        internal static void Fail(Exception e) { Errors.Add(e); Debug.LogException(e); }
+        // Exceptions thrown by game code inside engine calls are logged and swallowed, as Unity does.
+        internal static void Fail(Exception e) { Debug.LogException(e); }
 
         // Destroys every object (DontDestroyOnLoad ones too) and clears the engine's statics.
         public static void Reset()
@@ -83,7 +82,6 @@ namespace UnityEngine
             GameObject.scene.Clear();
             Coroutine.running.Clear();
             destroyQueue.Clear();
-            Errors.Clear();
             fixedTime = 0f;
             OnSceneLoad = null; OnQuit = null;
             Time.Reset(); Input.Reset(); Application.Reset(); Resources.Reset(); PlayerPrefs.Reload();
