@@ -106,14 +106,21 @@ namespace ArcheryHost
                 if (Shown(label) && !string.IsNullOrEmpty(label.text))
                     sb.AppendLine("  " + t.parent.name + "/" + t.name + ": " + label.text.Replace("\n", " | "));
             }
-            sb.AppendLine("  sprites: " + string.Join(" ", ui.Where(t => Shown(t.GetComponent<UISprite>()))
-                .Select(t => t.name + Fill(t.GetComponent<UISprite>()))));
-            sb.AppendLine("  buttons: " + string.Join(" ", ui.Where(t => t.GetComponent<Collider>() != null && t.GetComponent<Collider>().enabled).Select(t => t.name)));
+            var sprites = ui.Where(t => Shown(t.GetComponent<UISprite>())).ToList();
+            var buttons = ui.Where(t => t.GetComponent<Collider>() != null && t.GetComponent<Collider>().enabled).ToList();
+            sb.AppendLine("  sprites: " + string.Join(" ", sprites.Select(t => Name(t, sprites) + Fill(t.GetComponent<UISprite>()))));
+            sb.AppendLine("  buttons: " + string.Join(" ", buttons.Select(t => Name(t, buttons))));
             var arrow = ui.FirstOrDefault(t => t.name == "guideArrow" && t.parent.parent.name.StartsWith("TutorialPanel"));
             if (arrow != null && arrow.GetComponent<UIAnchor>().container != null)
                 sb.AppendLine("  tutorial points at " + arrow.GetComponent<UIAnchor>().container.name);
             sb.Append(PlayingScene.Describe());
             return sb.ToString();
+        }
+
+        // The name, with its parent's where the name alone is not unique.
+        static string Name(Transform t, List<Transform> among)
+        {
+            return among.Count(o => o.name == t.name) > 1 ? t.parent.name + "/" + t.name : t.name;
         }
 
         static string Fill(UISprite s)
