@@ -52,7 +52,6 @@ public class ak_NGUIManager : AbsUIManager<ak_NGUIManager>
         // Init can be called more than once; only the first call builds the root and loading
         // state.
         if (inited) return;
-        DoodleLegion.Instance.Get<jalriNor.Legion.Routers.IRouter>().RegisterProvider(jalriNor.Legion.Routers.Common.UIProvider.PROVIDER_UI, new jalriNor.Legion.Routers.Common.UIProvider(this));
         this.UIRoot = new ak_NGUIRootHolder("UIRoot");
         this.UIRoot.go.transform.parent = this.transform;
 

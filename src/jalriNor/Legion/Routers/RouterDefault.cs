@@ -17,6 +17,8 @@ namespace jalriNor.Legion.Routers
             RegisterProvider(EventProvider.PROVIDER_EVENT, Singleton<EventProvider>.Instance);
             // Register scene provider
             RegisterProvider(SceneProvider.PROVIDER_SCENE, new SceneProvider());
+            // Register UI provider
+            RegisterProvider(UIProvider.PROVIDER_UI, new UIProvider(ak_NGUIManager.Instance));
         }
     }
 }
