@@ -1,4 +1,5 @@
 using System;
+using jalriNor.Utils;
 
 /// <summary>
 /// A background countdown kept by TimerManager: its end time and the time left as of the last frame.
@@ -16,11 +17,8 @@ public class BgTimer
         this.key = key;
     }
 
-    /// <summary>
-    /// The time left as "hh:mm:ss".
-    /// </summary>
     public string GetTimeStr()
     {
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
+        return StringUtils.ToCountDown((long)timeSpan.TotalMilliseconds, 0);
     }
 }

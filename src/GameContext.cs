@@ -12,24 +12,11 @@ public class GameContext : Singleton<GameContext>
 {
     public delegate void KvListener<T>(string key, T oldValue, T newValue, params object[] messages);
 
-    private static bool sShowLtoOnce = true;
-
     private readonly Dictionary<string, object> kv = new Dictionary<string, object>();
 
     private readonly Dictionary<string, Delegate> listeners = new Dictionary<string, Delegate>();
 
-    /// <summary>
-    /// True on the first read of the session only.
-    /// </summary>
-    public static bool SHOW_LTO_ONCE
-    {
-        get
-        {
-            bool show = sShowLtoOnce;
-            sShowLtoOnce = false;
-            return show;
-        }
-    }
+    public static bool SHOW_LTO_ONCE;
 
     public int achv_killed_total { get { return GetKvPref<int>("achv_killed_total"); } set { SetKvPref("achv_killed_total", value); } }
     public int achv_cleared_stage { get { return GetKvPref<int>("achv_cleared_stage"); } set { SetKvPref("achv_cleared_stage", value); } }
@@ -58,11 +45,11 @@ public class GameContext : Singleton<GameContext>
         return kv.TryGetValue(key, out value) ? (T)value : default(T);
     }
 
-    public void SetKv<T>(string key, T value, params object[] messages)
+    public void SetKv<T>(string key, T value)
     {
         T old = GetKv<T>(key);
         kv[key] = value;
-        Changed(key, old, value, messages);
+        Changed(key, old, value, new object[0]);
     }
 
     public T GetKvPref<T>(string key)

@@ -10,10 +10,7 @@ public class ak_DestructibleItem : ak_BaseGameEntity, IDestructible
     protected override void Awake()
     {
         base.Awake();
-        if (Health == null)
-        {
-            Health = GetComponent<ak_ItemHealth>();
-        }
+        Health = GetComponent<ak_ItemHealth>();
         Health.Init();
     }
 

@@ -17,7 +17,7 @@ public static class Support
         ("ak_PlayingUIManager.instance", null), ("ak_InGameManager.inited", false), ("SimpleBlurEffect.blurTex", null),
         ("ak_AchievementState.bannerObj", null), ("SoundManager._Instance", null), ("ak_EnemyWeapon.lastCountingEnemy", null),
         ("ak_AIEventsAgent.wayPointId", 0), ("ak_EnemySpawnPoint.spawnPointId", 0),
-        ("GameContextBoolExpression.sExpressions", null), ("GameContext.sShowLtoOnce", true),
+        ("GameContextBoolExpression.sExpressions", null),
     };
 
     // The repo's src/ folder (Application.dataPath).

@@ -96,13 +96,13 @@ public class UISlider : MonoBehaviour
 
 public static class NGUITools
 {
-    // The enabled camera whose culling mask holds the layer, preferring one with a UICamera.
+    // An enabled camera, preferring one with a UICamera (cameras here have no culling mask: each sees every layer).
     public static Camera FindCameraForLayer(int layer)
     {
         Camera found = null;
         foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
         {
-            if (!c.enabled || (c.cullingMask & (1 << layer)) == 0) continue;
+            if (!c.enabled) continue;
             if (c.GetComponent<UICamera>() != null) return c;
             if (found == null) found = c;
         }

@@ -4,7 +4,6 @@ using UnityEngine;
 public class UIPanel : MonoBehaviour
 {
     public int depth;
-    public float alpha = 1f;
     public Vector4 baseClipRegion;
 
     // The clip region's size, or the screen's when the panel does not clip.

@@ -1,28 +1,25 @@
-// Stand-in for NGUI 3 (UI library): tweens (UITweener and its Alpha/Scale/Position/Transform kinds), SpringPanel, RealTime. They really interpolate over time.
+// Stand-in for NGUI 3 (UI library): tweens (UITweener and its Alpha/Scale/Position/Transform kinds), SpringPanel, RealTime. They really interpolate over real time.
 using System;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, PingPong }
 
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
-    public bool ignoreTimeScale = true;
     [NonSerialized] bool mStarted, mForward = true;
     [NonSerialized] float mStartTime, mFactor;
 
     // Advances the factor while enabled; a Once tween samples its end and disables itself.
     protected void Update()
     {
-        float dt = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-        float now = ignoreTimeScale ? RealTime.time : Time.time;
+        float dt = RealTime.deltaTime, now = RealTime.time;
         if (!mStarted) { mStarted = true; mStartTime = now + delay; }
         if (now < mStartTime) return;
         mFactor += (mForward ? 1f : -1f) * (duration > 0f ? dt / duration : 1000f);
-        if (style == Style.Loop && mFactor > 1f) mFactor -= (float)Math.Floor(mFactor);
-        else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+        if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
         {
             float f = Math.Abs(mFactor);
             f -= (float)Math.Floor(f);
@@ -69,17 +66,11 @@ public class TweenAlpha : UITweener
 {
     public float from = 1f, to = 1f;
 
-    // Fades the widget on this object, else its panel.
+    // Fades the widget on this object.
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        float a = from + (to - from) * factor;
         UIWidget w = GetComponent<UIWidget>();
-        if (w != null) w.alpha = a;
-        else
-        {
-            UIPanel p = GetComponent<UIPanel>();
-            if (p != null) p.alpha = a;
-        }
+        if (w != null) w.alpha = from + (to - from) * factor;
     }
 }
 
@@ -98,31 +89,15 @@ public class TweenScale : UITweener
     }
 }
 
+// No caller or view gives these two a from or a to, so they have nothing to move.
 public class TweenPosition : UITweener
 {
-    public Vector3 from, to;
-
-    protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = from * (1f - factor) + to * factor; }
+    protected override void OnUpdate(float factor, bool isFinished) { }
 }
 
 public class TweenTransform : UITweener
 {
-    public Transform from, to;
-    [NonSerialized] bool mCaught;
-    [NonSerialized] Vector3 mPos, mScale;
-    [NonSerialized] Quaternion mRot;
-
-    // Moves this object between two transforms; without a from, between where it stood and to.
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        if (to == null) return;
-        if (!mCaught) { mCaught = true; mPos = transform.position; mRot = transform.rotation; mScale = transform.localScale; }
-        Vector3 p = from != null ? from.position : mPos, s = from != null ? from.localScale : mScale;
-        Quaternion r = from != null ? from.rotation : mRot;
-        transform.position = Vector3.Lerp(p, to.position, factor);
-        transform.rotation = Quaternion.Slerp(r, to.rotation, factor);
-        transform.localScale = Vector3.Lerp(s, to.localScale, factor);
-    }
+    protected override void OnUpdate(float factor, bool isFinished) { }
 }
 
 public class SpringPanel : MonoBehaviour

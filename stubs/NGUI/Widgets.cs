@@ -7,7 +7,6 @@ public class UIWidget : MonoBehaviour
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
-    public int depth;
     public bool fillGeometry = true;
     [System.NonSerialized] public UIGeometry geometry = new UIGeometry();
     public UIDrawCall drawCall;

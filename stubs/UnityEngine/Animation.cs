@@ -11,27 +11,24 @@ namespace UnityEngine
         [NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         [NonSerialized] List<AnimationState> queued = new List<AnimationState>();
 
-        public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying { get { foreach (AnimationState s in States()) if (s.enabled) return true; return false; } }
 
         // Called by the prefab view reader for `Animation clips=name:length;...`.
         internal void DeclareClip(string name, float length)
         {
-            AnimationClip c = new AnimationClip { name = name, length = length };
-            AddClip(c, name);
-            if (clip == null) clip = c;
+            AddClip(new AnimationClip { length = length }, name);
         }
 
         public void AddClip(AnimationClip clip, string newName)
         {
             clips.RemoveAll(c => c.name == newName);
-            clips.Add(new AnimationClip { name = newName, length = clip.length, frameRate = clip.frameRate, wrapMode = clip.wrapMode });
+            clips.Add(new AnimationClip { name = newName, length = clip.length });
             states.Remove(newName);
         }
+        // Clips run at 30 frames a second.
         public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame)
         {
-            AddClip(new AnimationClip { length = (lastFrame - firstFrame) / clip.frameRate, frameRate = clip.frameRate, wrapMode = clip.wrapMode }, newName);
+            AddClip(new AnimationClip { length = (lastFrame - firstFrame) / 30f }, newName);
         }
         public AnimationClip GetClip(string name) { return clips.Find(c => c.name == name); }
 
@@ -53,7 +50,6 @@ namespace UnityEngine
 
         IEnumerable<AnimationState> States() { foreach (AnimationClip c in clips.ToArray()) yield return this[c.name]; }
 
-        public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode)
         {
@@ -65,33 +61,22 @@ namespace UnityEngine
             s.enabled = true;
             return true;
         }
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
-        public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers); }
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
         {
             AnimationState s = this[animation];
             if (s == null) return null;
-            if (queue == QueueMode.PlayNow || !isPlaying) Play(animation);
+            if (!isPlaying) Play(animation);
             else if (!queued.Contains(s)) queued.Add(s);
             return s;
         }
 
         public void Stop() { foreach (AnimationState s in States()) Halt(s); queued.Clear(); }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { Halt(s); queued.Remove(s); } }
-        public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
         public void Sample() { }
 
         static void Halt(AnimationState s) { s.enabled = false; s.time = 0f; }
-
-        WrapMode ModeOf(AnimationState s)
-        {
-            WrapMode m = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
-            return m == WrapMode.Default ? WrapMode.Once : m;
-        }
 
         internal override void EngineUpdate(float dt)
         {
@@ -99,9 +84,7 @@ namespace UnityEngine
             {
                 if (!s.enabled) continue;
                 s.time += dt * s.speed;
-                WrapMode m = ModeOf(s);
-                if (m == WrapMode.ClampForever) s.time = Mathf.Min(s.time, s.length);
-                else if (m == WrapMode.Once && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f)) Halt(s);
+                if (s.wrapMode != WrapMode.Loop && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f)) Halt(s);
             }
             if (queued.Count > 0 && !isPlaying)
             {

@@ -4,7 +4,5 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public float frameRate { get; set; } = 30f;
-        public WrapMode wrapMode { get; set; }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public string name { get; set; }
         public AnimationClip clip { get; private set; }
         public bool enabled { get; set; }
-        public float weight { get; set; } = 1f;
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public int layer { get; set; }
@@ -17,6 +16,5 @@ namespace UnityEngine
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 
         public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
     }
 }

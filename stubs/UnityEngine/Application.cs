@@ -42,11 +42,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Quit()
-        {
-            isQuitting = true;
-            Player.OnQuit?.Invoke();
-        }
+        public static void Quit() { isQuitting = true; }
 
         internal static void Reset() { loadedLevelName = ""; isQuitting = false; pending.Clear(); levels.Clear(); }
     }

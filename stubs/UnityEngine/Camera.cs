@@ -1,29 +1,18 @@
-// Stand-in for the Unity engine (UnityEngine): Camera. Draws nothing; projects points with its field of view (or
-// orthographic size) over its viewport rect of the Screen, looking along its transform's forward.
+// Stand-in for the Unity engine (UnityEngine): Camera. Draws nothing; projects points with its field of view over
+// its viewport rect of the Screen, looking along its transform's forward.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
         public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public RenderTexture targetTexture { get; set; }
 
         public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
-        public float pixelWidth { get { return pixelRect.width; } }
-        public float pixelHeight { get { return pixelRect.height; } }
         public float aspect { get { Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
 
         // The enabled camera tagged MainCamera on an active object.
@@ -51,13 +40,13 @@ namespace UnityEngine
         // z is the distance in front of the camera.
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
-            float nx = 2f * v.x - 1f, ny = 2f * v.y - 1f, h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * v.z;
+            float nx = 2f * v.x - 1f, ny = 2f * v.y - 1f, h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * v.z;
             return transform.position + transform.rotation * new Vector3(nx * h * aspect, ny * h, v.z);
         }
         public Vector3 WorldToViewportPoint(Vector3 w)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * l.z;
+            float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * l.z;
             return new Vector3((l.x / (h * aspect) + 1f) * 0.5f, (l.y / h + 1f) * 0.5f, l.z);
         }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
@@ -67,7 +56,7 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 o = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-            return new Ray(o, orthographic ? transform.forward : o - transform.position);
+            return new Ray(o, o - transform.position);
         }
         public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
     }

@@ -37,28 +37,13 @@ namespace UnityEngine
             half = new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f;
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 c, h;
-                Vector3[] a;
-                WorldBox(out c, out a, out h);
-                Vector3 e = Vector3.zero;
-                for (int i = 0; i < 3; i++)
-                    e += new Vector3(Mathf.Abs(a[i].x), Mathf.Abs(a[i].y), Mathf.Abs(a[i].z)) * h[i];
-                return new Bounds(c, e * 2f);
-            }
-        }
-
         // Ray against the box: distance of the entry point, or -1 if missed (or the origin is inside).
-        internal float Intersect(Vector3 origin, Vector3 dir, out Vector3 normal)
+        internal float Intersect(Vector3 origin, Vector3 dir)
         {
             Vector3 c, h;
             Vector3[] a;
             WorldBox(out c, out a, out h);
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            normal = Vector3.zero;
             Vector3 p = c - origin;
             for (int i = 0; i < 3; i++)
             {
@@ -66,9 +51,8 @@ namespace UnityEngine
                 if (Mathf.Abs(f) > 1e-9f)
                 {
                     float t1 = (e + h[i]) / f, t2 = (e - h[i]) / f;
-                    Vector3 n = -a[i] * Mathf.Sign(f);
                     if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
-                    if (t1 > tmin) { tmin = t1; normal = n; }
+                    if (t1 > tmin) tmin = t1;
                     if (t2 < tmax) tmax = t2;
                     if (tmin > tmax) return -1f;
                 }

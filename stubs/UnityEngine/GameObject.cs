@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool m_active = true, inScene, live, keep;
         readonly Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true) { foreach (Type t in components) AddComponent(t); }
         internal GameObject(string name, bool inScene)
@@ -26,7 +25,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy { get { Transform p = m_transform.m_parent; return m_active && (p == null ? inScene : p.gameObject.activeInHierarchy); } }
@@ -94,7 +92,7 @@ namespace UnityEngine
         internal void AddRequired(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (Type t in new[] { r.m_Type0, r.m_Type1 })
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
         }
 

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), current = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key) { return current.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return current.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return current.Contains(key); }
         public static float GetAxis(string axisName) { return 0f; }
 
@@ -17,11 +15,5 @@ namespace UnityEngine
         internal static void Reset() { current.Clear(); pressed.Clear(); }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, Menu = 319, Mouse0 = 323
-    }
+    public enum KeyCode { Escape = 27, Q = 113, T = 116, V = 118, W = 119 }
 }

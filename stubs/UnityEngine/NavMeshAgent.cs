@@ -16,9 +16,7 @@ namespace UnityEngine
         public bool pathPending { get { return false; } }
         public bool isOnOffMeshLink { get { return false; } }
         public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData(); } }
-        public Vector3 velocity { get; private set; }
 
-        public Vector3 destination { get { return hasPath ? dest : transform.position; } set { SetDestination(value); } }
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, dest) : 0f; } }
 
         // A new destination also resumes a stopped agent.
@@ -30,19 +28,17 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { Stop(false); }
-        public void Stop(bool stopUpdates) { stopped = true; velocity = Vector3.zero; }
+        public void Stop(bool stopUpdates) { stopped = true; }
         public void Resume() { stopped = false; }
         public void CompleteOffMeshLink() { }
 
         internal override void EngineUpdate(float dt)
         {
-            velocity = Vector3.zero;
             if (!hasPath || stopped || !updatePosition || dt <= 0f) return;
             Vector3 d = dest - transform.position;
             float left = d.magnitude;
             if (left <= stoppingDistance || left == 0f) return;
             Vector3 dir = d / left;
-            velocity = dir * speed;
             transform.position = Vector3.MoveTowards(transform.position, dest, speed * dt);
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
@@ -51,8 +47,6 @@ namespace UnityEngine
 
     public struct OffMeshLinkData
     {
-        public Vector3 startPos { get; }
         public Vector3 endPos { get; }
-        public bool valid { get { return false; } }
     }
 }

@@ -14,16 +14,6 @@ namespace UnityEngine
         {
             return Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
         }
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray.origin, ray.direction, out hit, distance, layerMask);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, distance, layerMask);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             RaycastHit[] all = RaycastAll(origin, direction, distance, layerMask);
@@ -40,19 +30,13 @@ namespace UnityEngine
             foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
             {
                 if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Vector3 n;
-                float t = c.Intersect(origin, dir, out n);
+                float t = c.Intersect(origin, dir);
                 if (t >= 0f && t <= distance)
-                    hits.Add(new RaycastHit { collider = c, distance = t, point = origin + dir * t, normal = n });
+                    hits.Add(new RaycastHit { collider = c, distance = t, point = origin + dir * t });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(ray.origin, ray.direction, distance, layerMask);
-        }
-
         // Called by the player loop: OnTriggerEnter to both sides when a collider with a Rigidbody starts to
         // overlap another one and either is a trigger. Also tells renderers' visibility changes.
         internal static void Step(float dt)

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         // Called by Application.LoadLevelAsync once the old scene's objects are gone, to put in the new scene.
         public static Action<string> OnSceneLoad;
-        // Raised by Application.Quit.
-        public static Action OnQuit;
 
         public static void PressKey(KeyCode k) { Input.pressed.Add(k); }
 
@@ -83,7 +81,7 @@ namespace UnityEngine
             Coroutine.running.Clear();
             destroyQueue.Clear();
             fixedTime = 0f;
-            OnSceneLoad = null; OnQuit = null;
+            OnSceneLoad = null;
             Time.Reset(); Input.Reset(); Application.Reset(); Resources.Reset(); PlayerPrefs.Reload();
         }
 

@@ -72,11 +72,10 @@ namespace UnityEngine
             Type type = c.GetType();
             if (key == "clips" && c is Animation)
             {
-                MethodInfo m = type.GetMethod("DeclareClip", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 foreach (string clip in v.Split(';'))
                 {
                     string[] p = clip.Split(':');
-                    m.Invoke(c, new object[] { p[0], p.Length > 1 ? float.Parse(p[1], CultureInfo.InvariantCulture) : 1f });
+                    ((Animation)c).DeclareClip(p[0], p.Length > 1 ? float.Parse(p[1], CultureInfo.InvariantCulture) : 1f);
                 }
                 return;
             }
@@ -111,9 +110,8 @@ namespace UnityEngine
                 return Adapt(g, t);
             }
             if (v.StartsWith("Resources:")) return Adapt(Resources.Load(v.Substring(10)), t);
-            if (v == "null" && !t.IsValueType) return null;
             if (t == typeof(string)) return v;
-            if (t.IsEnum) return Enum.Parse(t, v.Replace('|', ','), true);
+            if (t.IsEnum) return Enum.Parse(t, v, true);
             if (t == typeof(bool)) return v == "1" || bool.Parse(v);
             if (t.IsPrimitive) return System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
             float[] n = Array.ConvertAll(v.Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
@@ -122,8 +120,6 @@ namespace UnityEngine
             if (t == typeof(Vector3)) return new Vector3(N(0, 0), N(1, 0), N(2, 0));
             if (t == typeof(Vector4)) return new Vector4(N(0, 0), N(1, 0), N(2, 0), N(3, 0));
             if (t == typeof(Color)) return new Color(N(0, 0), N(1, 0), N(2, 0), N(3, 1));
-            if (t == typeof(Rect)) return new Rect(N(0, 0), N(1, 0), N(2, 0), N(3, 0));
-            if (t == typeof(Quaternion)) return Quaternion.Euler(N(0, 0), N(1, 0), N(2, 0));
             throw new Exception("Prefab view: cannot read " + v + " as " + t.Name);
         }
 

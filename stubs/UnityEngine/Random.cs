@@ -4,15 +4,10 @@ namespace UnityEngine
     public sealed class Random
     {
         static System.Random rng = new System.Random();
-        static int s;
-
-        public static int seed { get { return s; } set { s = value; rng = new System.Random(value); } }
-
         public static float value { get { return (float)rng.NextDouble(); } }
 
         public static float Range(float min, float max) { return min + (max - min) * value; }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float RandomRange(float min, float max) { return Range(min, max); }
         public static int RandomRange(int min, int max) { return Range(min, max); }
 
         public static Vector3 insideUnitSphere

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Renderer and its kinds (Mesh, SkinnedMesh, Trail). Nothing is drawn;
-// a renderer counts as visible while it is enabled on an active object.
+// a renderer counts as visible while it is on an active object.
 using System;
 using System.Collections.Generic;
 
@@ -10,9 +10,8 @@ namespace UnityEngine
         [NonSerialized] bool own, seen;
         static readonly List<Renderer> shown = new List<Renderer>();
 
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; } = new Material();
-        public bool isVisible { get { return enabled && !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
+        public bool isVisible { get { return !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
 
         // This renderer's own copy of its material, made on first use, as in Unity.
         public Material material
@@ -47,10 +46,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
-    }
+    public class SkinnedMeshRenderer : Renderer { }
 
     public class TrailRenderer : Renderer
     {

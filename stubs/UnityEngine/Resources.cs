@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Resources.Load from <dataPath>/Resources (text files and prefab views).
-using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -18,12 +17,6 @@ namespace UnityEngine
             else if (File.Exists(b + ".json")) o = new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(b + ".json") };
             else return null;
             return cache[path] = o;
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object o = Load(path);
-            return systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
 
         internal static void Reset() { cache.Clear(); }

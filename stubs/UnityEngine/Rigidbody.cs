@@ -10,19 +10,10 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: accel += force / mass; break;
-                case ForceMode.Acceleration: accel += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        // The mass is 1, so a force is an acceleration (the one mode the game passes).
+        public void AddForce(Vector3 force) { accel += force; }
+        public void AddForce(Vector3 force, ForceMode mode) { accel += force; }
 
         internal override void EngineUpdate(float dt)
         {

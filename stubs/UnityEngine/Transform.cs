@@ -64,7 +64,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.Euler(eulerAngles);
             if (relativeTo == Space.Self) m_rot = m_rot * q; else rotation = q * rotation;
         }
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
 
         // Setting the parent keeps the world position, rotation and (as near as it can) scale, like Unity.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using jalriNor.Excel;
+using jalriNor.Unity.GameObjects;
 
 namespace yX.Items
 {
@@ -12,16 +13,12 @@ namespace yX.Items
 
         public static ak_Item Generate(SpawnItemConfig config, int index, Transform parent)
         {
-            GameObject go = Object.Instantiate(Resources.Load("Prefabs/" + config.prefab_url)) as GameObject;
+            GameObject go = ak_ResourcesProvider.Instantiate<GameObject>("Prefabs/" + config.prefab_url);
             go.name = config.id + "_" + index;
             go.transform.parent = parent;
             go.transform.position = new ak_Vector3(config.spawn_position).ToVector3();
             go.transform.eulerAngles = new ak_Vector3(config.spawn_rotation).ToVector3();
-            ak_Item item = go.GetComponent<ak_Item>();
-            if (item == null)
-            {
-                item = go.AddComponent<ak_Item>();
-            }
+            ak_Item item = go.GetComponentOrNew<ak_Item>();
             item.Config = config;
             return item;
         }

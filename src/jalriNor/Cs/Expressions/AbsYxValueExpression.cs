@@ -4,9 +4,8 @@ using System.Linq.Expressions;
 namespace jalriNor.Cs.Expressions
 {
     /// <summary>
-    /// Reads literals itself and leaves variables to the subclass: an int, a float, true/false or a
-    /// "quoted" string becomes a constant; any other operand is a variable, whose name is added to
-    /// parameters.
+    /// Reads literals itself and leaves variables to the subclass: an int or a float becomes a
+    /// constant; any other operand is a variable, whose name is added to parameters.
     /// </summary>
     public abstract class AbsYxValueExpression<TResult> : AbsValueExpression<TResult>
     {
@@ -23,7 +22,6 @@ namespace jalriNor.Cs.Expressions
         {
             int i;
             float f;
-            bool b;
             if (int.TryParse(str, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
             {
                 return Expression.Constant(i);
@@ -31,14 +29,6 @@ namespace jalriNor.Cs.Expressions
             if (float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
             {
                 return Expression.Constant(f);
-            }
-            if (bool.TryParse(str, out b))
-            {
-                return Expression.Constant(b);
-            }
-            if (str.Length > 1 && str[0] == '"' && str[str.Length - 1] == '"')
-            {
-                return Expression.Constant(str.Substring(1, str.Length - 2));
             }
             parameters.Add(str);
             return VariableNode(str);

@@ -45,11 +45,9 @@ namespace jalriNor.Datas.Sqlites.Orm
 
         private static object Value(JsonData data)
         {
-            if (data == null) return null;
             if (data.IsString) return (string)data;
             if (data.IsBoolean) return (bool)data;
             if (data.IsInt) return (int)data;
-            if (data.IsLong) return (long)data;
             return (double)data;
         }
     }

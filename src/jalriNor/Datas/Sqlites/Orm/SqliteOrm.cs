@@ -77,7 +77,7 @@ namespace jalriNor.Datas.Sqlites.Orm
         public void Delete<T>(T t) where T : class
         {
             FieldInfo key = Key(typeof(T));
-            Execute(string.Format("DELETE FROM {0} WHERE {1}=@p0", typeof(T).Name, Q(key)), ToDb(key.GetValue(t)));
+            Execute(string.Format("DELETE FROM {0} WHERE {1}=@p0", typeof(T).Name, Q(key)), key.GetValue(t));
         }
 
         public void DeleteAll<T>() where T : class
@@ -91,7 +91,7 @@ namespace jalriNor.Datas.Sqlites.Orm
             FieldInfo key = Key(typeof(T));
             Execute(string.Format("UPDATE {0} SET {1} WHERE {2}=@p{3}", typeof(T).Name,
                 string.Join(",", cols.Select((f, i) => Q(f) + "=@p" + i)), Q(key), cols.Length),
-                Values(t, cols).Concat(new[] { ToDb(key.GetValue(t)) }).ToArray());
+                Values(t, cols).Concat(new[] { key.GetValue(t) }).ToArray());
         }
 
         public void InsertOrUpdate<T>(T t) where T : class
@@ -127,25 +127,14 @@ namespace jalriNor.Datas.Sqlites.Orm
         }
 
         /// <summary>
-        /// Converts a stored or seed value (long, double, string, bool or null) to a field's type; an IColumnParser
-        /// type is filled from the text.
+        /// Converts a stored or seed value to a field's type; NULL gives null.
         /// </summary>
         public static object ToField(object value, Type type)
         {
-            if (value == null || value is DBNull)
-            {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
-            if (typeof(IColumnParser).IsAssignableFrom(type))
-            {
-                IColumnParser parser = (IColumnParser)Activator.CreateInstance(type);
-                parser.FromString(value.ToString());
-                return parser;
-            }
-            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            return value is DBNull ? null : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
-        public static FieldInfo[] Columns(Type type)
+        private static FieldInfo[] Columns(Type type)
         {
             return type.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f =>
             {
@@ -156,8 +145,7 @@ namespace jalriNor.Datas.Sqlites.Orm
 
         private static FieldInfo Key(Type type)
         {
-            FieldInfo[] cols = Columns(type);
-            return cols.FirstOrDefault(f => f.GetCustomAttribute<ColumnAttribute>() != null && f.GetCustomAttribute<ColumnAttribute>().IsPrimaryKey) ?? cols[0];
+            return Columns(type).First(f => f.GetCustomAttribute<ColumnAttribute>() != null && f.GetCustomAttribute<ColumnAttribute>().IsPrimaryKey);
         }
 
         private static string Q(FieldInfo field)
@@ -167,17 +155,12 @@ namespace jalriNor.Datas.Sqlites.Orm
 
         private static string SqlType(Type type)
         {
-            return type == typeof(int) || type == typeof(long) || type == typeof(bool) ? "INTEGER" : type == typeof(float) || type == typeof(double) ? "REAL" : "TEXT";
-        }
-
-        private static object ToDb(object value)
-        {
-            return value is IColumnParser ? value.ToString() : value;
+            return type == typeof(int) || type == typeof(bool) ? "INTEGER" : type == typeof(float) ? "REAL" : "TEXT";
         }
 
         private static object[] Values(object t, FieldInfo[] cols)
         {
-            return cols.Select(f => ToDb(f.GetValue(t))).ToArray();
+            return cols.Select(f => f.GetValue(t)).ToArray();
         }
 
         private static string InsertSql(Type type, FieldInfo[] cols)

@@ -46,11 +46,6 @@ namespace jalriNor.Datas.Sqlites.Orm
         public void InsertOrUpdate<T>(T t) where T : class
         {
             orm.InsertOrUpdate(t);
-            List<T> rows = SelectAll<T>();
-            if (!rows.Contains(t))
-            {
-                rows.Add(t);
-            }
         }
     }
 }
