@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -15,7 +14,7 @@ namespace ArcheryHost
             "ak_NGUIManager", "ArcheryUnityHandler",
         };
 
-        public static Type GameType(string name)
+        static Type GameType(string name)
         {
             return typeof(Handler).Assembly.GetTypes().First(t => t.Name == name);
         }
@@ -23,15 +22,7 @@ namespace ArcheryHost
         public static void BuildBoot()
         {
             foreach (string name in BootObjects)
-            {
-                var go = new GameObject(name);
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                go.SetActive(false);
-                var c = go.AddComponent(GameType(name));
-                var list = GameType(name).GetField("UIPrefabs");
-                if (list != null) list.SetValue(c, new List<GameObject>());
-                go.SetActive(true);
-            }
+                UnityEngine.Object.DontDestroyOnLoad(new GameObject(name, GameType(name)));
             var boot = new GameObject("Boot");
             boot.AddComponent(typeof(Handler).Assembly.GetTypes()
                 .First(t => !t.IsAbstract && typeof(jalriNor.Unity.Scenes.AbsSceneLoading).IsAssignableFrom(t)));
