@@ -50,7 +50,7 @@ namespace ArcheryHost
         {
             GameObject go = Find(a[1], out string error);
             if (go == null) return "! " + error + "\n";
-            act(go);
+            act(Top(go));
             Game.Wait(Settle);
             return "";
         }
@@ -81,6 +81,20 @@ namespace ArcheryHost
             error = hits.Count == 0 ? "no active object " + path
                 : path + " is not unique: " + string.Join(", ", hits.Select(PathOf));
             return null;
+        }
+
+        // NGUI's touch lands on the topmost collider under it. Nothing is laid out here, so what covers a touched object
+        // is an active collider stretched over the whole screen (a tutorial's mask) in a deeper panel.
+        static GameObject Top(GameObject go)
+        {
+            foreach (Transform t in Active())
+            {
+                var stretch = t.GetComponent<UIStretch>();
+                var collider = t.GetComponent<Collider>();
+                if (stretch != null && stretch.style == UIStretch.Style.Both && collider != null && collider.enabled && Depth(t) > Depth(go.transform))
+                    go = t.gameObject;
+            }
+            return go;
         }
 
         static int Depth(Transform t)

@@ -47,13 +47,9 @@ public class ak_LevelUpDialog : ak_NGUIDialogState
     public override IEnumerator PopOut(IUIState state, params object[] messages)
     {
         DoodlePlatform.HideFeatureview();
-        // Only a dialog replacing this one deactivates it here; any other state does not run the
-        // base pop-out.
-        if (state is ak_NGUIDialogState)
-        {
-            Active(false);
-            yield return base.PopOut(state, messages);
-        }
+        // Deactivated, then the base pop-out, whatever state it returns to (a dialog or a panel).
+        Active(false);
+        yield return base.PopOut(state, messages);
 
 
     }

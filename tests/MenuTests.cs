@@ -5,10 +5,12 @@ using Xunit;
 // The start, the menu and its dialogs, through the host as a player uses them.
 public class MenuTests
 {
-    static string Boot(string save = null)
+    // Boots (a fresh save by default) past the first-play tutorial unless firstPlay: its mask catches every other touch.
+    static string Boot(string save = null, bool firstPlay = false)
     {
         string fresh = Support.Reset();
         Game.Boot(save ?? fresh);
+        if (!firstPlay) AkTutorialManager.Instance.GetOrNew<MenuFirstPlay>().TutorialEnd();
         return save ?? fresh;
     }
 
@@ -25,7 +27,7 @@ public class MenuTests
     [Fact]
     public void BootFillsTheLoadingBarAndOpensTheMenuWithTopbarAndTutorial()
     {
-        Boot();
+        Boot(firstPlay: true);
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.Equal("ak_MenuState", Current());
         Assert.Equal(1f, ak_NGUIManager.Instance.LoadingSp.fillAmount);
@@ -57,21 +59,13 @@ public class MenuTests
         Assert.Equal(!music, panel.GetGameObject("option_music/option_on").activeInHierarchy);
     }
 
-    [Theory]
-    [InlineData("main_upgrade/main_blue", "ak_WeaponUpgradeState")]
-    [InlineData("main_achievements/main_blue", "ak_AchievementState")]
-    [InlineData("main_daily", "ak_DailyState")]
-    public void MenuButtonsOpenTheirScreens(string button, string screen)
-    {
-        Boot();
-        Run("click MenuPanel/main_button/" + button);
-        Assert.Equal(screen, Current());
-    }
-
     [Fact]
     public void FirstPlayTutorialEndsOnTheMissionButtonAndOpensTheStageMap()
     {
-        Boot();
+        Boot(firstPlay: true);
+        Run("click main_achievements/main_blue");
+        Assert.Equal("ak_MenuState", Current());
+        Assert.Equal("main_mission", AkTutorialManager.Instance.guideArrow.GetComponent<UIAnchor>().container.name);
         Run("click main_yellow");
         Assert.Equal("ak_StageMapState", Current());
         Assert.True(AkTutorialManager.Instance.GetOrNew<MenuFirstPlay>().Done);

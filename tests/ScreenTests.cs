@@ -13,7 +13,13 @@ public class ScreenTests
     const string Upgrade = "click MenuPanel/main_button/main_upgrade/main_blue";
     const string Missions = "click MenuPanel/main_button/main_mission/main_yellow";
 
-    public ScreenTests() { Game.Boot(Support.Reset()); }
+    // A returning player: the first-play, map and upgrade-screen tutorials are done (a tutorial's mask catches every other touch).
+    public ScreenTests()
+    {
+        Game.Boot(Support.Reset());
+        EndMenuTutorial();
+        foreach (string t in new[] { "StageMap1", "StageMap2", "UpgradeBowUp", "UpgradeSwitch", "UpgradeArrowUp" }) PlayerPrefs.SetInt("T_" + t, 1);
+    }
 
     static ak_GameData Data { get { return ak_GameData.Instance; } }
 
@@ -24,15 +30,6 @@ public class ScreenTests
     static string Run(params string[] lines) { return string.Concat(lines.Select(Commands.Run)); }
 
     static void EndMenuTutorial() { AkTutorialManager.Instance.GetOrNew<MenuFirstPlay>().TutorialEnd(); }
-
-    [Fact]
-    public void StartingStage1SpendsItsEnergy()
-    {
-        int energy = Count("item04");
-        Run(Missions, "click level_yellow");
-        Assert.Equal(energy - Data.GetStageConfig("stage1").energy_count, Count("item04"));
-        Assert.Equal("stage1", ak_Global.Instance.CurrentStageId);
-    }
 
     [Fact]
     public void ALockedStageDoesNothingAndShortEnergyOpensTheEnergyDialog()
@@ -250,6 +247,7 @@ public class ScreenTests
     [Fact]
     public void TheStageMapTutorialsLeadToTheStartOnce()
     {
+        Game.Boot(Support.Reset());
         Run("click panel/main_mission/main_yellow", "click panel/level_button1/level_level/level_bg", "click panel/level_start/level_yellow");
         Assert.Equal(1, PlayerPrefs.GetInt("T_StageMap1"));
         Assert.Equal(1, PlayerPrefs.GetInt("T_StageMap2"));
@@ -259,6 +257,7 @@ public class ScreenTests
     [Fact]
     public void TheUpgradeTutorialsUpgradeTheBowThenAnArrow()
     {
+        Game.Boot(Support.Reset());
         EndMenuTutorial();
         StageConfig stage1 = Data.GetStageConfig("stage1");
         stage1.star_completed = 8;

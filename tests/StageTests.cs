@@ -37,7 +37,11 @@ public class StageTests
             Run("click level_button1/level_level/level_bg");
             Run("click level_yellow");
         }
-        else Assert.True(ak_StageMapState.StageStart(config));
+        else
+        {
+            AkTutorialManager.Instance.GetOrNew<MenuFirstPlay>().TutorialEnd();
+            Assert.True(ak_StageMapState.StageStart(config));
+        }
         WaitFor(() => Application.loadedLevelName == "PlayingScene" && M != null && M.WaveManager != null && M.WaveManager.CurrentWaveIndex() == 0
             && (M.IsPlaying() || tutorials && AkTutorialManager.Instance.CurrentTutorial is GameplayDrag));
         return config;
@@ -57,9 +61,9 @@ public class StageTests
         ak_SimpleConctrol.Instance.SetX(yaw);
         ak_SimpleConctrol.Instance.SetY(-Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
         Game.Wait(0.1f);
-        Run("press PlayingPanel/gaming_act");
+        Run("press gaming_act");
         Game.Wait(0.5f);
-        Run("release PlayingPanel/gaming_act");
+        Run("release gaming_act");
         Game.Wait(1.5f);
     }
 
@@ -110,6 +114,7 @@ public class StageTests
         Assert.True(ak_GameData.Instance.GetItemConfig("item01").count > money);
         Run("click tanchuang_yellowbutton");
         Assert.Equal("ak_CompleteState", Screen);
+        Assert.DoesNotContain("tanchuang_yellowbutton", Run("screen"));
         Game.Wait(5f);
         Run("click win_bluebutton");
         WaitFor(() => Application.loadedLevelName == "Main" && Screen == "ak_MenuState");
