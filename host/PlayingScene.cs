@@ -6,8 +6,11 @@ namespace ArcheryHost
     // PlayingScene's objects: the view Prefabs/Scenes/PlayingScene (put in by Scenes.Load), plus what a view can't set.
     public static class PlayingScene
     {
+        static float viewFov; // the main camera's field of view as the scene sets it (no zoom)
+
         public static void Build()
         {
+            viewFov = Camera.main.fieldOfView;
             // The sway curves of the main camera (a view has no curve values): one slow loop per Period.
             var cc = (ak_CameraController)Object.FindObjectOfType(typeof(ak_CameraController));
             cc.CurveX = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 1f), new Keyframe(0.75f, -1f), new Keyframe(1f, 0f));
@@ -22,16 +25,22 @@ namespace ArcheryHost
             if (m == null || m.WaveManager == null) return "";
             var sb = new StringBuilder();
             var hp = m.player.GetComponent<ak_Player>().playerHealth;
-            sb.AppendFormat("stage {0} wave {1}/{2} {3} hp {4}/{5} arrow {6}\n", m.CurrentStageId, m.WaveManager.CurrentWaveIndex() + 1,
-                m.WaveManager.Waves.Length, m.playingState, hp.currentHealth, hp.StartingHealth, m.CurrentArrowType);
             Camera cam = m.GetMainCamera();
+            sb.AppendFormat("stage {0} wave {1}/{2} {3} hp {4}/{5} arrow {6}{7}\n", m.CurrentStageId, m.WaveManager.CurrentWaveIndex() + 1,
+                m.WaveManager.Waves.Length, m.playingState, hp.currentHealth, hp.StartingHealth, m.CurrentArrowType,
+                cam.fieldOfView < viewFov - 0.5f ? string.Format(" zoom {0:0.0}x", viewFov / cam.fieldOfView) : "");
+            GameObject turn = ak_PlayingUIManager.Instance.TurnButton;
+            if (turn != null && turn.activeInHierarchy)
+                sb.Append("turn button " + (turn.GetComponent<UISprite>().color == Color.red ? "red: enemies behind" : "white") + "\n");
             foreach (ak_Enemy e in m.enemies)
                 if (e != null && e.gameObject.activeInHierarchy && !e.IsDead() && e.IsInView())
                 {
-                    // Where its head is from the crosshair: degrees right and up (a drag of dx turns 1.6*dx right, dy looks dy up).
-                    Vector3 h = cam.transform.InverseTransformPoint(e.HeadTrans.position);
-                    sb.AppendFormat("enemy {0} hp {1}/{2} {3:0.0} m, head {4:0.0} deg right {5:0.0} deg up\n", e.SpawnItemConfig.id, e.health.currentHealth,
-                        e.health.StartingHealth, h.magnitude, Mathf.Atan2(h.x, h.z) * Mathf.Rad2Deg, Mathf.Atan2(h.y, new Vector2(h.x, h.z).magnitude) * Mathf.Rad2Deg);
+                    // Where its head (a vehicle's aim point) is from the crosshair: degrees right and up (a drag of dx turns
+                    // 1.6*dx right, dy looks dy up).
+                    Vector3 h = cam.transform.InverseTransformPoint((e.HeadTrans != null ? e.HeadTrans : e.AimPoint).position);
+                    sb.AppendFormat("{0} {1} hp {2}/{3} {4:0.0} m, head {5:0.0} deg right {6:0.0} deg up{7}\n",
+                        e is ak_Vehicle ? "vehicle" : e.SpawnItemConfig.entity_type == "Friend" ? "friend" : "enemy", e.SpawnItemConfig.id, e.health.currentHealth, e.health.StartingHealth, h.magnitude, Mathf.Atan2(h.x, h.z) * Mathf.Rad2Deg,
+                        Mathf.Atan2(h.y, new Vector2(h.x, h.z).magnitude) * Mathf.Rad2Deg, Marks(e));
                 }
             RaycastHit hit;
             string aim = "nothing";
@@ -45,6 +54,15 @@ namespace ArcheryHost
             }
             sb.Append("crosshair: " + aim + "\n");
             return sb.ToString();
+        }
+
+        // The markers over an enemy: VIP, sight cone, and the warning that an ally sees it.
+        static string Marks(ak_Enemy e)
+        {
+            string marks = e.GetComponentInChildren<ak_VipIndicator>() != null ? ", vip" : "";
+            if (e.SightIndicator != null && e.SightIndicator.gameObject.activeInHierarchy) marks += ", sight cone";
+            if (e.WarnIndicator != null && e.WarnIndicator.Find("warnTex1").gameObject.activeInHierarchy) marks += ", seen by an ally";
+            return marks;
         }
     }
 }

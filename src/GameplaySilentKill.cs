@@ -33,7 +33,7 @@ public class GameplaySilentKill:AkTutorial
 		silentTips.GetComponent<UIStretch>().container = SingletonScript<AkTutorialManager>.Instance.panel.gameObject;
 		SingletonScript<Handler>.Instance.HandleDelay ((obj)=>{
 			TutorialEnd();
-		},4f);
+		},4f, true);
 	}
 	
 	protected override void onEnd ()

@@ -506,7 +506,7 @@ public class ak_WaveManager : MonoBehaviour {
 			break;
 		case WaveMode.Snipe:
 			ak_InGameManager.Instance.OnInterlude();
-			Camera.main.GetComponent<ak_TelescopeView>().Zoom(true,false);
+			ak_InGameManager.Instance.GetComponent<ak_TelescopeView>().Zoom(true,false);
 
 			yield return new WaitForSeconds(0.8f);
 
@@ -549,10 +549,14 @@ public class ak_WaveManager : MonoBehaviour {
 		// The index moves forward and wraps from the last spawn point back to 0.
 		facingPointIdx = facingPointIdx == wave.SpawnPoints.Length-1 ? 0 : ++facingPointIdx;
 		playerMoveController.ResetPlayerRotate();
+		// As in findingC, play pauses while the body turns, or the camera controller would keep
+		// setting the old heading each frame.
+		ak_InGameManager.Instance.OnInterlude();
 		IEnumerator ieC = playerMoveController.FixedYTurningC(wave.SpawnPoints[facingPointIdx].transform, 8f);
 		while(ieC.MoveNext()) {
 			yield return ieC.Current;
 		}
+		ak_InGameManager.Instance.SetPlaying();
 		Debug.Log("turn done!" + facingPointIdx);
 	}
 	

@@ -9,13 +9,13 @@ using Object = UnityEngine.Object;
 // A stage from the stage map to its result, through the game's classes and the host's commands.
 public class StageTests
 {
-    static readonly string[] Tutorials = { "GameplayDrag", "GameplayShoot", "GameplayKillOthers", "GameplayRpg", "GameplayExplo", "GameplayExploSelect", "GameplayExploShoot", "GameplayBreathing" };
+    static readonly string[] Tutorials = { "GameplayDrag", "GameplayShoot", "GameplayKillOthers", "GameplayRpg", "GameplayExplo", "GameplayExploSelect", "GameplayExploShoot", "GameplayBreathing", "GameplaySilentKill" };
 
-    static ak_InGameManager M { get { return (ak_InGameManager)Object.FindObjectOfType(typeof(ak_InGameManager)); } }
-    static string Screen { get { return Scenes.CurrentScreen(); } }
-    static string Run(string line) { string r = Commands.Run(line); Assert.False(r.StartsWith("!"), r); return r; }
+    internal static ak_InGameManager M { get { return (ak_InGameManager)Object.FindObjectOfType(typeof(ak_InGameManager)); } }
+    internal static string Screen { get { return Scenes.CurrentScreen(); } }
+    internal static string Run(string line) { string r = Commands.Run(line); Assert.False(r.StartsWith("!"), r); return r; }
 
-    static void WaitFor(Func<bool> done, float max = 30f)
+    internal static void WaitFor(Func<bool> done, float max = 30f)
     {
         for (float t = 0; t < max && !done(); t += 0.1f) Game.Wait(0.1f);
         Assert.True(done());
@@ -24,7 +24,7 @@ public class StageTests
     // Boots a fresh save, clears the stages before id, starts it as the map's start button does, and waits for play.
     static int energy;
 
-    static StageConfig Start(string id, bool tutorials = false)
+    internal static StageConfig Start(string id, bool tutorials = false)
     {
         Game.Boot(Support.Reset());
         energy = ak_GameData.Instance.GetItemConfig("item04").count;
@@ -43,17 +43,17 @@ public class StageTests
             Assert.True(ak_StageMapState.StageStart(config));
         }
         WaitFor(() => Application.loadedLevelName == "PlayingScene" && M != null && M.WaveManager != null && M.WaveManager.CurrentWaveIndex() == 0
-            && (M.IsPlaying() || tutorials && AkTutorialManager.Instance.CurrentTutorial is GameplayDrag));
+            && (M.IsPlaying() || tutorials && AkTutorialManager.Instance.IsRunning()));
         return config;
     }
 
-    static ak_Enemy[] Alive()
+    internal static ak_Enemy[] Alive()
     {
         return M.WaveManager.GetCurrentWaveEnemies().Where(e => e.gameObject.activeInHierarchy && !e.IsDead()).ToArray();
     }
 
     // Turns the view to a point (as a drag does) and shoots with a full draw.
-    static void ShootAt(Vector3 point)
+    internal static void ShootAt(Vector3 point)
     {
         var move = M.player.GetComponent<ak_PlayerMoveController>();
         Vector3 d = point - move.mainCamera.transform.position;
@@ -68,7 +68,7 @@ public class StageTests
     }
 
     // Shoots the heads of the wave's enemies until they are all down.
-    static void ClearWave(int wave)
+    internal static void ClearWave(int wave)
     {
         WaitFor(() => M.WaveManager.CurrentWaveIndex() == wave && M.IsPlaying() && Alive().Length > 0);
         for (int shot = 0; shot < 8 && M.WaveManager.CurrentWaveIndex() == wave && Alive().Length > 0; shot++) ShootAt(Alive()[0].HeadTrans.position);
