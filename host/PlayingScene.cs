@@ -17,8 +17,8 @@ namespace ArcheryHost
             cc.CurveY = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, -1f), new Keyframe(1f, 1f));
         }
 
-        // In a stage: the wave, the player's health and arrow, each enemy in view with its health, and what the
-        // crosshair points at.
+        // In a stage: the wave, the player's health and arrow, the boss bar, close-up and breathing effect, each enemy (with its health)
+        // and item in view, and what the crosshair points at.
         public static string Describe()
         {
             var m = (ak_InGameManager)Object.FindObjectOfType(typeof(ak_InGameManager));
@@ -29,19 +29,29 @@ namespace ArcheryHost
             sb.AppendFormat("stage {0} wave {1}/{2} {3} hp {4}/{5} arrow {6}{7}\n", m.CurrentStageId, m.WaveManager.CurrentWaveIndex() + 1,
                 m.WaveManager.Waves.Length, m.playingState, hp.currentHealth, hp.StartingHealth, m.CurrentArrowType,
                 cam.fieldOfView < viewFov - 0.5f ? string.Format(" zoom {0:0.0}x", viewFov / cam.fieldOfView) : "");
+            GameObject bar = ak_PlayingUIManager.Instance.EliteEnemyHpBar;
+            if (bar.activeInHierarchy) sb.AppendFormat("boss bar {0:0}%\n", bar.GetComponent<ak_UIHpBar>().percent * 100);
+            var closeUp = (ak_CloseUpCamera)Object.FindObjectOfType(typeof(ak_CloseUpCamera));
+            if (closeUp != null && closeUp.gameObject.activeInHierarchy) sb.Append("close-up camera on the boss, main camera off\n");
+            var breathing = (ak_BreathingEffect)Object.FindObjectOfType(typeof(ak_BreathingEffect));
+            if (breathing != null && breathing.transform.GetChild(0).gameObject.activeInHierarchy)
+                sb.AppendFormat("breathing effect on, time scale {0:0.0}\n", Time.timeScale);
             GameObject turn = ak_PlayingUIManager.Instance.TurnButton;
             if (turn != null && turn.activeInHierarchy)
                 sb.Append("turn button " + (turn.GetComponent<UISprite>().color == Color.red ? "red: enemies behind" : "white") + "\n");
             foreach (ak_Enemy e in m.enemies)
                 if (e != null && e.gameObject.activeInHierarchy && !e.IsDead() && e.IsInView())
                 {
-                    // Where its head (a vehicle's aim point) is from the crosshair: degrees right and up (a drag of dx turns
-                    // 1.6*dx right, dy looks dy up).
-                    Vector3 h = cam.transform.InverseTransformPoint((e.HeadTrans != null ? e.HeadTrans : e.AimPoint).position);
-                    sb.AppendFormat("{0} {1} hp {2}/{3} {4:0.0} m, head {5:0.0} deg right {6:0.0} deg up{7}\n",
-                        e is ak_Vehicle ? "vehicle" : e.SpawnItemConfig.entity_type == "Friend" ? "friend" : "enemy", e.SpawnItemConfig.id, e.health.currentHealth, e.health.StartingHealth, h.magnitude, Mathf.Atan2(h.x, h.z) * Mathf.Rad2Deg,
-                        Mathf.Atan2(h.y, new Vector2(h.x, h.z).magnitude) * Mathf.Rad2Deg, Marks(e));
+                    // Where its head (a vehicle's aim point) is from the crosshair.
+                    sb.AppendFormat("{0} {1} hp {2}/{3} {4}{5}\n", e is ak_Vehicle ? "vehicle" : e.SpawnItemConfig.entity_type == "Friend" ? "friend" : "enemy",
+                        e.SpawnItemConfig.id, e.health.currentHealth, e.health.StartingHealth, Where(cam, (e.HeadTrans != null ? e.HeadTrans : e.AimPoint).position, "head "), Marks(e));
                 }
+            foreach (yX.Items.ak_Item item in Object.FindObjectsOfType(typeof(yX.Items.ak_Item)))
+            {
+                Vector3 p = item.transform.TransformPoint(item.GetComponent<BoxCollider>().center), v = cam.WorldToViewportPoint(p);
+                if (item.gameObject.activeInHierarchy && v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1)
+                    sb.AppendFormat("item {0} {1}\n", item.Config.id, Where(cam, p, ""));
+            }
             RaycastHit hit;
             string aim = "nothing";
             if (Physics.Raycast(cam.ScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2)), out hit, Mathf.Infinity))
@@ -56,10 +66,19 @@ namespace ArcheryHost
             return sb.ToString();
         }
 
-        // The markers over an enemy: VIP, sight cone, and the warning that an ally sees it.
+        // How far a point is and where from the crosshair: degrees right and up (a drag of dx turns 1.6*dx right, dy looks dy up).
+        static string Where(Camera cam, Vector3 point, string what)
+        {
+            Vector3 h = cam.transform.InverseTransformPoint(point);
+            return string.Format("{0:0.0} m, {1}{2:0.0} deg right {3:0.0} deg up", h.magnitude, what, Mathf.Atan2(h.x, h.z) * Mathf.Rad2Deg,
+                Mathf.Atan2(h.y, new Vector2(h.x, h.z).magnitude) * Mathf.Rad2Deg);
+        }
+
+        // The markers over an enemy: elite or boss, VIP, sight cone, and the warning that an ally sees it.
         static string Marks(ak_Enemy e)
         {
-            string marks = e.GetComponentInChildren<ak_VipIndicator>() != null ? ", vip" : "";
+            string marks = e.EnemyType != EnemyType.Normal ? ", " + e.EnemyType.ToString().ToLower() : "";
+            marks += e.GetComponentInChildren<ak_VipIndicator>() != null ? ", vip" : "";
             if (e.SightIndicator != null && e.SightIndicator.gameObject.activeInHierarchy) marks += ", sight cone";
             if (e.WarnIndicator != null && e.WarnIndicator.Find("warnTex1").gameObject.activeInHierarchy) marks += ", seen by an ally";
             return marks;

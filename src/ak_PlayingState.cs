@@ -57,11 +57,13 @@ public class ak_PlayingState : ak_NGUIPanelState
 			if (!manager.CanUseSkill() || !skill.Use())
 				return;
 			float duration = 2.8f;
+			ak_BreathingEffect breathing = ak_CameraManager.Instance.EffectCamera.GetComponentInChildren<ak_BreathingEffect>();
 			if (skill.type == SkillType.SlowMotion)
 			{
-				// Breath holding slows the world; drawing and flight keep real time.
+				// Breath holding slows the world and shows the breathing effect; drawing and flight keep real time.
 				duration = 5f;
 				Time.timeScale = 0.3f;
+				breathing.BreathingStart();
 			}
 			else
 			{
@@ -69,6 +71,8 @@ public class ak_PlayingState : ak_NGUIPanelState
 			}
 			SingletonScript<Handler>.Instance.HandleDelay((message) =>
 			{
+				if (skill.type == SkillType.SlowMotion)
+					breathing.BreathingEnd();
 				if (skill.type == SkillType.SlowMotion && manager.IsPlaying())
 					Time.timeScale = 1;
 				skill.SkillEnd();

@@ -287,6 +287,8 @@ public class ak_WaveManager : MonoBehaviour {
 
 		// boss interlude
 		ak_Enemy boss = ak_InGameManager.Instance.GetBoss();
+		// The boss bar shows a living boss and hides otherwise; ak_BossHurt keeps it current.
+		ak_PlayingUIManager.Instance.ShowEliteEnemyHp(boss != null && !boss.IsDead() ? boss : null);
 		if (boss != null && !boss.IsDead()) {
 			ak_InGameManager.Instance.OnInterlude();
 			Camera mainCamera = ak_InGameManager.Instance.GetMainCamera();
