@@ -72,9 +72,11 @@ public class ak_PlayingState : ak_NGUIPanelState
 			SingletonScript<Handler>.Instance.HandleDelay((message) =>
 			{
 				if (skill.type == SkillType.SlowMotion)
+				{
 					breathing.BreathingEnd();
-				if (skill.type == SkillType.SlowMotion && manager.IsPlaying())
-					Time.timeScale = 1;
+					if (manager.IsPlaying())
+						Time.timeScale = 1;
+				}
 				skill.SkillEnd();
 			}, duration, true);
 			break;
