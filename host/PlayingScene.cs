@@ -15,6 +15,9 @@ namespace ArcheryHost
             var cc = (ak_CameraController)Object.FindObjectOfType(typeof(ak_CameraController));
             cc.CurveX = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 1f), new Keyframe(0.75f, -1f), new Keyframe(1f, 0f));
             cc.CurveY = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, -1f), new Keyframe(1f, 1f));
+            // The sidestep's camera height (times its rest height): it dips on the way and is back up at the point.
+            var side = (ak_SidestepMovement)Object.FindObjectOfType(typeof(ak_SidestepMovement));
+            side.CameraCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.7f), new Keyframe(1f, 1f));
         }
 
         // In a stage: the wave, the player's health and arrow, each enemy in view with its health, and what the
@@ -29,6 +32,16 @@ namespace ArcheryHost
             sb.AppendFormat("stage {0} wave {1}/{2} {3} hp {4}/{5} arrow {6}{7}\n", m.CurrentStageId, m.WaveManager.CurrentWaveIndex() + 1,
                 m.WaveManager.Waves.Length, m.playingState, hp.currentHealth, hp.StartingHealth, m.CurrentArrowType,
                 cam.fieldOfView < viewFov - 0.5f ? string.Format(" zoom {0:0.0}x", viewFov / cam.fieldOfView) : "");
+            // The defend skill at work, and how far it took the player from the wave's spot.
+            var move = m.player.GetComponent<ak_PlayerMoveController>();
+            string doing = m.player.GetComponent<ak_Player>().IsDefending() ? "crouch" : move.Dodging ? "sidestep" : move.IsMoving() ? "move" : null;
+            if (doing != null) sb.Append("you " + doing + "\n");
+            Vector3 off = m.player.transform.position - m.WaveManager.GetCurrentWave().ActionPosition.position;
+            off.y = 0f;
+            if (off.magnitude > 0.5f && !move.IsMoving())
+                sb.AppendFormat("you are {0:0.0} m {1} of the wave's spot\n", off.magnitude, Vector3.Dot(off, cam.transform.right) > 0 ? "right" : "left");
+            foreach (ak_Grenade g in Object.FindObjectsOfType(typeof(ak_Grenade)))
+                sb.AppendFormat("grenade in flight {0:0.0} m from you\n", Vector3.Distance(g.transform.position, m.player.transform.position));
             GameObject turn = ak_PlayingUIManager.Instance.TurnButton;
             if (turn != null && turn.activeInHierarchy)
                 sb.Append("turn button " + (turn.GetComponent<UISprite>().color == Color.red ? "red: enemies behind" : "white") + "\n");
@@ -62,6 +75,10 @@ namespace ArcheryHost
             string marks = e.GetComponentInChildren<ak_VipIndicator>() != null ? ", vip" : "";
             if (e.SightIndicator != null && e.SightIndicator.gameObject.activeInHierarchy) marks += ", sight cone";
             if (e.WarnIndicator != null && e.WarnIndicator.Find("warnTex1").gameObject.activeInHierarchy) marks += ", seen by an ally";
+            // The archer between hops: aiming and shooting at the player (its bow not ready again yet), or running to a point.
+            var archer = e.GetComponent<ak_ArcherController>();
+            if (archer != null && archer.weapon != null && !archer.weapon.IsReady) marks += ", shooting";
+            else if (archer != null && archer.nav.remainingDistance > archer.nav.stoppingDistance) marks += ", running";
             return marks;
         }
     }
