@@ -211,7 +211,8 @@ public class ak_Character : ak_BaseGameEntity
     /// </summary>
     public void ShowCritical(bool show, bool isHeadshot = false)
     {
-        if (criticalHeadshotTex == null)
+        // An enemy without AI is switched off at once by the hit that kills it, and has no marker to show then.
+        if (criticalHeadshotTex == null || !gameObject.active)
             return;
         // This assumes the critical prefab carries an ak_CriticalEffect component.
         criticalHeadshotTex.GetComponent<ak_CriticalEffect>().Show(show, isHeadshot);

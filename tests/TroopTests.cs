@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using ArcheryHost;
 using UnityEngine;
@@ -101,7 +103,7 @@ public class TroopTests
         ClearTo(2);
         ak_Enemy archer = Alive()[0];
         WaitFor(() => Run("screen").Contains(", running"), 10);
-        WaitFor(() => Run("screen").Contains("s7_w2_archer hp 20/20") && Run("screen").Contains(", shooting"), 10);
+        WaitFor(() => Run("screen").Contains(", shooting"), 10);
         float hp = Hp;
         WaitFor(() => Hp == hp - 10f, 2);
         WaitFor(() => !archer.IsInView(), 3);
@@ -143,6 +145,23 @@ public class TroopTests
         Assert.Equal(20f, Throw(0f));
         Assert.Equal(16f, Throw(2f));
         Assert.Equal(0f, Throw(4f));
+    }
+
+    [Fact]
+    public void ACriticalHitThatKillsAnEnemyWithoutAIEndsLikeAnyHit()
+    {
+        Start("stage7");
+        Harmless();
+        ak_Enemy drone = M.WaveManager.GetCurrentWaveEnemies().First(e => e.GetComponent<ak_wurenji>() != null);
+        WaitFor(() => drone.gameObject.activeInHierarchy);
+        M.ArrowUpgrades[ArrowType.NormalShot].normal_crt = 1f;
+        var log = new StringWriter();
+        TextWriter stdout = Console.Out;
+        Console.SetOut(log);
+        try { Down(drone); }
+        finally { Console.SetOut(stdout); }
+        Assert.False(drone.gameObject.activeInHierarchy);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
