@@ -18,11 +18,6 @@ public class FortressTests
         });
     }
 
-    static ak_Enemy Enemy(string id)
-    {
-        return M.enemies.First(e => e.SpawnItemConfig.id == id);
-    }
-
     static ak_OilDrum Drum()
     {
         return M.WaveManager.Waves[3].ItemManager.Items[0].GetComponent<ak_OilDrum>();

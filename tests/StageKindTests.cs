@@ -8,11 +8,6 @@ using static StageTests;
 // The kinds of play of stages 4-6: silent kill, snipe, two fronts, a vehicle, friends to protect and a VIP.
 public class StageKindTests
 {
-    static ak_Enemy Enemy(string id)
-    {
-        return M.enemies.First(e => e.SpawnItemConfig.id == id);
-    }
-
     static float AngleFromView(Vector3 point)
     {
         Transform cam = M.GetMainCamera().transform;

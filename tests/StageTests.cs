@@ -47,6 +47,12 @@ public class StageTests
         return config;
     }
 
+    // A stage's enemy (or friend) by its SpawnItemConfig id.
+    internal static ak_Enemy Enemy(string id)
+    {
+        return M.enemies.First(e => e.SpawnItemConfig.id == id);
+    }
+
     internal static ak_Enemy[] Alive()
     {
         return M.WaveManager.GetCurrentWaveEnemies().Where(e => e.gameObject.activeInHierarchy && !e.IsDead()).ToArray();
