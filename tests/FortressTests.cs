@@ -1,4 +1,3 @@
-using System.Linq;
 using ArcheryHost;
 using UnityEngine;
 using Xunit;
