@@ -45,7 +45,7 @@ namespace ArcheryHost
             GameObject bar = ak_PlayingUIManager.Instance.EliteEnemyHpBar;
             if (bar.activeInHierarchy) sb.AppendFormat("boss bar {0:0}%\n", bar.GetComponent<ak_UIHpBar>().percent * 100);
             var closeUp = (ak_CloseUpCamera)Object.FindObjectOfType(typeof(ak_CloseUpCamera));
-            if (closeUp != null && closeUp.gameObject.activeInHierarchy) sb.Append("close-up camera on the boss, main camera off\n");
+            if (closeUp != null) sb.Append("close-up camera on the boss, main camera off\n");
             var breathing = (ak_BreathingEffect)Object.FindObjectOfType(typeof(ak_BreathingEffect));
             if (breathing != null && breathing.transform.GetChild(0).gameObject.activeInHierarchy)
                 sb.AppendFormat("breathing effect on, time scale {0:0.0}\n", Time.timeScale);
@@ -62,7 +62,7 @@ namespace ArcheryHost
             foreach (yX.Items.ak_Item item in Object.FindObjectsOfType(typeof(yX.Items.ak_Item)))
             {
                 Vector3 p = item.transform.TransformPoint(item.GetComponent<BoxCollider>().center), v = cam.WorldToViewportPoint(p);
-                if (item.gameObject.activeInHierarchy && v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1)
+                if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1)
                     sb.AppendFormat("item {0} {1}\n", item.Config.id, Where(cam, p, ""));
             }
             RaycastHit hit;
