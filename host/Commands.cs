@@ -122,7 +122,7 @@ namespace ArcheryHost
             }
             var sprites = ui.Where(t => Shown(t.GetComponent<UISprite>())).ToList();
             var buttons = ui.Where(t => t.GetComponent<Collider>() != null && t.GetComponent<Collider>().enabled).ToList();
-            sb.AppendLine("  sprites: " + string.Join(" ", sprites.Select(t => Name(t, sprites) + Fill(t.GetComponent<UISprite>()))));
+            sb.AppendLine("  sprites: " + string.Join(" ", sprites.Select(t => Name(t, sprites) + Picture(t) + Fill(t.GetComponent<UISprite>()))));
             sb.AppendLine("  buttons: " + string.Join(" ", buttons.Select(t => Name(t, buttons))));
             var arrow = ui.FirstOrDefault(t => t.name == "guideArrow" && t.parent.parent.name.StartsWith("TutorialPanel"));
             if (arrow != null && arrow.GetComponent<UIAnchor>().container != null)
@@ -135,6 +135,13 @@ namespace ArcheryHost
         static string Name(Transform t, List<Transform> among)
         {
             return among.Count(o => o.name == t.name) > 1 ? t.parent.name + "/" + t.name : t.name;
+        }
+
+        // The sprite's picture where one is set (a map card's stage picture, a star got or not).
+        static string Picture(Transform t)
+        {
+            string name = t.GetComponent<UISprite>().spriteName;
+            return string.IsNullOrEmpty(name) ? "" : "=" + name;
         }
 
         static string Fill(UISprite s)

@@ -36,7 +36,7 @@ namespace ArcheryHost
             var move = m.player.GetComponent<ak_PlayerMoveController>();
             string doing = m.player.GetComponent<ak_Player>().IsDefending() ? "crouch" : move.Dodging ? "sidestep" : move.IsMoving() ? "move" : null;
             if (doing != null) sb.Append("you " + doing + "\n");
-            Vector3 off = m.player.transform.position - m.WaveManager.GetCurrentWave().ActionPosition.position;
+            Vector3 off = m.WaveManager.CurrentWaveIndex() < 0 ? Vector3.zero : m.player.transform.position - m.WaveManager.GetCurrentWave().ActionPosition.position;
             off.y = 0f;
             if (off.magnitude > 0.5f && !move.IsMoving())
                 sb.AppendFormat("you are {0:0.0} m {1} of the wave's spot\n", off.magnitude, Vector3.Dot(off, cam.transform.right) > 0 ? "right" : "left");

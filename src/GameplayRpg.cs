@@ -67,4 +67,10 @@ public class GameplayRpg:AkTutorial
 			break;
 		}
 	}
+
+	public override ITutorial NextTutorial
+	{
+		get { return SingletonScript<AkTutorialManager>.Instance.GetOrNew<GameplayKillRpg>() ; }
+		set { nextTutorial = value; }
+	}
 }

@@ -26,7 +26,10 @@ public class ak_BreathingEffectCamera : MonoBehaviour
   /// </summary>
   private void LateUpdate()
   {
-    // Matches the main camera's field of view each frame so the overlay lines up when zooming.
+    // Matches the main camera's field of view each frame so the overlay lines up when zooming. The
+    // last-shot and close-up cameras switch the main camera off, as ak_EffectCamera allows for.
+    if (Camera.main == null)
+      return;
     this._camera.fov = Camera.main.fov;
   }
 }

@@ -52,6 +52,21 @@ public class ScreenTests
         Assert.Contains("lock_tip: UNLOCK UNTILL CHAPTER 1", screen);
     }
 
+    [Fact]
+    public void EachStageCardShowsThePictureOfItsBlock()
+    {
+        foreach (StageConfig stage in Data.GetStages().Take(2))
+        {
+            stage.star_completed = 8;
+            Data.Update(stage);
+        }
+        string screen = Run(Missions, "wait 1", "screen");
+        Assert.Contains("level_chapter99: CHAPTER2", screen);
+        // Stages 3-8 are on scene-g4, g5, g1, g4, g2, g5: the open card shows its picture, the locked ones their lock picture.
+        Assert.Contains(" level_pic=level_pic5 ", screen);
+        Assert.Contains(string.Concat(new[] { 8, 2, 6, 4, 8 }.Select(n => " level_levellock/level_pic2=level_pic" + n)), screen);
+    }
+
     static void OpenWarningOnStage2()
     {
         StageConfig stage1 = Data.GetStageConfig("stage1");

@@ -58,6 +58,7 @@ public class StageKindTests
         ak_Enemy first = Enemy("s5_w0_a"), next = Enemy("s5_w0_b");
         WaitFor(() => M.IsPlaying() && AngleFromView(first.transform.position) < 4f, 5);
         Assert.True(M.GetMainCamera().fieldOfView < 30f);
+        Assert.Equal(M.GetMainCamera().fieldOfView, ak_CameraManager.Instance.EffectCamera.fieldOfView);
         Assert.Contains("zoom 2.5x", Run("screen"));
         ShootAt(first.HeadTrans.position);
         Assert.True(first.IsDead());

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 // A stage from the stage map to its result, through the game's classes and the host's commands.
 public class StageTests
 {
-    static readonly string[] Tutorials = { "GameplayDrag", "GameplayShoot", "GameplayKillOthers", "GameplayRpg", "GameplayExplo", "GameplayExploSelect", "GameplayExploShoot", "GameplayBreathing", "GameplaySilentKill" };
+    static readonly string[] Tutorials = { "GameplayDrag", "GameplayShoot", "GameplayKillOthers", "GameplayRpg", "GameplayKillRpg", "GameplayExplo", "GameplayExploSelect", "GameplayExploShoot", "GameplayBreathing", "GameplaySilentKill" };
 
     internal static ak_InGameManager M { get { return (ak_InGameManager)Object.FindObjectOfType(typeof(ak_InGameManager)); } }
     internal static string Screen { get { return Scenes.CurrentScreen(); } }
@@ -158,6 +158,24 @@ public class StageTests
     }
 
     [Fact]
+    public void TheSplitArrowHitsWithItsOwnUpgradeAndItsLastKillHasNoSlowMotion()
+    {
+        Start("stage2");
+        WaitFor(() => Alive().Length == 3);
+        Alive()[0].TakeDamage(100f);
+        Alive()[0].TakeDamage(100f);
+        Run("click gaming_di2");
+        Run("click gaming_di2");
+        Assert.Equal(ArrowType.SplitShot, M.CurrentArrowType);
+        ak_Enemy last = Alive()[0];
+        ShootAt(last.HeadTrans.position);
+        Assert.Equal(20f - 2 * ak_GameData.Instance.GetArrowUpgrade(ArrowType.SplitShot).arrow_atk * M.BowUpgrade.base_atk, last.health.currentHealth, 3);
+        ShootAt(last.HeadTrans.position);
+        Assert.True(last.IsDead());
+        Assert.Equal(ak_PlayingStateEnum.Completed, M.playingState);
+    }
+
+    [Fact]
     public void DefendCrouchesAndNoDamageGetsThrough()
     {
         Start("stage1");
@@ -185,7 +203,9 @@ public class StageTests
         Run("click gaming_pause");
         Run("click pause_yellowbutton");
         Assert.Equal(energy - 2, ak_GameData.Instance.GetItemConfig("item04").count);
-        WaitFor(() => Application.loadedLevelName == "PlayingScene" && M != null && M.IsPlaying());
+        WaitFor(() => Application.loadedLevelName == "PlayingScene" && M != null && M.WaveManager != null);
+        Assert.Contains("wave 0/3 Waiting", Run("screen"));
+        WaitFor(() => M.IsPlaying());
         Run("click gaming_pause");
         Run("click pause_bluebutton");
         WaitFor(() => Application.loadedLevelName == "Main" && Screen == "ak_MenuState");
@@ -229,6 +249,17 @@ public class StageTests
         WaitFor(() => AkTutorialManager.Instance.CurrentTutorial is GameplayKillOthers);
         WaitFor(() => AkTutorialManager.Instance.CurrentTutorial == null, 10);
         Assert.Equal(1, PlayerPrefs.GetInt("T_GameplayShoot"));
+        ClearWave(0);
+        ClearWave(1);
+        WaitFor(() => AkTutorialManager.Instance.CurrentTutorial is GameplayRpg && !M.IsPlaying(), 5);
+        Run("click gaming_ack_icon");
+        Assert.IsType<GameplayKillRpg>(AkTutorialManager.Instance.CurrentTutorial);
+        Assert.DoesNotContain("Now kill the enemy", Run("screen"));
+        Game.Wait(1.6f);
+        Assert.Contains("guideDialog/text: Now kill the enemy to clear the mission", Run("screen"));
+        Game.Wait(3f);
+        Assert.Null(AkTutorialManager.Instance.CurrentTutorial);
+        Assert.DoesNotContain("Now kill the enemy", Run("screen"));
         Run("click gaming_pause");
         Run("click pause_yellowbutton");
         WaitFor(() => Application.loadedLevelName == "PlayingScene" && M != null && M.IsPlaying());
