@@ -169,7 +169,7 @@ public class StageTests
         Assert.Equal(ArrowType.SplitShot, M.CurrentArrowType);
         ak_Enemy last = Alive()[0];
         ShootAt(last.HeadTrans.position);
-        Assert.Equal(20f - 2 * ak_GameData.Instance.GetArrowUpgrade(ArrowType.SplitShot).arrow_atk * M.BowUpgrade.base_atk, last.health.currentHealth, 3);
+        Assert.Equal(last.health.StartingHealth - 2 * ak_GameData.Instance.GetArrowUpgrade(ArrowType.SplitShot).arrow_atk * M.BowUpgrade.base_atk, last.health.currentHealth, 3);
         ShootAt(last.HeadTrans.position);
         Assert.True(last.IsDead());
         Assert.Equal(ak_PlayingStateEnum.Completed, M.playingState);
