@@ -111,9 +111,8 @@ namespace jalriNor.Unity.Scenes
             Action<float> onProgress = null,
             Action onFinish = null)
         {
-            // With a loading scene, isLoading becomes false after the first load and true again
-            // only once the second coroutine begins, so IsLoading briefly returns false between
-            // the two loads.
+            // With a loading scene, isLoading stays true from the start of the loading scene's
+            // load to the end of the target scene's load.
             isLoading = true;
 
             try
@@ -204,8 +203,12 @@ namespace jalriNor.Unity.Scenes
                 Logger.E(e);
             }
 
-            // Set last, so isLoading is still true while onFinish runs.
-            isLoading = false;
+            // Set last, so isLoading is still true while onFinish runs; only the target scene's
+            // load clears it, since the loading scene's onFinish has already begun that load.
+            if (targetLevelName == targetSceneName)
+            {
+                isLoading = false;
+            }
         }
     }
 }
