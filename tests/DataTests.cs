@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using jalriNor.Excel;
 using jalriNor.Unity;
@@ -142,6 +143,13 @@ public class DataTests
         game.AddHitShootCount();
         Assert.Equal(8 | 1 | 2 | 4, stage.CalcStarNumber());
         Assert.Equal(3, StageConfig.CalcStarCount(stage.CalcStarNumber()));
+        // A fractional threshold reads the same on a device whose decimal separator is a comma.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        data.GetStarCond("sc_headshot").number = "0.5";
+        int stars = stage.CalcStarNumber();
+        CultureInfo.CurrentCulture = culture;
+        Assert.Equal(8 | 1 | 2 | 4, stars);
     }
 
     [Fact]

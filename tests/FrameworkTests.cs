@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using jalriNor.Async;
+using jalriNor.Cs;
+using jalriNor.Cs.Delegates;
 using jalriNor.Cs.Expressions;
 using jalriNor.Legion.Routers;
 using jalriNor.Legion.Routers.Common;
@@ -60,12 +62,14 @@ public class FrameworkTests
         var log = new List<string>();
         var progress = new List<float>();
         Object.DontDestroyOnLoad(Handler.Instance.gameObject);
-        DoodleLegion.Instance.SceneRegister(() => log.Add("start " + Application.loadedLevelName), progress.Add, () => log.Add("finish " + Application.loadedLevelName));
+        var loading = new List<bool>();
+        DoodleLegion.Instance.SceneRegister(() => log.Add("start " + Application.loadedLevelName), p => { progress.Add(p); loading.Add(DoodleLegion.Instance.SceneIsLoading()); }, () => log.Add("finish " + Application.loadedLevelName));
         DoodleLegion.Instance.SceneLoadAsync("Main", "LoadingScene", new MainSceneParam("upgrade"));
         Assert.True(DoodleLegion.Instance.SceneIsLoading());
         Player.Run(10f);
         Assert.Equal(new[] { "start LoadingScene", "finish Main" }, log);
         Assert.Equal(Enumerable.Range(1, 100).Select(i => i / 100f), progress);
+        Assert.DoesNotContain(false, loading);
         Assert.False(DoodleLegion.Instance.SceneIsLoading());
         Assert.Equal("upgrade", DoodleLegion.Instance.SceneGetSceneParam<MainSceneParam>("Main").NextState);
     }
@@ -132,7 +136,9 @@ public class FrameworkTests
         Assert.Throws<InvalidCastException>(() => new Expr("a=5", vars));
         Assert.Throws<ArgumentException>(() => new Expr("a!=5", vars));
         Assert.Throws<InvalidOperationException>(() => new Expr("a>=1.5", vars));
-        Assert.False(new Expr("a-1>=0", vars).Value());
+        Assert.True(new Expr("a-1>=4", vars).Value());
+        Assert.True(new Expr("a - 5 == 0", vars).Value());
+        Assert.Equal(new[] { "\"x y\"" }, new Expr("\"x y\" == 1", vars).Names);
     }
 
     class TwoWaits : AbsCustomCoroutine
@@ -184,6 +190,32 @@ public class FrameworkTests
         public override string Key() { return "Dialog"; }
         public override void Prepare() { }
         public override void Reset(IUIState state, params object[] messages) { }
+    }
+
+    [Fact]
+    public void DeepCloneCopiesTheRuntimeType()
+    {
+        var panel = new Panel();
+        Assert.Same(panel.log, ((Panel)ClassHelper.DeepClone<AbsPanelState>(panel)).log);
+    }
+
+    class Clicker : System.ComponentModel.Component
+    {
+        static readonly object EventClick = new object();
+        public event EventHandler Click { add { Events.AddHandler(EventClick, value); } remove { Events.RemoveHandler(EventClick, value); } }
+    }
+
+    class BigClicker : Clicker { }
+
+    [Fact]
+    public void RemoveEventTakesOutTheHandlersUnderTheKeyField()
+    {
+        Clicker clicker = new Clicker(), big = new BigClicker();
+        foreach (Clicker c in new[] { clicker, big }) { c.Click += delegate { }; c.Click += (o, e) => { }; }
+        DelegateExtensions.RemoveEvent(clicker, "EventClick");
+        DelegateExtensions.RemoveEvent((BigClicker)big, "EventClick");
+        Assert.Null(DelegateExtensions.GetObjectEventList(clicker, "EventClick"));
+        Assert.Null(DelegateExtensions.GetObjectEventList(big, "EventClick"));
     }
 
     [Fact]

@@ -175,11 +175,11 @@ namespace jalriNor.Cs
         /// <returns></returns>
         public static T DeepClone<T>(T t)
         {
-            // Copies every instance field value into a new T made by its parameterless
-            // constructor. Objects referenced by fields end up shared with the source, not
-            // duplicated.
+            // Copies every instance field value into a new object of t's runtime type made by its
+            // parameterless constructor, boxed so that a struct takes the values too. Objects
+            // referenced by fields end up shared with the source, not duplicated.
             FieldInfo[] fis = t.GetType().GetFields(BindingFlags.Default | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            T result = Activator.CreateInstance<T>();
+            object result = Activator.CreateInstance(t.GetType());
 
             for (int i = 0; i < fis.Length; i++)
             {
@@ -188,7 +188,7 @@ namespace jalriNor.Cs
                 object value = fi.GetValue(t);
                 fi.SetValue(result, value);
             }
-            return result;
+            return (T)result;
         }
     }
 }

@@ -94,7 +94,7 @@ namespace jalriNor.Excel
 
                 string condition = current.decision;
                 float condVal = current.GetStarTargetValue();
-                float target = float.Parse(current.number);
+                float target = float.Parse(current.number, System.Globalization.CultureInfo.InvariantCulture);
 
                 if (ak_OperatorHelper.PaserOperator(condition, condVal, target))
                 {

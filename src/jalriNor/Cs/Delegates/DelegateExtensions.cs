@@ -30,9 +30,13 @@ namespace jalriNor.Cs.Delegates
             {
                 return;
             }
+            // eventName names the key field, not the event, so the handlers are taken out of the
+            // handler list under the key they were found with.
+            EventHandlerList eventHandlerList = (EventHandlerList)t.GetType().GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t, null);
+            object key = GetEventKeyField(t, eventName).GetValue(t);
             foreach (Delegate method in delagetes)
             {
-                typeof(T).GetEvent(eventName).RemoveEventHandler(t, method);
+                eventHandlerList.RemoveHandler(key, method);
             }
         }
 
@@ -52,9 +56,9 @@ namespace jalriNor.Cs.Delegates
                 if (obj != null && obj is EventHandlerList)
                 {
                     EventHandlerList eventHandlerList = (EventHandlerList)obj;
-                    // eventName must name a non-public static field declared on T, and that
-                    // field's value is the key into the handler list.
-                    FieldInfo field = typeof(T).GetField(eventName, BindingFlags.NonPublic | BindingFlags.Static);
+                    // eventName must name a non-public static field declared on t's type or a base
+                    // type, and that field's value is the key into the handler list.
+                    FieldInfo field = GetEventKeyField(t, eventName);
                     if (field == null)
                     {
                         return null;
@@ -69,5 +73,16 @@ namespace jalriNor.Cs.Delegates
             }
             return null;
         }       
+
+        private static FieldInfo GetEventKeyField<T>(T t, string eventName)
+        {
+            // Private static fields are not inherited, so each type up the chain is searched.
+            FieldInfo field = null;
+            for (Type type = t.GetType(); field == null && type != null; type = type.BaseType)
+            {
+                field = type.GetField(eventName, BindingFlags.NonPublic | BindingFlags.Static);
+            }
+            return field;
+        }
     }
 }

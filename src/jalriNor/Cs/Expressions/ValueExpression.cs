@@ -55,9 +55,8 @@ namespace jalriNor.Cs.Expressions
 
         public AbsValueExpression(string expressionStr)
         {
-            // All spaces are removed up front, so "a b" is read as the single operand "ab". A null
-            // string throws here.
-            this.expressionStr = expressionStr.Replace(" ", string.Empty);
+            // Spaces are kept: Parse skips those between tokens, and a quoted string keeps its own.
+            this.expressionStr = expressionStr;
         }
 
         public virtual Expression Parse(string str)
@@ -82,8 +81,9 @@ namespace jalriNor.Cs.Expressions
                         char next = (char)peek;
 
                         // This test runs before the operator test, so a '-' seen here starts an
-                        // operand token such as "-5".
-                        if (IsOperand(next))
+                        // operand token such as "-5", unless an operand comes just before it: then
+                        // it is a subtraction.
+                        if (IsOperand(next) && !(next == '-' && expressionStack.Count > operatorStack.Count(op => op != "(")))
                         {
                             expressionStack.Push(ReadOperand(reader));
                         }
@@ -195,8 +195,8 @@ namespace jalriNor.Cs.Expressions
                 char next = (char)peek;
 
                 // A token continues over letters, digits, '.', '_', '[', ']' and '"', so "x.y[0]"
-                // is read as one operand.
-                if (char.IsLetterOrDigit(next) || next == '.' || next == '_' || next == '[' || next == ']' || next == '\"')
+                // is read as one operand; inside an open quote it continues over any character.
+                if (char.IsLetterOrDigit(next) || next == '.' || next == '_' || next == '[' || next == ']' || next == '\"' || operand.Count(c => c == '\"') % 2 == 1)
                 {
                     reader.Read();
 
