@@ -138,7 +138,7 @@ public class Handler : SingletonScript<Handler>
         }
 
         // A null action still waits out the full delay. Exceptions thrown by the action are caught
-        // here, so they do not end this coroutine.
+        // and logged here, so they do not end this coroutine.
         if (action != null)
         {
             try
@@ -147,7 +147,7 @@ public class Handler : SingletonScript<Handler>
             }
             catch (Exception e)
             {
-                e.ToString();
+                Debug.LogException(e);
             }
         }
     }
@@ -235,10 +235,15 @@ public class Handler : SingletonScript<Handler>
     void Update()
     {
         // Count is re-read on every pass, so actions added during the loop run in this same frame.
-        // A removal shifts the later entries down by one index.
+        // An action that takes itself out shifts the next one onto its index, which is run next.
         for (int i = 0; i < updateActions.Count; i++)
         {
-            updateActions[i]();
+            Action action = updateActions[i];
+            action();
+            if (i < updateActions.Count && updateActions[i] != action)
+            {
+                i--;
+            }
         }
     }
 

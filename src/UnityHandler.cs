@@ -100,6 +100,7 @@ public class UnityHandler : MonoBehaviour
         onPurchaseSuccess = null;
         onGetServerTime = null;
         onClaim = null;
+        onPickPhoto = null;
     }
 
     public static Message GetMessage(string message)

@@ -100,7 +100,7 @@ namespace jalriNor.Legion.Routers
             IAction action = GetAction(actionName);
             if (action != null)
             {
-                ((IAction_Void_0)action).Act(actionName);
+                ((IAction_Void_0)action).Act();
             }
         }
 
