@@ -33,14 +33,19 @@ public class ak_AIEventsAgent : MonoBehaviour
 	[HideInInspector]
 	public bool ChangeStateDirty;
 	/// <summary>
+	/// The points of the side attack patrol now running, null when none runs; a patrol whose list
+	/// is no longer this one ends.
+	/// </summary>
+	List<Vector3> sideAttackPoints;
+	/// <summary>
 	/// Shared by every agent and never reset per enemy, so waypoint names keep counting across all
 	/// loaded enemies until ResetWayPointId is called.
 	/// </summary>
 	private static int wayPointId = 0;
 	
 	/// <summary>
-	/// Sub-agents built by generateEvent sit on a child object with no entity, so the AI is taken
-	/// from the parent transform in that case.
+	/// Sub-agents built by generateEvent sit on a child object with no entity, so the entity and
+	/// the AI are taken from the parent transform in that case.
 	/// </summary>
 	protected virtual void Awake() 
 	{
@@ -53,6 +58,7 @@ public class ak_AIEventsAgent : MonoBehaviour
 		}
 		else
 		{
+			entity = transform.parent.GetComponent<ak_BaseGameEntity>();
 			triggeredAI = transform.parent.GetComponent<ak_TriggeredAI>();
 		}
 	}
@@ -81,6 +87,7 @@ public class ak_AIEventsAgent : MonoBehaviour
 			}
 		}
 		StopCoroutine("eventsLoop");
+		sideAttackPoints = null;
 		if (triggeredAI != null) 
 			triggeredAI.StopNavigation();
 		finished = true;
@@ -175,22 +182,24 @@ public class ak_AIEventsAgent : MonoBehaviour
 			triggeredAI.ResetState(CharacterStateEnum.Attack);
 			yield return new WaitForSeconds(entityEvent.Duration);
 		} break;
-		// Starts a separate coroutine that is not tracked or waited on, so this event ends at once
-		// and the patrol between the current position and 3 units to the left keeps going until
-		// the entity dies.
+		// Starts a separate coroutine that is not waited on, so this event ends at once and the
+		// patrol between the current position and 3 units to the left keeps going until the
+		// entity dies or StopEventsLoop runs; a pass that finds it running starts no other.
 		case EntityEventType.LeftSideAttackLoop:
 		{
 			triggeredAI.LookAtPlayer();
 			var startPoint = transform.position;
 			var targetPoint = startPoint - 3f*transform.right;
-			StartCoroutine(multiPointLoopAttack(new List<Vector3>{startPoint,targetPoint},3f));
+			if (sideAttackPoints == null)
+				StartCoroutine(multiPointLoopAttack(sideAttackPoints = new List<Vector3>{startPoint,targetPoint},3f));
 		} break;
 		case EntityEventType.RightSideAttackLoop:
 		{
 			triggeredAI.LookAtPlayer();
 			var startPoint = transform.position;
 			var targetPoint = startPoint + 3f*transform.right;
-			StartCoroutine(multiPointLoopAttack(new List<Vector3>{startPoint,targetPoint},3f));
+			if (sideAttackPoints == null)
+				StartCoroutine(multiPointLoopAttack(sideAttackPoints = new List<Vector3>{startPoint,targetPoint},3f));
 		} break;
 		case EntityEventType.Defend: 
 		{
@@ -239,7 +248,7 @@ public class ak_AIEventsAgent : MonoBehaviour
 		if(triggeredAI != null && !entity.IsDead())
 		{
 			int index = 0;
-			while(!entity.IsDead())
+			while(!entity.IsDead() && list == sideAttackPoints)
 			{
 				changeAIState(CharacterStateEnum.Attack);
 				yield return new WaitForSeconds(attackTime);
@@ -247,12 +256,12 @@ public class ak_AIEventsAgent : MonoBehaviour
 				index = index == list.Count-1 ? 0 : ++index;
 				var target = list[index];
 				
-				if(triggeredAI != null && !entity.IsDead())
+				if(triggeredAI != null && !entity.IsDead() && list == sideAttackPoints)
 				{
 					changeAIState(CharacterStateEnum.Move);
 					triggeredAI.SetMoveTarget(target, false);
 					yield return null;
-					while(!triggeredAI.ReachedGoal() && !entity.IsDead())
+					while(!triggeredAI.ReachedGoal() && !entity.IsDead() && list == sideAttackPoints)
 					{
 						yield return null;
 					}
@@ -480,7 +489,8 @@ public class ak_AIEventsAgent : MonoBehaviour
 	
 	/// <summary>
 	/// Each move target in the data becomes a new GameObject, so waypoint positions are fixed in
-	/// world space when loaded. A SubEvents entry must carry "subevents" and "is_loop" keys.
+	/// world space when loaded. A SubEvents entry with "subevents" (and then "is_loop") gets a
+	/// sub-agent; one exported without a sub-agent has neither key and gets none.
 	/// </summary>
 	public static ak_EntityEvent generateEvent(JsonData data, int index, Transform owner, Transform spawnPoint)
 	{
@@ -497,12 +507,12 @@ public class ak_AIEventsAgent : MonoBehaviour
 			e.MoveTarget = wp.transform;
 		}
 		
-		if (e.Type == EntityEventType.SubEvents) {
+		if (e.Type == EntityEventType.SubEvents && data.Keys.Contains("subevents")) {
 			// The sub-agent is a child of the owner with no entity of its own, so its Awake picks
-			// up the AI from the parent.
-			GameObject subObj = new GameObject("subAgent" + index, typeof(ak_AIEventsAgent));
+			// up the entity and the AI from the parent; it is added once the parent is set.
+			GameObject subObj = new GameObject("subAgent" + index);
 			subObj.transform.parent = owner;
-			ak_AIEventsAgent eventAgent = subObj.GetComponent<ak_AIEventsAgent>();
+			ak_AIEventsAgent eventAgent = subObj.AddComponent<ak_AIEventsAgent>();
 			e.SubAgent = eventAgent;
 			eventAgent.triggeredAI = owner.GetComponent<ak_TriggeredAI>();
 			eventAgent.Events = new ak_EntityEvent[data["subevents"].Count];

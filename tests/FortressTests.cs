@@ -1,4 +1,5 @@
 using ArcheryHost;
+using LitJson;
 using UnityEngine;
 using Xunit;
 using static StageTests;
@@ -52,6 +53,48 @@ public class FortressTests
         Assert.Equal(CharacterStateEnum.Attack, right.GetComponent<ak_TriggeredAI>().currentEnum);
         WaitFor(() => Mathf.Abs(left.transform.position.z - 5001) < 0.3f && Mathf.Abs(right.transform.position.z - 4999) < 0.3f, 6);
         WaitFor(() => left.GetComponent<ak_TriggeredAI>().currentEnum == CharacterStateEnum.Attack, 2);
+    }
+
+    [Fact]
+    public void APatrolsSubListRunsToItsEndAndThenTheNextEvent()
+    {
+        Start("stage8");
+        ak_Enemy walker = Enemy("s8_w1_walk");
+        ak_AIEventsAgent.initEnemyWithEvents(walker, JsonMapper.ToObject("{\"events\":{\"0\":{\"type\":4,\"duration\":0,\"move_target\":\"\"," +
+            "\"subevents\":{\"0\":{\"type\":0,\"duration\":1,\"move_target\":\"\"}},\"is_loop\":0},\"1\":{\"type\":8,\"duration\":0,\"move_target\":\"V24000,0,4998000\"}}}"));
+        SkipTo(1);
+        WaitFor(() => Vector3.Distance(new Vector3(24, 0, 4998), walker.transform.position) < 0.3f, 10);
+    }
+
+    [Fact]
+    public void AnExportedPatrolLoadsBackWithASubListLeftEmpty()
+    {
+        Start("stage8");
+        ak_Enemy walker = Enemy("s8_w1_walk");
+        walker.GetComponent<ak_AIEventsAgent>().Events[1] = new ak_EntityEvent(EntityEventType.SubEvents, 0, null, null);
+        ak_Enemy copy = ak_Enemy.Generate(JsonMapper.ToObject(walker.ExportAsJson().ToJson()), 0, walker.transform.parent);
+        Assert.Equal(new[] { EntityEventType.Walk, EntityEventType.SubEvents, EntityEventType.Walk, EntityEventType.Attack },
+            System.Array.ConvertAll(copy.GetComponent<ak_AIEventsAgent>().Events, e => e.Type));
+    }
+
+    [Fact]
+    public void ALoopingSideStepperKeepsOnePatrolThatEndsWhenItFightsBack()
+    {
+        Start("stage8");
+        ak_Enemy left = Enemy("s8_w1_left");
+        left.GetComponent<ak_AIEventsAgent>().IsEventsLoop = true;
+        SkipTo(1);
+        WaitFor(() => Alive().Length == 3);
+        Game.Wait(8f);
+        Assert.InRange(left.transform.position.z, 5000.7f, 5004.3f);
+        var ai = left.GetComponent<ak_TriggeredAI>();
+        WaitFor(() => ai.currentEnum == CharacterStateEnum.Move, 5);
+        WaitFor(() => ai.currentEnum == CharacterStateEnum.Attack, 3);
+        ai.ShouldFightBackWhileHit = true;
+        ai.HittedEffect();
+        Vector3 spot = left.transform.position;
+        Game.Wait(4f);
+        Assert.True(Vector3.Distance(spot, left.transform.position) < 0.05f);
     }
 
     [Fact]
