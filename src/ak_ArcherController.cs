@@ -148,10 +148,14 @@ public class ak_ArcherController : ak_AutoCharacterAIBase
 
     /// <summary>
     /// Picks a random waypoint and makes it current. The previous current point returns to the
-    /// pool, so the same point is never picked twice in a row. Throws if validPoints is empty, for
-    /// example when WayPoints has length zero.
+    /// pool, so the same point is never picked twice in a row, unless it is the only one: with a
+    /// single waypoint the pool is empty after the first pick and the current point is kept.
+    /// Throws when WayPoints has length zero.
     /// </summary>
     Vector3 getTargetPoint() {
+        if (validPoints.Count == 0) {
+            return currentPoint.position;
+        }
         int nIndex = Random.Range(0, validPoints.Count);
         Vector3 point = validPoints[nIndex].transform.position;
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using ArcheryHost;
+using LitJson;
 using UnityEngine;
 using Xunit;
 using static StageTests;
@@ -118,6 +119,17 @@ public class TroopTests
             Assert.Equal(spot.z + left, M.player.transform.position.z, 0.2f);
             Game.Wait(2.5f);
         }
+    }
+
+    [Fact]
+    public void AnArcherWithOneWayPointHopsThereAndShoots()
+    {
+        Start("stage7");
+        ak_Enemy archer = Enemy("s7_w2_archer");
+        archer.GetComponent<ak_ArcherController>().InitAI(JsonMapper.ToObject("{\"way_points\":{\"0\":\"V26000,0,4996000\"}}"), archer.transform.parent);
+        ClearTo(2);
+        WaitFor(() => Run("screen").Contains(", shooting"), 15);
+        Assert.True(Vector3.Distance(new Vector3(26, 0, 4996), archer.transform.position) < 0.5f);
     }
 
     // Rules
