@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using jalriNor.Excel;
 using jalriNor.Unity;
@@ -321,14 +322,15 @@ public class ak_EnemySpawnPoint : MonoBehaviour
     }
 
     /// <summary>
-    /// Default mode is clear when every enemy in Enemys is dead, spawned or not; Inifity mode also
-    /// needs LimitedTime to have passed.
+    /// Default mode (and END, which it reaches after its last spawn) is clear when every enemy in
+    /// Enemys is dead, spawned or not; Inifity mode also needs LimitedTime to have passed.
     /// </summary>
     public bool IsClear()
     {
         switch (Mode)
         {
             case SpawnMode.Default:
+            case SpawnMode.END:
                 for (int i = 0; i < Enemys.Length; i++)
                 {
                     if (Enemys[i].GetComponent<ak_Enemy>().IsDead() == false)
@@ -420,11 +422,11 @@ public class ak_EnemySpawnPoint : MonoBehaviour
         }
 
         data["max_alive_count"] = MaxAliveCount;
-        // Floats are written as two-decimal strings, e.g. 0.5 becomes "0.50", and read back with
-        // float.Parse.
-        data["start_delay"] = StartDelay.ToString("0.00");
-        data["spawn_gap"] = SpawnTime.ToString("0.00");
-        data["limited_time"] = LimitedTime.ToString("0.00");
+        // Floats are written as two-decimal strings with a decimal point whatever the machine's
+        // culture, e.g. 0.5 becomes "0.50", and read back with float.Parse the same way.
+        data["start_delay"] = StartDelay.ToString("0.00", CultureInfo.InvariantCulture);
+        data["spawn_gap"] = SpawnTime.ToString("0.00", CultureInfo.InvariantCulture);
+        data["limited_time"] = LimitedTime.ToString("0.00", CultureInfo.InvariantCulture);
         data["mode"] = (int)Mode;
         return data;
     }
@@ -463,8 +465,8 @@ public class ak_EnemySpawnPoint : MonoBehaviour
         }
 
         // A string holds the compact id list; otherwise enemies are read as an index-keyed object
-        // of full enemy records.
-        if (data["enemies"].IsString)
+        // of full enemy records, or null for a point exported with no enemies.
+        if (data["enemies"] != null && data["enemies"].IsString)
         {
             string[] arrId = data["enemies"].ToString().Split(',');
             point.Enemys = new ak_Enemy[arrId.Length];
@@ -483,7 +485,7 @@ public class ak_EnemySpawnPoint : MonoBehaviour
         }
         else
         {
-            point.Enemys = new ak_Enemy[data["enemies"].Count];
+            point.Enemys = new ak_Enemy[data["enemies"] == null ? 0 : data["enemies"].Count];
             for (int i = 0; i < point.Enemys.Length; i++)
             {
                 point.Enemys[i] = ak_Enemy.Generate(data["enemies"][i.ToString()], i, spawnPointGO.transform);
@@ -495,9 +497,9 @@ public class ak_EnemySpawnPoint : MonoBehaviour
         if (data.Keys.Contains("max_alive_count") && data.Keys.Contains("start_delay") && data.Keys.Contains("spawn_gap") && data.Keys.Contains("limited_time") && data.Keys.Contains("mode"))
         {
             point.MaxAliveCount = int.Parse(data["max_alive_count"].ToString());
-            point.StartDelay = float.Parse(data["start_delay"].ToString());
-            point.SpawnTime = float.Parse(data["spawn_gap"].ToString());
-            point.LimitedTime = float.Parse(data["limited_time"].ToString());
+            point.StartDelay = float.Parse(data["start_delay"].ToString(), CultureInfo.InvariantCulture);
+            point.SpawnTime = float.Parse(data["spawn_gap"].ToString(), CultureInfo.InvariantCulture);
+            point.LimitedTime = float.Parse(data["limited_time"].ToString(), CultureInfo.InvariantCulture);
             point.Mode = (SpawnMode)int.Parse(data["mode"].ToString());
         }
 

@@ -87,6 +87,7 @@ public class ak_EnemyWeapon : MonoBehaviour
         }
         this.WeaponId = config.id;
         this.Range = config.range;
+        this.sqrRange = Range * Range;
         this.MaxDamage = config.max_damage;
         this.HitRate = config.hit_rate;
         this.CountDownTime = config.countdown_time;
@@ -163,8 +164,14 @@ public class ak_EnemyWeapon : MonoBehaviour
         }));
     }
 
+    /// <summary>
+    /// Also stops a countdown still running, so no shot follows, and its cooldown with it, so the
+    /// weapon is ready again.
+    /// </summary>
     public void StopAttack()
     {
+        StopAllCoroutines();
+        IsReady = true;
         SetEmit(false);
         if (this is ak_EnemyWeaponRPG)
         {

@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using ArcheryHost;
 using jalriNor.Excel;
+using LitJson;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -239,6 +241,19 @@ public class StageTests
     }
 
     [Fact]
+    public void AnEnemyGunReachesOnlyAsFarAsItsConfiguredRange()
+    {
+        Start("stage1");
+        WaitFor(() => Alive().Length == 2, 3);
+        ak_EnemyWeapon gun = Alive()[0].GetComponent<ak_TriggeredAI>().MainWeapon;
+        Assert.True(gun.TargetInRange(M.player.transform));
+        EnemyWeaponConfig config = ak_GameData.Instance.GetEnemyWeaponInfo(gun.WeaponId);
+        config.range = 10f;
+        gun.Init(config);
+        Assert.False(gun.TargetInRange(M.player.transform));
+    }
+
+    [Fact]
     public void StageOneTutorialsRunOnce()
     {
         Start("stage1", true);
@@ -292,6 +307,7 @@ public class StageTests
         Start("stage2");
         ak_EnemySpawnPoint point = M.WaveManager.GetCurrentWave().SpawnPoints[0];
         WaitFor(() => point.Mode == SpawnMode.END);
+        Assert.False(point.IsClear());
         Assert.Equal(3, point.aliveCount);
         Assert.Equal(3, M.WaveManager.getEnemyAliveCount());
         Alive()[0].TakeDamage(100f);
@@ -307,5 +323,33 @@ public class StageTests
         point.Mode = SpawnMode.Default;
         Assert.Equal(999, M.WaveManager.getEnemyAliveCount());
         Assert.False(M.WaveManager.isLastTarget(Alive()[0]));
+    }
+
+    // Exports a spawn point's data on a machine of one culture and loads it back on one of another.
+    static ak_EnemySpawnPoint ExportAndLoad(ak_EnemySpawnPoint point, string from, string to)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo(from);
+            string json = point.ExportEventsAsJsonData().ToJson();
+            CultureInfo.CurrentCulture = new CultureInfo(to);
+            return ak_EnemySpawnPoint.Generate(JsonMapper.ToObject(json), point.transform.parent).GetComponent<ak_EnemySpawnPoint>();
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
+    public void AnExportedSpawnPointLoadsBackWithItsTimingsAndEnemiesOrNone()
+    {
+        Start("stage1");
+        foreach (string[] cultures in new[] { new[] { "de-DE", "en-US" }, new[] { "en-US", "de-DE" } })
+        {
+            ak_EnemySpawnPoint point = ExportAndLoad(M.WaveManager.GetCurrentWave().SpawnPoints[0], cultures[0], cultures[1]);
+            Assert.Equal(new[] { 0.5f, 1f, 30f }, new[] { point.StartDelay, point.SpawnTime, point.LimitedTime });
+            Assert.Equal(2, point.Enemys.Length);
+        }
+        var empty = new GameObject("empty point", typeof(ak_EnemySpawnPoint)).GetComponent<ak_EnemySpawnPoint>();
+        Assert.Empty(ExportAndLoad(empty, "en-US", "en-US").Enemys);
     }
 }
