@@ -28,11 +28,12 @@ public class ak_Character : ak_BaseGameEntity
     {
         base.Awake();
 
+        // A configured sight (written with a decimal point) is kept; without one sight is 8, so
+        // sqrSight is 64.
         if (!string.IsNullOrEmpty(SpawnItemConfig.sight))
-            sight = float.Parse(SpawnItemConfig.sight);
-        // Any parsed config value is replaced here, so sight is always 8 and sqrSight is always
-        // 64.
-        sight = 8;
+            sight = float.Parse(SpawnItemConfig.sight, System.Globalization.CultureInfo.InvariantCulture);
+        else
+            sight = 8;
         sqrSight = sight * sight;
     }
 

@@ -1,9 +1,11 @@
+using System;
 using System.Linq;
 using ArcheryHost;
 using jalriNor.Excel;
 using UnityEngine;
 using Xunit;
 using static StageTests;
+using Object = UnityEngine.Object;
 
 // The kinds of play of stages 4-6: silent kill, snipe, two fronts, a vehicle, friends to protect and a VIP.
 public class StageKindTests
@@ -49,6 +51,20 @@ public class StageKindTests
         Assert.Equal(1, GameContext.Instance.GetKv<int>("silent_kill_found"));
         Assert.Equal(0, GameContext.Instance.achv_assassin_kill_total);
         WaitFor(() => StageTests.Screen == "ak_FailedState", 5);
+    }
+
+    [Fact]
+    public void AnEndlessPointsCopyOfASentryKeepsItsConfiguredSight()
+    {
+        Start("stage4");
+        WaitFor(() => Alive().Length == 2);
+        ak_EnemySpawnPoint point = M.WaveManager.GetCurrentWave().SpawnPoints[0];
+        point.Enemys[0].SpawnItemConfig.sight = "5";
+        point.Mode = SpawnMode.Inifity;
+        Enemy("s4_w0_b").TakeDamage(100f);
+        Func<ak_Enemy> copy = () => Object.FindObjectsOfType(typeof(ak_Enemy)).Cast<ak_Enemy>().FirstOrDefault(e => !point.Enemys.Contains(e));
+        WaitFor(() => copy() != null, 3);
+        Assert.Equal(1f, copy().SightIndicator.localScale.x, 3);
     }
 
     [Fact]
