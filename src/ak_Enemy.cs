@@ -166,7 +166,8 @@ public class ak_Enemy : ak_Character
         // animation from its direction. It is cleared at the end.
         hitArrow = arrow;
 
-        // Set before TakeDamage, which passes this flag to OnDeath as the head-shot kill.
+        // Set before TakeDamage, which passes this flag to OnDeath as the head-shot kill, and
+        // cleared at the end with the arrow, so later damage without a hit is no head shot.
         isHeadShot = criticalHit;
 
         ak_InGameManager.Instance.AddHitShootCount();
@@ -197,6 +198,7 @@ public class ak_Enemy : ak_Character
         // the cast throw.
         arrow.OnHit(this);
         hitArrow = null;
+        isHeadShot = false;
     }
 
     public bool CanKill(ak_Arrow arrow, Collider collider)

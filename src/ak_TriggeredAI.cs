@@ -40,8 +40,8 @@ public class ak_TriggeredAI : ak_AIControllerBase<CharacterStateEnum> {
     public bool ReachedGoal()
     {
         // Reads the agent's current path, so it means "arrived" only after SetMoveTarget has set
-        // one.
-        return nav.remainingDistance <= nav.stoppingDistance;
+        // one and the path is no longer pending.
+        return !nav.pathPending && nav.remainingDistance <= nav.stoppingDistance;
     }
 
 	public void StopNavigation(){
