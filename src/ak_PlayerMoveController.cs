@@ -288,7 +288,7 @@ public class ak_PlayerMoveController : MonoBehaviour
 	public IEnumerator SnipeFocusC(Vector3 target)
 	{
 		Vector2 direction = focusOnTareget(target);
-		// Loops until both squared Euler differences returned by focusOnTareget fall below 0.01,
+		// Loops until both squared angle differences returned by focusOnTareget fall below 0.01,
 		// then stores the final body rotation.
 		while (direction.x >= 0.01f || direction.y >= 0.01f)
 		{
@@ -345,10 +345,10 @@ public class ak_PlayerMoveController : MonoBehaviour
 		Quaternion b = Quaternion.LookRotation(direction);
 		b.eulerAngles = new Vector3(0f, b.eulerAngles.y, 0f);
 		base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, b, 8f * Time.deltaTime);
-		// These are squared differences of Euler angles rather than cosines, so a wrap such as 359
-		// against 1 reads as far apart.
-		float cosa1 = Vector3.SqrMagnitude(rotationToTarget.eulerAngles - mainCamera.transform.localEulerAngles);
-		float cosa2 = Vector3.SqrMagnitude(b.eulerAngles - base.transform.localEulerAngles);
+		// These are squared angles between the rotations rather than cosines, so a wrap such as 359
+		// against 1 reads as 2 degrees apart.
+		float cosa1 = Mathf.Pow(Quaternion.Angle(rotationToTarget, mainCamera.transform.localRotation), 2);
+		float cosa2 = Mathf.Pow(Quaternion.Angle(b, base.transform.localRotation), 2);
 		// Hands the current pitch to the look controller once aiming has settled, or once a move
 		// that focused while walking has stopped.
 		if ((cosa1 < 0.01f && cosa2 < 0.01f) || (movingFocus && !this.isMoving))

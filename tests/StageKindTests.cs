@@ -67,6 +67,23 @@ public class StageKindTests
     }
 
     [Fact]
+    public void ASnipeFocusOnALevelPointEndsAsSoonFromBelowAsFromAbove()
+    {
+        Start("stage5");
+        var move = M.player.GetComponent<ak_PlayerMoveController>();
+        M.OnInterlude();
+        int[] frames = new int[2];
+        for (int i = 0; i < 2; i++)
+        {
+            // The view 1 degree down, then 1 degree up (pitch 359), whose way to pitch 0 ends at the wrap.
+            move.mainCamera.transform.localRotation = Quaternion.Euler(i == 0 ? 1f : -1f, 0f, 0f);
+            var focus = move.SnipeFocusC(move.mainCamera.transform.position + M.player.transform.forward * 20f);
+            while (focus.MoveNext() && frames[i] < 300) { frames[i]++; Game.Wait(1f / 30f); }
+        }
+        Assert.Equal(frames[0], frames[1]);
+    }
+
+    [Fact]
     public void TheTurnButtonTurnsToTheOtherFrontAndIsRedWhileEnemiesLiveBehind()
     {
         Start("stage5");
