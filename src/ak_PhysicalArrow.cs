@@ -130,9 +130,9 @@ public class ak_PhysicalArrow : ak_BallisticObject
     this.KillCount = this.CalcKillCount(this.arrowScript, this.hitCollider);
     bool slowMotionNeed = ShouldPlaySlowMotion(this.arrowScript, this.hitCollider);
 
-    // AlwaysPlayLastShootEffect forces the camera effect even when no wave-ending kill is
-    // predicted; only a real slow-motion case switches the playing state.
-    if(slowMotionNeed || SingletonScript<ak_ArrowFactory>.Instance.AlwaysPlayLastShootEffect())
+    // AlwaysPlayLastShootEffect forces the camera effect on any predicted hit, even when no
+    // wave-ending kill is predicted; only a real slow-motion case switches the playing state.
+    if(slowMotionNeed || (SingletonScript<ak_ArrowFactory>.Instance.AlwaysPlayLastShootEffect() && this.hitCollider != null))
     {
       GameObject lastShootCompPrefab = Resources.Load(this.lastShootCompPath) as GameObject;
 	    GameObject lastShootCompObj = Object.Instantiate(lastShootCompPrefab) as GameObject;
@@ -347,7 +347,7 @@ public class ak_PhysicalArrow : ak_BallisticObject
     float sqrDist;
     
     
-    if (this.lastShootEffectPlaying||SingletonScript<ak_ArrowFactory>.Instance.AlwaysPlayLastShootEffect())
+    if (this.lastShootEffectPlaying||(SingletonScript<ak_ArrowFactory>.Instance.AlwaysPlayLastShootEffect() && this.hitCollider != null))
     {
     	sqrDist = (this.nextPos - this.LastShootHitPoint).sqrMagnitude;
     	

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using ArcheryHost;
 using jalriNor.Excel;
 using UnityEngine;
@@ -173,6 +174,20 @@ public class StageTests
         ShootAt(last.HeadTrans.position);
         Assert.True(last.IsDead());
         Assert.Equal(ak_PlayingStateEnum.Completed, M.playingState);
+    }
+
+    [Fact]
+    public void AForcedLastShotEffectLeavesAShotThatHitsNothingFlyingOnItsPath()
+    {
+        Start("stage1");
+        typeof(ak_ArrowFactory).GetField("alwaysPlayLastShootEffect", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ak_ArrowFactory.Instance, true);
+        // No ground: the shot, over the enemies' heads, hits nothing.
+        GameObject.Find("Ground").GetComponent<Collider>().enabled = false;
+        Transform cam = M.player.GetComponent<ak_PlayerMoveController>().mainCamera.transform;
+        ShootAt(cam.position + new Vector3(30f, 5f, 10f));
+        var arrow = (ak_PhysicalArrow)Object.FindObjectOfType(typeof(ak_PhysicalArrow));
+        Assert.Null(arrow.GetComponent<ak_LastShootArrow>());
+        Assert.True(Vector3.Dot(arrow.transform.position - cam.position, new Vector3(3f, 0f, 1f)) > 100f);
     }
 
     [Fact]
