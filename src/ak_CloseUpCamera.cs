@@ -71,8 +71,8 @@ public class ak_CloseUpCamera : MonoBehaviour {
         UnityEngine.Vector3 destination = this.target.TransformPoint(0f, this.height, this.distance);
         UnityEngine.RaycastHit hitInfo;
 
-        UnityEngine.Vector3 bumperDirection = this.target.transform.TransformDirection(-1f * UnityEngine.Vector3.forward);
-        // Ray goes backward from the target. If it hits something other than the target, the
+        UnityEngine.Vector3 bumperDirection = this.target.transform.TransformDirection(UnityEngine.Vector3.forward);
+        // Ray goes from the target toward its goal. If it hits something other than the target, the
         // camera is pulled to the hit point's x and z so the obstacle does not block the view.
         if (UnityEngine.Physics.Raycast(this.target.TransformPoint(this.bumperRayOffset), bumperDirection, out hitInfo, this.bumperDistanceCheck)) {
             if (hitInfo.transform != this.target) {

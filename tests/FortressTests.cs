@@ -61,6 +61,11 @@ public class FortressTests
         SkipTo(2);
         WaitFor(() => M.IsOnInterlude());
         var closeUp = (ak_CloseUpCamera)Object.FindObjectOfType(typeof(ak_CloseUpCamera));
+        Transform aim = M.GetBoss().AimPoint;
+        // A wall just behind the boss does not pull the camera off its goal in front.
+        new GameObject("wall").AddComponent<BoxCollider>().transform.position = aim.TransformPoint(0f, 0f, -1.5f);
+        Game.Wait(1f);
+        Assert.True(aim.InverseTransformPoint(closeUp.transform.position).z > 2f);
         Assert.True(closeUp.gameObject.activeInHierarchy);
         Assert.Null(Camera.main);
         Assert.False(M.CanShoot());
