@@ -104,7 +104,7 @@ public class ak_BowArrowCamera : SingletonScript<ak_BowArrowCamera>
             // 30 and 230 before 330, so it becomes 30.
             if (value > maxR && value < minR + 360)
             {
-                value = ((value - maxR) <= (minR + 360 - value)) ? minR : maxR;
+                value = ((value - maxR) <= (minR + 360 - value)) ? maxR : minR;
             }
             return value;
         }

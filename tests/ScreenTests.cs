@@ -143,6 +143,13 @@ public class ScreenTests
     }
 
     [Fact]
+    public void DraggingTheBowPreviewPastItsTiltLimitStopsAtThatLimit()
+    {
+        Run(Upgrade, "drag bowArrowTexture 0 -331");
+        Assert.Equal(30f, SingletonScript<ak_BowArrowCamera>.Instance.target.parent.eulerAngles.x, 2);
+    }
+
+    [Fact]
     public void UpgradingWithoutEnoughBucksOpensTheBucksShop()
     {
         Data.UpdateItemConfig("item01", -Count("item01"));
