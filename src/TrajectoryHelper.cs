@@ -30,7 +30,7 @@ public class TrajectoryHelper  {
 		if (G == 0)
 		{
 			float theta = Mathf.Atan(Y / X);
-			float time = Y / Mathf.Sin(theta) / V;
+			float time = Mathf.Sqrt(X * X + Y * Y) / V;
 			return new Vector2(theta, time);
 		}
 		else

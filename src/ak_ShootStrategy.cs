@@ -510,7 +510,7 @@ public class ak_ShootStrategy : MonoBehaviour
 		if(G == 0)
 		{
 			theta = Mathf.Atan (Y / X);
-			needTime = Y / Mathf.Sin (theta) / V;
+			needTime = Mathf.Sqrt (X * X + Y * Y) / V;
 			return new Vector2(theta, needTime);
 		}
 		// This is the discriminant of the projectile angle equation. A negative value means the

@@ -302,6 +302,13 @@ public class StageTests
     }
 
     [Fact]
+    public void WithoutGravityAShotFliesStraightForDistanceOverSpeed()
+    {
+        Assert.Equal(new Vector2(0f, 2f), TrajectoryHelper.CalcLaunchTheta(4f, 0f, 2f, 0f));
+        Assert.Equal(1f, TrajectoryHelper.CalcLaunchTheta(3f, 4f, 5f, 0f).y, 4);
+    }
+
+    [Fact]
     public void SpawnPointKeepsItsAliveCapAndReachesEndAfterTheLastEnemy()
     {
         Start("stage2");
