@@ -7,12 +7,12 @@ public class ak_ArrowNormal : ak_PlayerArrow {
         if (UpgradeInfo != null)
         {
             // A critical hit is rolled once per arrow at Init and multiplies base damage by a
-            // fixed 1.5. For example, normal_crt 0.2 gives critRan 20, so any roll from 0 to 20
+            // fixed 1.5. For example, normal_crt 0.2 gives critRan 20, so any roll from 0 to 19
             // counts as critical.
             float rate = 1.5f; // 暴击倍率，这个是配不出来的
             float hitRan = Random.Range(0, 100);
             int critRan = (int)(UpgradeInfo.normal_crt * 100);
-            criticalHit = (hitRan <= critRan);
+            criticalHit = (hitRan < critRan);
             damagePerHit = criticalHit ? (rate * damagePerHit) : damagePerHit;
         }
     }

@@ -18,7 +18,7 @@ public class ak_ArrowPenetration : ak_PlayerArrow {
             float rate = 1.5f; // 暴击倍率，这个是配不出来的
             float hitRan = Random.Range(0, 100);
             int critRan = (int)(UpgradeInfo.normal_crt * 100);
-            criticalHit = (hitRan <= critRan);
+            criticalHit = (hitRan < critRan);
             damagePerHit = criticalHit ? (rate * damagePerHit) : damagePerHit;
         }
     }

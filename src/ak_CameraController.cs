@@ -136,7 +136,8 @@ public class ak_CameraController : MonoBehaviour
         float duration = 0.5f;
         float t;
 
-        // elapsed is not reset here, so the return length depends on where the sway stopped.
+        // elapsed is shared with the sway, so it starts again here for the return.
+        elapsed = 0f;
         while (elapsed < duration)
         {
             t = elapsed / duration;

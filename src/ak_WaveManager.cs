@@ -72,7 +72,10 @@ public class ak_WaveManager : MonoBehaviour {
 		timer.currentTime = -1;
 		timer.onTimerEvent -= OnTimerEvent;
 		ak_EventManager.Instance.Unregister<ak_EnemyDeath>(OnEnemyDeath);
-		StopCurrentTriggerListening();
+		// Before the first wave there is no current wave, and no trigger is listened to.
+		if (this.currentWave >= 0) {
+			StopCurrentTriggerListening();
+		}
 	}
 
 	// ===============================================================
