@@ -345,10 +345,10 @@ public class ak_PlayerMoveController : MonoBehaviour
 		Quaternion b = Quaternion.LookRotation(direction);
 		b.eulerAngles = new Vector3(0f, b.eulerAngles.y, 0f);
 		base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, b, 8f * Time.deltaTime);
-		// These are squared angles between the rotations rather than cosines, so a wrap such as 359
-		// against 1 reads as 2 degrees apart.
-		float cosa1 = Mathf.Pow(Quaternion.Angle(rotationToTarget, mainCamera.transform.localRotation), 2);
-		float cosa2 = Mathf.Pow(Quaternion.Angle(b, base.transform.localRotation), 2);
+		// These are squared angles between the facing and the goal's facing rather than cosines, so
+		// a wrap such as 359 against 1 reads as 2 degrees apart.
+		float cosa1 = Mathf.Pow(Vector3.Angle(rotationToTarget * Vector3.forward, mainCamera.transform.localRotation * Vector3.forward), 2);
+		float cosa2 = Mathf.Pow(Vector3.Angle(b * Vector3.forward, base.transform.localRotation * Vector3.forward), 2);
 		// Hands the current pitch to the look controller once aiming has settled, or once a move
 		// that focused while walking has stopped.
 		if ((cosa1 < 0.01f && cosa2 < 0.01f) || (movingFocus && !this.isMoving))
