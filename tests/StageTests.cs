@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using ArcheryHost;
 using jalriNor.Excel;
 using LitJson;
@@ -178,6 +179,20 @@ public class StageTests
     }
 
     [Fact]
+    public void AForcedLastShotEffectLeavesAShotThatHitsNothingFlyingOnItsPath()
+    {
+        Start("stage1");
+        typeof(ak_ArrowFactory).GetField("alwaysPlayLastShootEffect", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ak_ArrowFactory.Instance, true);
+        // No ground: the shot, over the enemies' heads, hits nothing.
+        GameObject.Find("Ground").GetComponent<Collider>().enabled = false;
+        Transform cam = M.player.GetComponent<ak_PlayerMoveController>().mainCamera.transform;
+        ShootAt(cam.position + new Vector3(30f, 5f, 10f));
+        var arrow = (ak_PhysicalArrow)Object.FindObjectOfType(typeof(ak_PhysicalArrow));
+        Assert.Null(arrow.GetComponent<ak_LastShootArrow>());
+        Assert.True(Vector3.Dot(arrow.transform.position - cam.position, new Vector3(3f, 0f, 1f)) > 100f);
+    }
+
+    [Fact]
     public void DefendCrouchesAndNoDamageGetsThrough()
     {
         Start("stage1");
@@ -299,6 +314,13 @@ public class StageTests
         Assert.Equal(20f, arrow.CalcDamage(enemy, true));
         Assert.True(enemy.IsHeadShoot(enemy.HeadTrans.GetComponent<Collider>()));
         Assert.False(enemy.IsHeadShoot(enemy.GetComponent<Collider>()));
+    }
+
+    [Fact]
+    public void WithoutGravityAShotFliesStraightForDistanceOverSpeed()
+    {
+        Assert.Equal(new Vector2(0f, 2f), TrajectoryHelper.CalcLaunchTheta(4f, 0f, 2f, 0f));
+        Assert.Equal(1f, TrajectoryHelper.CalcLaunchTheta(3f, 4f, 5f, 0f).y, 4);
     }
 
     [Fact]
