@@ -155,6 +155,7 @@ public class ak_CameraController : MonoBehaviour
         if (moveController.Focusing)
         {
             dragFactorX = dragFactorY = 0f;
+            return;
         }
         dragFactorX = x;
         dragFactorY = y;
