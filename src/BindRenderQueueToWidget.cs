@@ -42,7 +42,8 @@ public class BindRenderQueueToWidget : MonoBehaviour {
         if (bindTarget != null)
         {
             // 位置与bindTarget绑定
-            this.gameObject.active = bindTarget.gameObject.active;
+            // Shown and hidden with it through the renderers, so this Update keeps running.
+            foreach (Renderer r in GetComponentsInChildren<Renderer>(true)) r.enabled = bindTarget.gameObject.active;
             transform.position = bindTarget.transform.position;
         }
 	

@@ -77,6 +77,7 @@ public class ak_CollectionDialog : ak_NGUIDialogState {
 		base.Reset(messages);
 		// messages[0] must be an ak_RewardAdpter; an optional messages[1] is an Action callback.
 		rewardAdpter = (ak_RewardAdpter)messages[0];
+		callback = null;
 		
 		if(messages.Length > 1) {
 			callback = (Action)messages[1];
@@ -99,12 +100,11 @@ public class ak_CollectionDialog : ak_NGUIDialogState {
 	private void confirm() {
 		if(rewardAdpter == null)
 			return;
-		// The callback may be run twice: once here and again when the fly animation ends, if that
-		// animation is played.
+		// The callback runs once, here; the fly animation gets none.
 		if(callback!= null) {
 			callback();
 		}
-		gettingEffect (rewardAdpter.ItemId,  rewardAdpter.RewardAmount, callback);
+		gettingEffect (rewardAdpter.ItemId,  rewardAdpter.RewardAmount, null);
 	}
 	/// <summary>
 	/// 获得东西的特效
@@ -124,7 +124,7 @@ public class ak_CollectionDialog : ak_NGUIDialogState {
         Transform dst = null;
         
         // The icon flies only in the "Main" scene and only for item01 and item02; otherwise the
-        // instantiated item is left without any movement.
+        // instantiated item is destroyed at once.
         if (Application.loadedLevelName == "Main")
         {
             switch (itemId)
@@ -141,6 +141,10 @@ public class ak_CollectionDialog : ak_NGUIDialogState {
         if (dst != null)
         {
             playGettingBezier(itemGo, dst, action);
+        }
+        else
+        {
+            GameObject.Destroy(itemGo);
         }
 	}
 

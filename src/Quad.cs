@@ -27,10 +27,10 @@ public class Quad : MonoBehaviour {
 		};
 		//法线
 		Vector3[] _normals = new Vector3[]{
-			Vector3.forward,
-			Vector3.forward,
-			Vector3.forward,
-			Vector3.forward
+			Vector3.back,
+			Vector3.back,
+			Vector3.back,
+			Vector3.back
 		};
 		//贴图坐标
 		Vector2[] _uvs = new Vector2[]{
@@ -46,7 +46,7 @@ public class Quad : MonoBehaviour {
 		Mesh _mesh = new Mesh();
 		//mesh赋值
 		_mesh.vertices = _vertices;
-		// All four normals point along +Z, which lights the quad as a flat face.
+		// All four normals point along -Z, the side the triangles face, which lights the quad as a flat face.
 		_mesh.normals = _normals;
 		_mesh.uv = _uvs;
 		//将索引赋给mesh的三角

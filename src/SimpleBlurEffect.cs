@@ -85,5 +85,7 @@ public class SimpleBlurEffect : PostEffectBase
 			// OnEnable releases it.
 			enabled = false;
 		}
+		// The camera's own image passes through unchanged.
+		Graphics.Blit(source, destination);
 	}
 }

@@ -67,8 +67,8 @@ public class ak_CompleteState : ak_NGUIPanelState
                     string sid = "";
                     var toMapStageConfig = SingletonScript<ak_Global>.Instance.GetCurrStageConfig();
                     // The stage id is passed on to the stage map only when the current stage is
-                    // cleared. Otherwise an empty id goes in the scene param.
-                    if(toMapStageConfig.StageCleared())
+                    // cleared. Otherwise (or without a stage config) an empty id goes in the scene param.
+                    if(toMapStageConfig != null && toMapStageConfig.StageCleared())
                     {
                         sid = toMapStageConfig.id;
                     }
@@ -222,8 +222,9 @@ public class ak_CompleteState : ak_NGUIPanelState
         }
 
         // The coroutine runs on Handler, not on this state, so it keeps running independently of
-        // this object.
-        Handler.Instance.StartCoroutine(UIEffect());
+        // this object. It reads the stage config, so without one the buttons are left as they are.
+        if (scfg != null)
+            Handler.Instance.StartCoroutine(UIEffect());
     }
 
     private string nextMission()

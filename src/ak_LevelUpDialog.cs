@@ -58,8 +58,10 @@ public class ak_LevelUpDialog : ak_NGUIDialogState
     {
         base.Reset(messages);
         // messages[0] must be a reward adapter; when more are sent, slots 1..3 must be the old
-        // level, new level and callback.
+        // level, new level and callback (else none of an earlier showing's are kept).
         rewardAdpter = ((ak_RewardAdpter)messages[0]);
+        levelBefore = levelAfter = 0;
+        callback = null;
         if (messages.Length > 1)
         {
             levelBefore = (int)messages[1];

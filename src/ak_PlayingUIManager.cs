@@ -300,7 +300,7 @@ public class ak_PlayingUIManager : SingletonScript<ak_PlayingUIManager>
 	
 	public static ak_PlayingUIManager getInstance(){
 		if(instance==null) {
-			instance = new ak_PlayingUIManager();
+			instance = Instance;
 		}
 		return instance;
 	}
@@ -317,10 +317,11 @@ public class ak_PlayingUIManager : SingletonScript<ak_PlayingUIManager>
 		int currentDay = System.DateTime.UtcNow.Day;
 		
 		Debug.Log ("广告  oms  视频广告  currentDay = " + currentDay);
-		// The first call of a new day only resets the count to 1 and does not request a video.
+		// The first call of a new day resets the count to 1, then requests a video as a later call does.
 		if (savedDay!=currentDay) {
 			PlayerPrefs.SetInt("freeSavedDay",currentDay);
 			PlayerPrefs.SetInt("freeSavedCount", 1);
+			loadVideoAd(shopT);
 		} else {
 			// Blocked once the stored count exceeds 10; each later call on that day adds 1 first.
 			if(savedCount>10){

@@ -235,14 +235,51 @@ public class ScreenTests
     [Fact]
     public void TheLevelUpDialogShowsBothLevelsAndRunsItsCallback()
     {
-        bool confirmed = false;
-        DoodleLegion.Instance.UINext<ak_LevelUpDialog>(new ak_RewardAdpter("item01", "UI/all_01.bucks_2_pic", 100), 1, 2, (Action)(() => confirmed = true));
+        int confirmed = 0;
+        DoodleLegion.Instance.UINext<ak_LevelUpDialog>(new ak_RewardAdpter("item01", "UI/all_01.bucks_2_pic", 100), 1, 2, (Action)(() => confirmed++));
         string screen = Run("wait 1", "screen");
         Assert.Contains("level_before: LV.1", screen);
         Assert.Contains("level_after: LV.2", screen);
         Run("click tanchuang_yellowbutton");
-        Assert.True(confirmed);
+        Assert.Equal(1, confirmed);
         Assert.Equal("ak_MenuState", Current());
+        // Shown again with a reward alone, it keeps neither the levels nor the callback of the first showing.
+        DoodleLegion.Instance.UINext<ak_LevelUpDialog>(new ak_RewardAdpter("item01", "UI/all_01.bucks_2_pic", 100));
+        Assert.DoesNotContain("LV.2", Run("wait 1", "screen", "click tanchuang_yellowbutton"));
+        Assert.Equal(1, confirmed);
+    }
+
+    static int Flying() { return ak_NGUIManager.Instance.transform.Find("UIRoot/Camera/EffectPanel").childCount; }
+
+    [Fact]
+    public void TheRewardDialogRunsOnlyItsOwnCallbackOnceAndLeavesNoIconOnScreen()
+    {
+        int confirmed = 0;
+        DoodleLegion.Instance.UINext<ak_CollectionDialog>(new ak_RewardAdpter("item01", "UI/all_01.bucks_2_pic", 100), (Action)(() => confirmed++));
+        Run("wait 1", "click tanchuang_yellowbutton", "wait 1");
+        Assert.Equal(1, confirmed);
+        Assert.Equal(0, Flying());
+        // Exp does not fly to the top bar; a later showing without a callback runs none.
+        DoodleLegion.Instance.UINext<ak_CollectionDialog>(new ak_RewardAdpter("item03", "UI/all_01.bucks_2_pic", 5));
+        Run("wait 1", "click tanchuang_yellowbutton", "wait 1");
+        Assert.Equal(1, confirmed);
+        Assert.Equal(0, Flying());
+    }
+
+    // The free video of the shop: the first request of a day reaches the ad bridge, and its reward the manager it names.
+    [Fact]
+    public void AFreeVideoIsRequestedOnTheDaysFirstAskAndItsRewardIsGiven()
+    {
+        var log = new StringWriter();
+        TextWriter stdout = Console.Out;
+        Console.SetOut(log);
+        try { ak_PlayingUIManager.getInstance().loadVideoAd(ShopType.Gold); }
+        finally { Console.SetOut(stdout); }
+        Assert.Contains("ILBridge.mediaLoadConfirmVideo()", log.ToString());
+        string receiver = log.ToString().Split('\n').First(l => l.Contains(".rewardObject = ")).Split(" = ")[1].Trim();
+        int gold = Count("item02");
+        GameObject.Find(receiver).SendMessage("watchVideoCallBack", "product_id");
+        Assert.Equal(gold + 50, Count("item02"));
     }
 
     [Fact]
@@ -283,6 +320,30 @@ public class ScreenTests
         Assert.Equal(2, Data.GetWeaponInfo("P_weapon_01").level);
         foreach (string t in new[] { "UpgradeFirst", "UpgradeBowUp", "UpgradeSwitch", "UpgradeArrowUp" })
             Assert.Equal(1, PlayerPrefs.GetInt("T_" + t));
+    }
+
+    [Fact]
+    public void AnEffectBoundToAWidgetHidesAndShowsAgainWithIt()
+    {
+        UISprite widget = new GameObject("widget").AddComponent<UISprite>();
+        var bound = new GameObject("effect", typeof(MeshRenderer)).AddComponent<BindRenderQueueToWidget>();
+        bound.bindTarget = widget;
+        widget.gameObject.SetActive(false);
+        Game.Wait(0.1f);
+        Assert.False(bound.GetComponent<Renderer>().isVisible);
+        widget.gameObject.SetActive(true);
+        Game.Wait(0.1f);
+        Assert.True(bound.GetComponent<Renderer>().isVisible);
+    }
+
+    [Fact]
+    public void AQuadsNormalsPointToTheSideItsTrianglesFace()
+    {
+        var quad = new GameObject("quad", typeof(Quad));
+        Game.Wait(0.1f);
+        Mesh mesh = quad.GetComponent<MeshFilter>().sharedMesh;
+        Vector3[] v = mesh.vertices;
+        Assert.All(mesh.normals, n => Assert.Equal(Vector3.Cross(v[1] - v[0], v[2] - v[0]).normalized, n));
     }
 
     [Fact]

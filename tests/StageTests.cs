@@ -127,6 +127,17 @@ public class StageTests
     }
 
     [Fact]
+    public void WithoutAStageConfigTheCompleteScreensNextButtonStillOpensTheMap()
+    {
+        Start("stage1");
+        ak_Global.Instance.CurrentStageId = "";
+        DoodleLegion.Instance.UINext<ak_CompleteState>(true);
+        Game.Wait(5f);
+        Run("click win_yellowbutton");
+        WaitFor(() => Application.loadedLevelName == "Main" && Screen == "ak_StageMapState");
+    }
+
+    [Fact]
     public void ExplosiveArrowSplashKillsTheSquadAndNextOpensTheMap()
     {
         Start("stage2");

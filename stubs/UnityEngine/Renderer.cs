@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Renderer and its kinds (Mesh, SkinnedMesh, Trail). Nothing is drawn;
-// a renderer counts as visible while it is on an active object.
+// a renderer counts as visible while it is enabled on an active object.
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +11,8 @@ namespace UnityEngine
         static readonly List<Renderer> shown = new List<Renderer>();
 
         public Material sharedMaterial { get; set; } = new Material();
-        public bool isVisible { get { return !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
 
         // This renderer's own copy of its material, made on first use, as in Unity.
         public Material material
