@@ -45,4 +45,13 @@ public class PostEffectBase : MonoBehaviour {
 		
 		return null;
 	}
+
+	void OnDestroy()
+	{
+		// A DontSave material is not unloaded with the scene.
+		if (_material)
+		{
+			Destroy(_material);
+		}
+	}
 }

@@ -15,6 +15,8 @@ public class SimpleBlurEffect : PostEffectBase
 	
 	public int iteration = 3;
 	
+	static bool blurWanted;
+	
 	void Awake()
 	{
 		// Assumes the NGUI manager holds this exact child path; a missing node throws here.
@@ -30,12 +32,13 @@ public class SimpleBlurEffect : PostEffectBase
 		if (blurTex == null) {
 			blurTex = ((Transform)(jalriNor.Unity.SingletonScript<ak_NGUIManager>.Instance.transform.Find("UIRoot/Camera/BlurPanel/blurTex"))).GetComponent<UITexture>();
 		}
+		blurWanted = active;
 		if (active) {
 			// Showing the texture is delayed by 0.04 s, which presumably leaves time for a fresh
-			// blur frame to render. Hiding it happens at once.
+			// blur frame to render. Hiding it happens at once, and a hide meanwhile wins.
 			jalriNor.Unity.SingletonScript<Handler>.Instance.HandleDelay((Handler.Message message) =>
 			{
-				blurTex.enabled = active;
+				blurTex.enabled = blurWanted;
 			}, 0.04f);
 		} else {
 			blurTex.enabled = active;

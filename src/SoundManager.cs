@@ -54,8 +54,10 @@ public class SoundManager : AbsSoundManager<SoundManager>
                 clone.name = clone.name.Replace("(Clone)", string.Empty);
                 audioSourceInstances.Add(clone);
             }
-            catch (Exception)
-            {}
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
     }
 
@@ -95,7 +97,7 @@ public class SoundManager : AbsSoundManager<SoundManager>
         if (! playEffect)
             return;
 
-        if (DuplicateSound.Contains(name))
+        if (Array.IndexOf(DuplicateSound.Split(','), name) >= 0)
         {
             // Each overlapping play takes its own source from the pool and holds it until the
             // clip's length has passed, so repeated shots don't cut each other off.

@@ -32,6 +32,14 @@ public class UIAnchorButton : MonoBehaviour
         UIEventListener.Get(targetGo).onPress += OnGoPress;
     }
 
+    private void OnDestroy()
+    {
+        if (targetGo != null)
+        {
+            UIEventListener.Get(targetGo).onPress -= OnGoPress;
+        }
+    }
+
     public void OnGoPress(GameObject go, bool pressed)
     {
         if (pressed)

@@ -252,7 +252,7 @@ public class ak_NGUIManager : AbsUIManager<ak_NGUIManager>
         nguiState.go.transform.parent = this.UIRoot.GetRootTransform();
 
         nguiState.go.transform.localScale = Vector3.one;
-        nguiState.go.transform.localPosition = Vector3.one;
+        nguiState.go.transform.localPosition = Vector3.zero;
 
         // New states start hidden until the manager switches to them.
         nguiState.Active(false);

@@ -105,7 +105,7 @@ public class ak_PlayingUIManager : SingletonScript<ak_PlayingUIManager>
     }
     
     private void onBossHurt(ak_BossHurt hurt) {
-        if (hurt.enemy != null) {
+        if (hurt.enemy != null && EliteEnemyHpBar != null) {
             EliteEnemyHpBar.GetComponent<ak_UIHpBar>().percent = hurt.enemy.health.GetComponent<ak_EnemyHealth>().GetHpPercentage();
         }
         

@@ -55,7 +55,7 @@ public class ak_UIHpBar : MonoBehaviour
         set
         {
             mMaxHp = value;
-            mHp = mMaxHp;
+            hp = mMaxHp;
         }
     }
 
