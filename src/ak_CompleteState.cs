@@ -5,7 +5,7 @@ using UnityEngine;
 using jalriNor.Cs;
 using jalriNor.UI;
 
-using yX.Async;
+using jalriNor.Async;
 using jalriNor.Excel;
 using jalriNor.Unity;
 using jalriNor.Unity.Scenes;

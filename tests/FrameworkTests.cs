@@ -146,7 +146,7 @@ public class FrameworkTests
         public override IEnumerator CoroutineMethod()
         {
             yield return new WaitForRealSeconds(1f);
-            yield return new yX.Async.WaitForRealSeconds(1f);
+            yield return new WaitForRealSeconds(1f);
         }
     }
 
