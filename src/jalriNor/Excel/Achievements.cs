@@ -10,7 +10,7 @@ namespace jalriNor.Excel
     /*ID	数量	Type	名称	描述	达成条件	奖励类型	数量	图片
           3	1		历史最远击杀距离:1	胜利著名!	3	diamond	100	"label3.png"*/
     [Serializable]
-    public class Achievements : jalriNor.Datas.Sqlites.Orm.IDataItem<string>
+    public class Achievements : IDataItem<string>
     {
         [Column(Ignore=true)]
         public GameContextBoolExpression  expression;

@@ -22,28 +22,28 @@ namespace jalriNor.Excel
 		
 		
 		#region IDataItem implementation
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(IsPrimaryKey = true)]
+		[Column(IsPrimaryKey = true)]
 		public string id;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string price_dollars;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public int count;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string icon;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public bool adfree;
 
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int vip_point;
 
 		/// <summary>
 		/// Ignore keeps this alias of id out of the stored columns.
 		/// </summary>
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Ignore=true)]
+		[Column(Ignore=true)]
 		public virtual string DataId
 		{
 			get

@@ -21,31 +21,31 @@ namespace jalriNor.Excel
 		
 		
 		#region IDataItem implementation
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(IsPrimaryKey = true)]
+		[Column(IsPrimaryKey = true)]
 		public string id;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string name;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string description;
 
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public string icon;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string icon2;
 
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public string reward_id;
 
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int reward_count;
 
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public string reward_id2;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public int reward_count2;
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace jalriNor.Excel
 		/// <summary>
 		/// Alias for id that is excluded from the stored columns.
 		/// </summary>
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Ignore=true)]
+		[Column(Ignore=true)]
 		public virtual string DataId
 		{
 			get

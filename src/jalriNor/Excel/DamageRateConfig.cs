@@ -22,22 +22,22 @@ namespace jalriNor.Excel
 		
 		
 		#region IDataItem implementation
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(IsPrimaryKey = true)]
+		[Column(IsPrimaryKey = true)]
 		public string id;
 		
 		/// <summary>
 		/// The rates are stored as strings and must be parsed wherever they are used.
 		/// </summary>
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string normal;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string explosive;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string penetration;
 
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Ignore=true)]
+		[Column(Ignore=true)]
 		public virtual string DataId
 		{
 			get

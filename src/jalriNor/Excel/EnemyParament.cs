@@ -21,30 +21,30 @@ namespace jalriNor.Excel
 		
 		
 		#region IDataItem implementation
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(IsPrimaryKey = true)]
+		[Column(IsPrimaryKey = true)]
 		public string id;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public int enemyLV;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public int enemyHP;
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int normal;
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int elite;
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int shield;
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int shieldHP;
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int friendHP;
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public int OilDamage;
 		/// <summary>
 		/// DataId mirrors id for IDataItem and is not stored.
 		/// </summary>
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Ignore=true)]
+		[Column(Ignore=true)]
 		public virtual string DataId
 		{
 			get

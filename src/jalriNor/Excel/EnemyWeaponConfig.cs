@@ -21,37 +21,37 @@ namespace jalriNor.Excel
 		
 		
 		#region IDataItem implementation
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(IsPrimaryKey = true)]
+		[Column(IsPrimaryKey = true)]
 		public string id;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string prefab_url;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public float range;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public float max_damage;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public float hit_rate;
 		
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public float countdown_time;
 
-        [jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+        [Column(Upgrade = true)]
         public float attackCD;
 		
 		/// <summary>
 		/// A free-form string column whose format is left to the code that reads it.
 		/// </summary>
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Upgrade = true)]
+		[Column(Upgrade = true)]
 		public string reserved;
 
 		/// <summary>
 		/// Exposes id through IDataItem without adding a column.
 		/// </summary>
-		[jalriNor.Datas.Sqlites.Orm.Attributes.Column(Ignore=true)]
+		[Column(Ignore=true)]
 		public virtual string DataId
 		{
 			get
