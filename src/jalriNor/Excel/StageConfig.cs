@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 using UnityEngine;
@@ -94,7 +95,7 @@ namespace jalriNor.Excel
 
                 string condition = current.decision;
                 float condVal = current.GetStarTargetValue();
-                float target = float.Parse(current.number, System.Globalization.CultureInfo.InvariantCulture);
+                float target = float.Parse(current.number, CultureInfo.InvariantCulture);
 
                 if (ak_OperatorHelper.PaserOperator(condition, condVal, target))
                 {
@@ -126,7 +127,7 @@ namespace jalriNor.Excel
 
                 // Extra Handle for Exp
                 // Note: the next/cur level will be check.
-                if (current.reward_type.Equals("item03"))
+                if (current.reward_type.Equals(ak_GameData.EXP_ID))
                 {
                     // Runs before the exp item is added, so the level check sees the exp from
                     // before this reward.
@@ -176,7 +177,7 @@ namespace jalriNor.Excel
             LevelupConfig newLevelup = ak_GameData.Instance.GetLeveupByExp(ak_GameData.Instance.CurrentExp() + expAmount);
 
             if (newLevelup.level >= nexLevelup.level
-            && (object)curLevelup != (object)newLevelup)
+            && curLevelup != newLevelup)
             {
                 // process UnlockWeaponOnLevelup
                 ak_GameData.Instance.UnlockWeaponOnLevelup(newLevelup.level);
@@ -189,7 +190,7 @@ namespace jalriNor.Excel
                 {
                     string path = string.Empty;
 
-                    if (item.id == "item01")
+                    if (item.id == ak_GameData.BUCKS_ID)
                     {
                         // increment the final amout of the rewards
                         ak_GameData.Instance.UpdateItemConfig(item.id,
@@ -198,7 +199,7 @@ namespace jalriNor.Excel
 
                         path = "UI/all_01.bucks_2_pic";
                     }
-                    else if (item.id == "item02")
+                    else if (item.id == ak_GameData.GOLDS_ID)
                     {
                         // increment the final amout of the rewards
                         ak_GameData.Instance.UpdateItemConfig(item.id,

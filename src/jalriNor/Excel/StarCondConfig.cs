@@ -38,10 +38,9 @@ namespace jalriNor.Excel
         /// <returns>the target value</returns>
         public float GetStarTargetValue()
         {
-            string tgt = reward_info;
             ak_InGameManager ins = SingletonScript<ak_InGameManager>.Instance;
             float val = 0.0f;
-            switch (tgt)
+            switch (reward_info)
             {
                 case "remain_hp":                                   // the hp point remain after game over
                     val = ins.player.GetComponent<ak_PlayerHealth>().currentHealth;
