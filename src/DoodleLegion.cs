@@ -1,6 +1,7 @@
 using System;
 using jalriNor.Legion;
 using jalriNor.Legion.Routers;
+using jalriNor.Legion.Routers.Common;
 using jalriNor.UI;
 using jalriNor.Unity.Scenes;
 
@@ -24,41 +25,41 @@ public class DoodleLegion : AbsLegion<DoodleLegion> {
     /// match the ones the router handles.
     /// </summary>
     public T SceneGetSceneParam<T>(string sceneName) where T : ISceneParam{
-        return Get<IRouter>().RouteWithResult<T>("ACTION_SCENE_GET_PARAM", sceneName);
+        return Get<IRouter>().RouteWithResult<T>(SceneProvider.ACTION_SCENE_GET_PARAM, sceneName);
     }
 
     public bool SceneIsLoading() {
-        return Get<IRouter>().RouteWithResult<bool>("ACTION_SCENE_IS_LOADING");
+        return Get<IRouter>().RouteWithResult<bool>(SceneProvider.ACTION_SCENE_IS_LOADING);
     }
 
     public void SceneLoadAsync(string targetSceneName, string loadingScene = "", ISceneParam sceneParam = null) {
-        Get<IRouter>().Route("ACTION_SCENE_LOAD_ASYNC", targetSceneName, loadingScene, sceneParam);
+        Get<IRouter>().Route(SceneProvider.ACTION_SCENE_LOAD_ASYNC, targetSceneName, loadingScene, sceneParam);
     }
 
     public void SceneRegister(Action onStart, Action<float> onProgress, Action onFinish) {
-        Get<IRouter>().Route("ACTION_SCENE_REGISTER", onStart, onProgress, onFinish);
+        Get<IRouter>().Route(SceneProvider.ACTION_SCENE_REGISTER, onStart, onProgress, onFinish);
     }
 
     public void SceneSetSceneParam(string sceneName, ISceneParam sceneParam) {
-        Get<IRouter>().Route("ACTION_SCENE_SET_PARAM", sceneName, sceneParam);
+        Get<IRouter>().Route(SceneProvider.ACTION_SCENE_SET_PARAM, sceneName, sceneParam);
     }
 
     public void SceneUnregister(Action onStart, Action<float> onProgress, Action onFinish) {
-        Get<IRouter>().Route("ACTION_SCENE_UNREGISTER", onStart, onProgress, onFinish);
+        Get<IRouter>().Route(SceneProvider.ACTION_SCENE_UNREGISTER, onStart, onProgress, onFinish);
     }
 
     public IUIState UICurrent(params object[] messages) {
-        return Get<IRouter>().RouteWithResult<IUIState>("ACTION_UI_CURRENT", messages);
+        return Get<IRouter>().RouteWithResult<IUIState>(UIProvider.ACTION_UI_CURRENT, messages);
     }
 
     public void UILast(params object[] messages) {
-        Get<IRouter>().Route("ACTION_UI_LAST", messages);
+        Get<IRouter>().Route(UIProvider.ACTION_UI_LAST, messages);
     }
 
     public void UINext<T>(params object[] messages) {
         // Screens are addressed by the plain type name of T, so two screen types with the same
         // name in different namespaces map to the same key.
-        Get<IRouter>().Route("ACTION_UI_NEXT", typeof(T).Name, messages);
+        Get<IRouter>().Route(UIProvider.ACTION_UI_NEXT, typeof(T).Name, messages);
     }
     #endregion
 
