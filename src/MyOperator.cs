@@ -28,8 +28,7 @@ public class MyOperator {
         T value = default(T);
         // Only Int32, Int64, Single and Double are handled; any other type returns default(T),
         // which is zero.
-        TypeCode st = Type.GetTypeCode(typeof (T));
-        switch (st) {
+        switch (Type.GetTypeCode(typeof (T))) {
             case TypeCode.Int32:
                 // Integer sums are not checked, so they wrap on overflow.
                 value = (T)(object)(Convert.ToInt32(lhs)+Convert.ToInt32(rhs));
@@ -49,8 +48,7 @@ public class MyOperator {
 
     public static T Sub<T>(T lhs, T rhs) where T : struct , IConvertible {
         T value = default(T);
-        TypeCode st = Type.GetTypeCode(typeof(T));
-        switch (st) {
+        switch (Type.GetTypeCode(typeof(T))) {
             case TypeCode.Int32:
                 value = (T)(object)(Convert.ToInt32(lhs) - Convert.ToInt32(rhs));
                 break;

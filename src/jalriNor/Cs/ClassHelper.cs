@@ -18,7 +18,7 @@ namespace jalriNor.Cs
         {
             Attribute attr = Attribute.GetCustomAttribute(memberInfo, typeof(T));
             // Returns null when memberInfo carries no attribute of type T.
-            return (T)(object)attr;
+            return (T)attr;
         }
 
         /// <summary>
@@ -71,8 +71,7 @@ namespace jalriNor.Cs
         {
             // Private fields declared on base classes are not returned, because non-public lookups
             // do not walk up to inherited private members.
-            FieldInfo[] fieldInfos = t.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return fieldInfos;
+            return t.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         }
 
         public static FieldInfo[] GetFields<T>()
@@ -85,8 +84,7 @@ namespace jalriNor.Cs
 
         public static PropertyInfo[] GetProperties<T>(T t)
         {
-            PropertyInfo[] properties = t.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return properties;
+            return t.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         }
 
         public static PropertyInfo[] GetProperties<T>()
@@ -130,16 +128,16 @@ namespace jalriNor.Cs
                 if (propertyName.Contains("."))
                 {
                     // A dotted path recurses. For "Pos.x" it reads Pos, sets x on it, then writes
-                    // Pos back. The write-back matters when Pos is a struct, because obj2 is then
+                    // Pos back. The write-back matters when Pos is a struct, because propertyValue is then
                     // a boxed copy.
                     int i = propertyName.IndexOf(".");
                     string part1 = propertyName.Substring(0, i);
                     string part2 = propertyName.Substring(i + 1, propertyName.Length - i - 1);
 
                     PropertyInfo propertyInfo = type.GetProperty(part1);
-                    object obj2 = propertyInfo.GetValue(obj, null);
-                    SetProperty(propertyInfo.PropertyType.FullName, obj2, part2, value);
-                    propertyInfo.SetValue(obj, obj2, null);
+                    object propertyValue = propertyInfo.GetValue(obj, null);
+                    SetProperty(propertyInfo.PropertyType.FullName, propertyValue, part2, value);
+                    propertyInfo.SetValue(obj, propertyValue, null);
                 }
                 else
                 {

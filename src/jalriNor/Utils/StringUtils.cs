@@ -11,8 +11,7 @@ namespace jalriNor.Utils
     {
         public static string OnlyLetter(string str)
         {
-            string result = Regex.Replace(str, "[^a-zA-Z]", "");
-            return result;
+            return Regex.Replace(str, "[^a-zA-Z]", "");
         }
 
         /// <summary>
@@ -82,8 +81,7 @@ namespace jalriNor.Utils
         {
             // Removes only one non-alphanumeric character that is followed by trailing whitespace
             // at the end, then trims.
-            string result = Regex.Replace(str, @"[^a-zA-Z0-9]\s$", "").Trim();
-            return result;
+            return Regex.Replace(str, @"[^a-zA-Z0-9]\s$", "").Trim();
         }
 
         public static bool IsChinese(string str)

@@ -75,10 +75,10 @@ namespace jalriNor.Legion.Routers
         {
             // Dictionary order is unspecified, so when two providers share an action name, which
             // action is returned is not fixed.
-            IEnumerator<IProvider> ippr = providers.Values.GetEnumerator();
-            while (ippr.MoveNext())
+            IEnumerator<IProvider> providerEnumerator = providers.Values.GetEnumerator();
+            while (providerEnumerator.MoveNext())
             {
-                IProvider provider = ippr.Current;
+                IProvider provider = providerEnumerator.Current;
                 IAction action = provider.GetAction(actionName);
                 if (action != null)
                 {

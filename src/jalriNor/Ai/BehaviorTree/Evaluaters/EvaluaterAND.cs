@@ -16,15 +16,15 @@ namespace jalriNor.Ai.BehaviorTree.Evaluaters
 
         override public bool Evaluate(TInput input)
         {
-            bool flag = true;
+            bool result = true;
             foreach (AbsEvaluater<TInput> evaluater in evaluaters)
             {
                 // &= does not short-circuit, so every child is evaluated even after one fails. An
                 // empty list yields true.
-                flag &= evaluater.Evaluate(input);
+                result &= evaluater.Evaluate(input);
             }
 
-            return flag;
+            return result;
         }
 
     }
