@@ -91,8 +91,8 @@ namespace jalriNor.UI
                 if (null != tween && tween.style == UITweener.Style.Once)
                 {
                     tween.PlayReverse();
-                    float tmp = tween.delay + tween.duration;
-                    max = tmp <= max ? max : tmp;
+                    float end = tween.delay + tween.duration;
+                    max = end <= max ? max : end;
                 }
                 TweenerPlayReverse(child, ref max);
             }

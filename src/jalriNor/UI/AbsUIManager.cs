@@ -139,9 +139,9 @@ namespace jalriNor.UI
                                         // CurrentState is switched before PushIn so the new screen
                                         // receives the old one as its origin and records it as
                                         // LastState.
-                                        IUIState tmp = CurrentState;
+                                        IUIState previous = CurrentState;
                                         CurrentState = uiState;
-                                        uiState.PushIn(tmp, onStart, onFinish, messages);
+                                        uiState.PushIn(previous, onStart, onFinish, messages);
                                     }
 
                                 }, messages);
@@ -150,9 +150,8 @@ namespace jalriNor.UI
                             {
                                 if (uiState != null)
                                 {
-                                    var lastState = default(AbsUIState);
                                     CurrentState = uiState;
-                                    uiState.PushIn(lastState, onStart, onFinish, messages);
+                                    uiState.PushIn(null, onStart, onFinish, messages);
                                 }
                             }
                         }
@@ -167,9 +166,9 @@ namespace jalriNor.UI
 
                             if (uiState != null)
                             {
-                                IUIState tmp = CurrentState;
+                                IUIState previous = CurrentState;
                                 CurrentState = uiState;
-                                uiState.PushIn(tmp, onStart, onFinish, messages);
+                                uiState.PushIn(previous, onStart, onFinish, messages);
                             }
 
                         }
@@ -252,9 +251,9 @@ namespace jalriNor.UI
 
                                     if (uiState != null)
                                     {
-                                        IUIState tmp = CurrentState;
+                                        IUIState previous = CurrentState;
                                         CurrentState = uiState;
-                                        uiState.PopIn(tmp, onStart, onFinish, messages);
+                                        uiState.PopIn(previous, onStart, onFinish, messages);
                                     }
 
                                 }, messages);
@@ -263,9 +262,8 @@ namespace jalriNor.UI
                             {
                                 if (uiState != null)
                                 {
-                                    IUIState lastState = default(IUIState);
                                     CurrentState = uiState;
-                                    uiState.PopIn(lastState, onStart, onFinish, messages);
+                                    uiState.PopIn(null, onStart, onFinish, messages);
                                 }
                             }
                         }
@@ -278,9 +276,9 @@ namespace jalriNor.UI
 
                             if (uiState != null)
                             {
-                                IUIState tmp = CurrentState;
+                                IUIState previous = CurrentState;
                                 CurrentState = uiState;
-                                uiState.PopIn(tmp, onStart, onFinish, messages);
+                                uiState.PopIn(previous, onStart, onFinish, messages);
                             }
 
                         }
