@@ -105,7 +105,7 @@ public class UnityHandler : MonoBehaviour
 
     public static Message GetMessage(string message)
     {
-        return (Message)System.Enum.Parse(typeof(Message), message);
+        return (Message)Enum.Parse(typeof(Message), message);
     }
 
 }

@@ -694,15 +694,15 @@ public class ak_GameData : SqliteOrmModel
     /// </summary>
     public float CalcPower(List<WeaponInfo> weapons, List<bool> next)
     {
-        List<UpgradeConfig> ics = new List<UpgradeConfig>();
+        List<UpgradeConfig> upgrades = new List<UpgradeConfig>();
         for (int i = 0; i < weapons.Count; ++i )
         {
             int level = next[i] ? weapons[i].level + 1 : weapons[i].level;
             level = Mathf.Min(level, weapons[i].max_level);
-            ics.Add(GetUpgradeInfo(weapons[i].type, level));
+            upgrades.Add(GetUpgradeInfo(weapons[i].type, level));
         }
-        float avgArrow = ics[1].arrow_atk * 0.5f + ics[2].arrow_atk * 0.2f + ics[3].arrow_atk * 0.2f + ics[4].arrow_atk * 0.05f;
-        return 10 * (ics[0].base_atk * avgArrow);
+        float avgArrow = upgrades[1].arrow_atk * 0.5f + upgrades[2].arrow_atk * 0.2f + upgrades[3].arrow_atk * 0.2f + upgrades[4].arrow_atk * 0.05f;
+        return 10 * (upgrades[0].base_atk * avgArrow);
     }
 
     /// <summary>

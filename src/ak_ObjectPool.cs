@@ -87,10 +87,10 @@ public class ak_ObjectPool : MonoBehaviour
         GameObject go;
         // Instantiated objects are named with a "(Clone)" suffix, and Store keys by go.name, so
         // New must add the suffix to match. A renamed object would never be reused.
-        var key1 = key + "(Clone)";
-        if (dic.ContainsKey(key1) && dic[key1].Count > 0)
+        var cloneKey = key + "(Clone)";
+        if (dic.ContainsKey(cloneKey) && dic[cloneKey].Count > 0)
         {
-            Stack<GameObject> stack = dic[key1];
+            Stack<GameObject> stack = dic[cloneKey];
             // 如果存在 则弹出它的缓存数据并设置初始化
             go = stack.Pop();
             go.transform.position = position;

@@ -60,7 +60,7 @@ namespace jalriNor.FSM
 
         private IEnumerator Transition(FSMState<TTarget, TEnum> previous, FSMState<TTarget, TEnum> next)
         {
-            Func<IEnumerator>[] phases = previous == null ? new Func<IEnumerator>[0] : new Func<IEnumerator>[]
+            Func<IEnumerator>[] exits = previous == null ? new Func<IEnumerator>[0] : new Func<IEnumerator>[]
             {
                 () => handler.PreExit(previous.enumValue, next, previous.messageParams),
                 () => handler.OnExit(previous.enumValue, next, previous.messageParams),
@@ -72,7 +72,7 @@ namespace jalriNor.FSM
                 () => handler.OnEnter(next.enumValue, previous, next.messageParams),
                 () => handler.PostEnter(next.enumValue, previous, next.messageParams)
             };
-            foreach (Func<IEnumerator> phase in phases.Concat(enters))
+            foreach (Func<IEnumerator> phase in exits.Concat(enters))
             {
                 IEnumerator e = phase();
                 while (e != null && e.MoveNext())
