@@ -49,7 +49,7 @@ namespace jalriNor.Datas.Sqlites.Orm
         {
             FieldInfo key = Key(type);
             Execute(string.Format("CREATE TABLE {0} ({1})", type.Name, string.Join(",", Columns(type).Select(f =>
-                Q(f) + " " + SqlType(f.FieldType) + (f == key ? " PRIMARY KEY" : "")))));
+                Quote(f) + " " + SqlType(f.FieldType) + (f == key ? " PRIMARY KEY" : "")))));
         }
 
         public void DropTable<T>() where T : class
@@ -77,7 +77,7 @@ namespace jalriNor.Datas.Sqlites.Orm
         public void Delete<T>(T t) where T : class
         {
             FieldInfo key = Key(typeof(T));
-            Execute(string.Format("DELETE FROM {0} WHERE {1}=@p0", typeof(T).Name, Q(key)), key.GetValue(t));
+            Execute(string.Format("DELETE FROM {0} WHERE {1}=@p0", typeof(T).Name, Quote(key)), key.GetValue(t));
         }
 
         public void DeleteAll<T>() where T : class
@@ -90,15 +90,15 @@ namespace jalriNor.Datas.Sqlites.Orm
             FieldInfo[] cols = Columns(typeof(T));
             FieldInfo key = Key(typeof(T));
             Execute(string.Format("UPDATE {0} SET {1} WHERE {2}=@p{3}", typeof(T).Name,
-                string.Join(",", cols.Select((f, i) => Q(f) + "=@p" + i)), Q(key), cols.Length),
+                string.Join(",", cols.Select((f, i) => Quote(f) + "=@p" + i)), Quote(key), cols.Length),
                 Values(t, cols).Concat(new[] { key.GetValue(t) }).ToArray());
         }
 
         public void InsertOrUpdate<T>(T t) where T : class
         {
             FieldInfo[] cols = Columns(typeof(T));
-            Execute(InsertSql(typeof(T), cols) + string.Format(" ON CONFLICT({0}) DO UPDATE SET {1}", Q(Key(typeof(T))),
-                string.Join(",", cols.Select(f => Q(f) + "=excluded." + Q(f)))), Values(t, cols));
+            Execute(InsertSql(typeof(T), cols) + string.Format(" ON CONFLICT({0}) DO UPDATE SET {1}", Quote(Key(typeof(T))),
+                string.Join(",", cols.Select(f => Quote(f) + "=excluded." + Quote(f)))), Values(t, cols));
         }
 
         public List<T> SelectAll<T>() where T : class
@@ -110,7 +110,7 @@ namespace jalriNor.Datas.Sqlites.Orm
         {
             IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
             FieldInfo[] cols = Columns(type);
-            using (SqliteCommand command = Command(string.Format("SELECT {0} FROM {1} ORDER BY rowid", string.Join(",", cols.Select(Q)), type.Name)))
+            using (SqliteCommand command = Command(string.Format("SELECT {0} FROM {1} ORDER BY rowid", string.Join(",", cols.Select(Quote)), type.Name)))
             using (SqliteDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
@@ -148,7 +148,7 @@ namespace jalriNor.Datas.Sqlites.Orm
             return Columns(type).First(f => f.GetCustomAttribute<ColumnAttribute>() != null && f.GetCustomAttribute<ColumnAttribute>().IsPrimaryKey);
         }
 
-        private static string Q(FieldInfo field)
+        private static string Quote(FieldInfo field)
         {
             return "\"" + field.Name + "\"";
         }
@@ -165,7 +165,7 @@ namespace jalriNor.Datas.Sqlites.Orm
 
         private static string InsertSql(Type type, FieldInfo[] cols)
         {
-            return string.Format("INSERT INTO {0} ({1}) VALUES ({2})", type.Name, string.Join(",", cols.Select(Q)),
+            return string.Format("INSERT INTO {0} ({1}) VALUES ({2})", type.Name, string.Join(",", cols.Select(Quote)),
                 string.Join(",", cols.Select((f, i) => "@p" + i)));
         }
 
