@@ -172,49 +172,48 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			{
 				if (ak_WeaponUpgradeState.clickActionMap == null)
 				{
-                    System.Collections.Generic.Dictionary<string, int> dDictionary = new System.Collections.Generic.Dictionary<string, int>(7);
-					dDictionary.Add("upgrade_bow1_bg", 0);
-					dDictionary.Add("upgrade_bow2_bg", 0);
-					dDictionary.Add("upgrade_bow_blue_bg", 1);
-					dDictionary.Add("upgrade_bow_yellow_bg", 1);
-					dDictionary.Add("upgrade_start_yellow", 2);
-					dDictionary.Add("upgrade_blue", 3);
-					dDictionary.Add("upgrade_start_green", 4);
-					clickActionMap = dDictionary;
+                    System.Collections.Generic.Dictionary<string, int> map = new System.Collections.Generic.Dictionary<string, int>(7);
+					map.Add("upgrade_bow1_bg", 0);
+					map.Add("upgrade_bow2_bg", 0);
+					map.Add("upgrade_bow_blue_bg", 1);
+					map.Add("upgrade_bow_yellow_bg", 1);
+					map.Add("upgrade_start_yellow", 2);
+					map.Add("upgrade_blue", 3);
+					map.Add("upgrade_start_green", 4);
+					clickActionMap = map;
 				}
-                int num;
-                if (clickActionMap.TryGetValue(goName, out num))
+                int clickAction;
+                if (clickActionMap.TryGetValue(goName, out clickAction))
 				{
-					switch (num)
+					switch (clickAction)
 					{
 					case 0:
                     {
                         // The clicked sprite sits two levels under the upgrade_btnNN row, so the
                         // grandparent's name carries the button index.
-                        Transform transform = go.transform.parent.parent;
-                        int num2 = int.Parse(transform.name.Substring(11));
+                        Transform row = go.transform.parent.parent;
+                        int buttonIndex = int.Parse(row.name.Substring(11));
                         // One click path serves both tabs, so the parsed index goes to whichever
                         // selection belongs to the open page.
-                        bool flag = this.currentType == UpgradeType.Arrow;
-                        if (flag)
+                        bool isArrow = this.currentType == UpgradeType.Arrow;
+                        if (isArrow)
                         {
-                            this.select_arrow_btn = num2;
+                            this.select_arrow_btn = buttonIndex;
                         }
                         else
                         {
-                            this.select_bow_btn = num2;
+                            this.select_bow_btn = buttonIndex;
                         }
                         this.resetLeft();
                         this.resetRight();
-                        this.scrollEffect(flag);
+                        this.scrollEffect(isArrow);
                         SingletonScript<Handler>.Instance.StartCoroutine(this.selectWeaponEffectC());
                         SingletonScript<SoundManager>.Instance.PlayEffect("system_button", true);
                         break;
                     }
 					case 1:
                     {
-                        Transform transform2 = go.transform.parent;
-                        this.switchPage(transform2.name);
+                        this.switchPage(go.transform.parent.name);
                         SingletonScript<Handler>.Instance.StartCoroutine(this.selectWeaponEffectC());
                         SingletonScript<SoundManager>.Instance.PlayEffect("system_seceltChange", true);
                         break;
@@ -233,11 +232,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
                         {
                             UnityEngine.Debug.Log("bucks/golds is not enough");
                             // "item02" opens shop page 2 and any other currency opens page 1.
-                            ShopType shopType = (ShopType)((!itemConfig.price2.Equals("item02")) ? 1 : 2);
-                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(new object[]
-						    {
-                                shopType
-						    });
+                            ShopType shopType = (!itemConfig.price2.Equals("item02")) ? ShopType.Buck : ShopType.Gold;
+                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(shopType);
                             break;
                         }
                         else
@@ -281,11 +277,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
                         if (upgradeInfo2.cost_amount > ak_GameData.Instance.GetItemConfig(upgradeInfo2.cost_type).count)
                         {
                             UnityEngine.Debug.Log("bucks/golds is not enough");
-                            ShopType shopType2 = (ShopType)((!upgradeInfo2.cost_type.Equals("item02")) ? 1 : 2);
-                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(new object[]
-						    {
-                                shopType2
-						    });
+                            ShopType shopType2 = (!upgradeInfo2.cost_type.Equals("item02")) ? ShopType.Buck : ShopType.Gold;
+                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(shopType2);
                             break;
                         }
                         else
@@ -586,12 +579,12 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		UIScrollView sv = null;
 		if (isArrowPage)
 		{
-			grid = GetHolderByName("WeaponPanel").GetComponent<UnityEngine	.Transform>("arrow_buttons/Grid");
+			grid = GetHolderByName("WeaponPanel").GetComponent<Transform>("arrow_buttons/Grid");
 			sv = GetHolderByName("WeaponPanel").GetComponent<UIScrollView>("arrow_buttons");
 		}
 		else
 		{
-			grid = GetHolderByName("WeaponPanel").GetComponent<UnityEngine.Transform>("bow_buttons/" + "Grid");
+			grid = GetHolderByName("WeaponPanel").GetComponent<Transform>("bow_buttons/" + "Grid");
 			sv = GetHolderByName("WeaponPanel").GetComponent<UIScrollView>("bow_buttons");
 		}
 
@@ -799,8 +792,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 	private float displayValue(string fieldName, float value)
 	{
 		float result = value;
-		string text = fieldName;
-		if (text != null)
+		if (fieldName != null)
 		{
 			if (ak_WeaponUpgradeState.displayValueMap == null)
 			{
@@ -832,10 +824,10 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 					}
 				};
 			}
-            int num;
-            if (ak_WeaponUpgradeState.displayValueMap.TryGetValue(text, out num))
+            int field;
+            if (ak_WeaponUpgradeState.displayValueMap.TryGetValue(fieldName, out field))
 			{
-				switch (num)
+				switch (field)
 				{
 				case 0:
 					// The bar starts from an offset baseline. For example, base_atk 1.2 gives 120
@@ -870,8 +862,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 	private string propertyFormat(string fieldName, float value)
 	{
 		string result = value.ToString();
-		string text = fieldName;
-		if (text != null)
+		if (fieldName != null)
 		{
 			if (ak_WeaponUpgradeState.propertyFormatMap == null)
 			{
@@ -903,10 +894,10 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 					}
 				};
 			}
-            int num;
-            if (ak_WeaponUpgradeState.propertyFormatMap.TryGetValue(text, out num))
+            int field;
+            if (ak_WeaponUpgradeState.propertyFormatMap.TryGetValue(fieldName, out field))
 			{
-				switch (num)
+				switch (field)
 				{
 				case 0:
 					result = ((int)(value * 100f)).ToString();
@@ -958,10 +949,10 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		if (body != null)
 		{
 			Material newMat = SingletonScript<ak_TextureFinder>.Instance.GetBowMat(weaponInfo.material);
-			Renderer[] rendererComponentsInChildren = body.GetComponentsInChildren<Renderer>();
-			for (int i = 0; i < rendererComponentsInChildren.Length; i++)
+			Renderer[] renderers = body.GetComponentsInChildren<Renderer>();
+			for (int i = 0; i < renderers.Length; i++)
 			{
-				Renderer renderer = rendererComponentsInChildren[i];
+				Renderer renderer = renderers[i];
 				renderer.sharedMaterial = newMat;
 			}
 		}
@@ -1014,7 +1005,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			}
 		};
 		bool is_arrow = currentType == UpgradeType.Arrow;
-		System.Collections.Generic.List<bool> list = new System.Collections.Generic.List<bool>
+		System.Collections.Generic.List<bool> upgradedFlags = new System.Collections.Generic.List<bool>
 		{
 			{
 				this.currentType == UpgradeType.Bow
@@ -1032,7 +1023,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 				is_arrow && this.select_arrow_btn == 3
 			}
 		};
-		return (int)ak_GameData.Instance.CalcPower(weaponInfoList, list);
+		return (int)ak_GameData.Instance.CalcPower(weaponInfoList, upgradedFlags);
 	}
 
     public override IUIState LastState
