@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
 
 using jalriNor.Cs;
 using jalriNor.Excel;
@@ -24,8 +26,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 
 	private int select_bow_btn;
 
-	private System.Collections.Generic.List<string> bowFileds
-		= new System.Collections.Generic.List<string>
+	private List<string> bowFileds
+		= new List<string>
 		  {
 			        "base_atk",
 			        "speed",
@@ -33,8 +35,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "convergent"
 		  };
 
-	private System.Collections.Generic.List<string> bowFiledIcon
-		= new System.Collections.Generic.List<string>
+	private List<string> bowFiledIcon
+		= new List<string>
 		  {
 			        "baseattack_icon",
 			        "bowspeed_icon",
@@ -42,8 +44,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        string.Empty,
 		  };
 
-	private System.Collections.Generic.List<string> arrowFileds
-		= new System.Collections.Generic.List<string>
+	private List<string> arrowFileds
+		= new List<string>
 		  {
 			        "arrow_atk",
 			        "normal_crt",
@@ -52,8 +54,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "normal_crt",
 		  };
 
-	private System.Collections.Generic.List<string> arrowFiledIcon
-		= new System.Collections.Generic.List<string>
+	private List<string> arrowFiledIcon
+		= new List<string>
 		  {
 			        "baseattack_icon",
 			        "arrowcritical_icon",
@@ -62,8 +64,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "arrowcritical_icon"
 		  };
 
-	private System.Collections.Generic.List<string> arrowFiledName
-		= new System.Collections.Generic.List<string>
+	private List<string> arrowFiledName
+		= new List<string>
 		  {
 			        "BASE ATTACK",
 			        "CRITICAL",
@@ -72,8 +74,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "CRITICAL"
 		  };
 
-	private System.Collections.Generic.Dictionary<string, float> propertyMaxDict
-		= new System.Collections.Generic.Dictionary<string, float>
+	private Dictionary<string, float> propertyMaxDict
+		= new Dictionary<string, float>
 		  {
 			        { "arrow_atk", 500f },
 			        { "normal_crt", 25f },
@@ -85,11 +87,11 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        { "convergent", 140f }
 		  };
 
-	private static System.Collections.Generic.Dictionary<string, int> clickActionMap;
+	private static Dictionary<string, int> clickActionMap;
 
-	private static System.Collections.Generic.Dictionary<string, int> displayValueMap;
+	private static Dictionary<string, int> displayValueMap;
 
-	private static System.Collections.Generic.Dictionary<string, int> propertyFormatMap;
+	private static Dictionary<string, int> propertyFormatMap;
 
 	public override void Init()
 	{
@@ -103,7 +105,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		ak_NGUIPrefabHolder holder = GetHolderByName("WeaponPanel");
 
 		GameObject uiItem1 = holder.GetComponent<Transform>("arrow_buttons/Grid/upgrade_btn0").gameObject;
-		System.Collections.Generic.List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
+		List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
 		uiTable1 = holder.GetComponent<UITable>("arrow_buttons/Grid");
 		GetComponent<UILabel>(uiItem1, "upgrade_bowname").text = weaponInfos[0].name;
 		ak_NGUIResHelper.SetIcon(GetComponent<UISprite>(uiItem1, "upgrade_icon_bow1_pic"), weaponInfos[0].icon);
@@ -172,7 +174,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			{
 				if (ak_WeaponUpgradeState.clickActionMap == null)
 				{
-                    System.Collections.Generic.Dictionary<string, int> map = new System.Collections.Generic.Dictionary<string, int>(7);
+                    Dictionary<string, int> map = new Dictionary<string, int>(7);
 					map.Add("upgrade_bow1_bg", 0);
 					map.Add("upgrade_bow2_bg", 0);
 					map.Add("upgrade_bow_blue_bg", 1);
@@ -381,7 +383,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		base.Reset(messages);
 		((ak_TopbarHolder)GetHolderByName("common_topbar")).ResetView();
 
-		System.Collections.Generic.List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
+		List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
 		// The saved equipped bow picks the initial bow selection. If no bow is flagged as
 		// equipped, the previous select_bow_btn is kept.
 		for (int i = 4; i < weaponInfos.Count; i++)
@@ -440,7 +442,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 	/// repositioned. The table is activated twice on later frames so every child ends up active
 	/// after that reposition.
 	/// </summary>
-	System.Collections.IEnumerator initArrowButtonsC()
+	IEnumerator initArrowButtonsC()
 	{
 		yield return null;
 		yield return null;
@@ -453,7 +455,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		uiTable1.gameObject.SetActiveRecursively(true);
 	}
 
-	System.Collections.IEnumerator initBowButtonsC()
+	IEnumerator initBowButtonsC()
 	{
 		yield return null;
 		yield return null;
@@ -796,7 +798,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		{
 			if (ak_WeaponUpgradeState.displayValueMap == null)
 			{
-				ak_WeaponUpgradeState.displayValueMap = new System.Collections.Generic.Dictionary<string, int>(6)
+				ak_WeaponUpgradeState.displayValueMap = new Dictionary<string, int>(6)
 				{
 					{
 						"base_atk",
@@ -866,7 +868,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		{
 			if (ak_WeaponUpgradeState.propertyFormatMap == null)
 			{
-				ak_WeaponUpgradeState.propertyFormatMap = new System.Collections.Generic.Dictionary<string, int>(6)
+				ak_WeaponUpgradeState.propertyFormatMap = new Dictionary<string, int>(6)
 				{
 					{
 						"base_atk",
@@ -925,7 +927,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		return result;
 	}
 
-	System.Collections.IEnumerator selectWeaponEffectC()
+	IEnumerator selectWeaponEffectC()
 	{
 		GameObject go = GetHolderByName("WeaponPanel").GetGameObject("upgrade_right");
 		TweenAnchor ta = go.GetComponent<TweenAnchor>();
@@ -986,7 +988,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		// Power is computed from the equipped bow plus the four arrows. Each flag marks which
 		// single item is assumed upgraded for the preview: the bow on the bow page, or the
 		// selected arrow on the arrow page.
-		System.Collections.Generic.List<WeaponInfo> weaponInfoList = new System.Collections.Generic.List<WeaponInfo>
+		List<WeaponInfo> weaponInfoList = new List<WeaponInfo>
 		{
 			{
 				ak_GameData.Instance.GetEquipedBowInfo()
@@ -1005,7 +1007,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			}
 		};
 		bool is_arrow = currentType == UpgradeType.Arrow;
-		System.Collections.Generic.List<bool> upgradedFlags = new System.Collections.Generic.List<bool>
+		List<bool> upgradedFlags = new List<bool>
 		{
 			{
 				this.currentType == UpgradeType.Bow
