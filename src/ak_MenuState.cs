@@ -61,7 +61,7 @@ public class ak_MenuState : ak_NGUIPanelState
     public override void OnClick(GameObject go, object obj)
     {
         // 检查当前状态
-        if ((object)Singleton<DoodleLegion>.Instance.UICurrent() != this)
+        if (Singleton<DoodleLegion>.Instance.UICurrent() != this)
         {
             // Clicks are ignored while another state is on top, so buttons cannot act through an
             // open dialog.
@@ -82,24 +82,18 @@ public class ak_MenuState : ak_NGUIPanelState
                 {
                     // Both offer buttons share the name main_gift; the parent node decides which
                     // offer opens, and a null offer opens a dialog with no offer data.
-                    Singleton<DoodleLegion>.Instance.UINext<ak_LtoState>(new object[]
-                    {
-                        offeringLtoInfo1
-                    });
+                    Singleton<DoodleLegion>.Instance.UINext<ak_LtoState>(offeringLtoInfo1);
                 }
                 else if (go.transform.parent.name.Equals("main_gift2"))
                 {
-                    Singleton<DoodleLegion>.Instance.UINext<ak_LtoState>(new object[]
-                    {
-                        offeringLtoInfo2
-                    });
+                    Singleton<DoodleLegion>.Instance.UINext<ak_LtoState>(offeringLtoInfo2);
                 }
                 break;
 
             case "main_daily":
                 // 每日签到 - 广告场景
                 Debug.Log("广告  打开每日签到");
-                Singleton<DoodleLegion>.Instance.UINext<ak_DailyState>(new object[0]);
+                Singleton<DoodleLegion>.Instance.UINext<ak_DailyState>();
                 loadInterAd3();
                 break;
 
@@ -109,8 +103,8 @@ public class ak_MenuState : ak_NGUIPanelState
                 DoodlePlatform.MoreGames();
                 // The visited flag is stored before Reset so the new badge is hidden straight
                 // away.
-                Singleton<GameContext>.Instance.SetKvPref<bool>("MOREGAMES_VISITED", true, new object[0]);
-                Reset(new object[0]);
+                Singleton<GameContext>.Instance.SetKvPref<bool>("MOREGAMES_VISITED", true);
+                Reset();
                 break;
 
             case "mission":
@@ -118,7 +112,7 @@ public class ak_MenuState : ak_NGUIPanelState
             case "main_yellow":
                 // 任务模式 - 进入关卡
                 Debug.Log("广告  打开任务");
-                Singleton<DoodleLegion>.Instance.UINext<ak_StageMapState>(new object[0]);
+                Singleton<DoodleLegion>.Instance.UINext<ak_StageMapState>();
                 loadInterAd7();
                 // Passing false asks for a bottom banner; it loads only when the media flag is
                 // nonzero.
@@ -133,13 +127,13 @@ public class ak_MenuState : ak_NGUIPanelState
                 {
                     // 成就系统
                     Debug.Log("广告  打开成就");
-                    Singleton<DoodleLegion>.Instance.UINext<ak_AchievementState>(new object[0]);
+                    Singleton<DoodleLegion>.Instance.UINext<ak_AchievementState>();
                     loadBannerAd(false);
                 }
                 else if (go.transform.parent.name.Equals("main_upgrade"))
                 {
                     // 武器升级
-                    Singleton<DoodleLegion>.Instance.UINext<ak_WeaponUpgradeState>(new object[0]);
+                    Singleton<DoodleLegion>.Instance.UINext<ak_WeaponUpgradeState>();
                 }
                 break;
         }
@@ -218,7 +212,7 @@ public class ak_MenuState : ak_NGUIPanelState
     public void activeMoregameNewPoint(bool active)
     {
         string newPath = "main_button/main_moregames/main_new";
-        ((UISprite)GetHolderByName("MenuPanel").GetComponent<UISprite>(newPath)).enabled = active;
+        GetHolderByName("MenuPanel").GetComponent<UISprite>(newPath).enabled = active;
     }
 
     /// <summary>
@@ -227,7 +221,7 @@ public class ak_MenuState : ak_NGUIPanelState
     public void activeAchievementNewPoint(bool active)
     {
         string path = "main_button/main_achievements/main_new";
-        ((UISprite)GetHolderByName("MenuPanel").GetComponent<UISprite>(path)).enabled = active;
+        GetHolderByName("MenuPanel").GetComponent<UISprite>(path).enabled = active;
     }
 
     /// <summary>
@@ -236,7 +230,7 @@ public class ak_MenuState : ak_NGUIPanelState
     public void activeUpgradeNewPoint(bool active)
     {
         string path = "main_button/main_upgrade/main_new";
-        ((UISprite)GetHolderByName("MenuPanel").GetComponent<UISprite>(path)).enabled = active;
+        GetHolderByName("MenuPanel").GetComponent<UISprite>(path).enabled = active;
     }
 
     /// <summary>
@@ -285,10 +279,7 @@ public class ak_MenuState : ak_NGUIPanelState
             // the lock is simply released.
             if (Singleton<DoodleLegion>.Instance.UICurrent().Key().Equals("ak_MenuState"))
             {
-                Singleton<DoodleLegion>.Instance.UINext<ak_DailyState>(new object[]
-                {
-                    true
-                });
+                Singleton<DoodleLegion>.Instance.UINext<ak_DailyState>(true);
                 loadInterAd3();
             }
         }, 1f, true);
@@ -322,27 +313,24 @@ public class ak_MenuState : ak_NGUIPanelState
     public void loadInterAd()
     {
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-        androidJavaClass.CallStatic("mediaLoadInter", new object[0]);
+        androidJavaClass.CallStatic("mediaLoadInter");
     }
 
     public void loadBannerAd(bool isTop)
     {
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-        Debug.Log("oms  flag = " + androidJavaClass.CallStatic<int>("getMediaFlag", new object[0]));
-        if (androidJavaClass.CallStatic<int>("getMediaFlag", new object[0]) != 0)
+        Debug.Log("oms  flag = " + androidJavaClass.CallStatic<int>("getMediaFlag"));
+        if (androidJavaClass.CallStatic<int>("getMediaFlag") != 0)
         {
-            androidJavaClass.CallStatic("mediaLoadBanner", new object[]
-            {
-                isTop
-            });
+            androidJavaClass.CallStatic("mediaLoadBanner", isTop);
         }
     }
 
     public void loadInterAd3()
     {
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-        int num = androidJavaClass.CallStatic<int>("getMediaFlag", new object[0]);
-        if (num == 0)
+        int mediaFlag = androidJavaClass.CallStatic<int>("getMediaFlag");
+        if (mediaFlag == 0)
         {
             // With flag 0 an interstitial loads one time in ten; any other flag always loads one.
             if (UnityEngine.Random.RandomRange(0, 10) < 1)
@@ -361,9 +349,9 @@ public class ak_MenuState : ak_NGUIPanelState
     public void loadInterAd4_5()
     {
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-        int num = androidJavaClass.CallStatic<int>("getMediaFlag", new object[0]);
+        int mediaFlag = androidJavaClass.CallStatic<int>("getMediaFlag");
         // Flags 0 and 1 give a one in ten chance and other flags two in ten.
-        if (num == 0 || num == 1)
+        if (mediaFlag == 0 || mediaFlag == 1)
         {
             if (UnityEngine.Random.RandomRange(0, 10) < 1)
             {
@@ -381,9 +369,9 @@ public class ak_MenuState : ak_NGUIPanelState
     public void loadInterAd7()
     {
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-        int num = androidJavaClass.CallStatic<int>("getMediaFlag", new object[0]);
+        int mediaFlag = androidJavaClass.CallStatic<int>("getMediaFlag");
         // The chance is flag plus one in ten; a flag of 9 or more makes it always load.
-        if (UnityEngine.Random.RandomRange(0, 10) < num + 1)
+        if (UnityEngine.Random.RandomRange(0, 10) < mediaFlag + 1)
         {
             loadInterAd();
         }
@@ -392,14 +380,14 @@ public class ak_MenuState : ak_NGUIPanelState
     public void loadInterAd9()
     {
         AndroidJavaClass androidJavaClass = new AndroidJavaClass("org.roid.sharp.ILBridge");
-        int num = androidJavaClass.CallStatic<int>("getMediaFlag", new object[0]);
+        int mediaFlag = androidJavaClass.CallStatic<int>("getMediaFlag");
         // Flag 0 always loads; other flags use the flag plus one in ten chance.
-        if (num == 0)
+        if (mediaFlag == 0)
         {
             loadInterAd();
             return;
         }
-        if (UnityEngine.Random.RandomRange(0, 10) < num + 1)
+        if (UnityEngine.Random.RandomRange(0, 10) < mediaFlag + 1)
         {
             loadInterAd();
             return;
