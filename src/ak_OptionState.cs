@@ -23,12 +23,12 @@ public class ak_OptionState : ak_NGUIDialogState
 		GameContext.Instance.RegisterKvListener<bool>("setting_sound", OnToggle);
 		GameContext.Instance.RegisterKvListener<bool>("setting_notify", OnToggle);
 		GameContext.Instance.RegisterKvListener<int>("setting_sensitivity", OnProgress);
-		UISlider go = GetHolderByName("OptionPanel").GetComponent<UISlider>("option_sensitivity/progress");
-		go.onDragFinished = delegate
+		UISlider slider = GetHolderByName("OptionPanel").GetComponent<UISlider>("option_sensitivity/progress");
+		slider.onDragFinished = delegate
 		{
 			// The slider value runs from 0 to 1 and is stored as 0 to 100, truncated: 0.457 gives
 			// 45.
-			GameContext.Instance.setting_sensitivity = (int)((go.value * 10000f) / 100f);
+			GameContext.Instance.setting_sensitivity = (int)((slider.value * 10000f) / 100f);
 		};
 	}
 	
@@ -96,12 +96,12 @@ public class ak_OptionState : ak_NGUIDialogState
 
     private void OnToggle(string key, bool oldValue, bool newValue, params object[] messages)
     {
-        this.Reset(new object[0]);
+        this.Reset();
     }
 
     private void OnProgress(string key, int oldValue, int newValue, params object[] messages)
     {
-        this.Reset(new object[0]);
+        this.Reset();
     }
 
 	public override IEnumerator PushOut (jalriNor.UI.IUIState state, params object[] messages)
@@ -122,16 +122,15 @@ public class ak_OptionState : ak_NGUIDialogState
 		
 		ak_NGUIPrefabHolder prefab = GetHolderByName("OptionPanel");
 		
-		// The field names differ from the objects they hold: option_notification drives notify and
-		// option_sound drives sound.
-		GameObject musook = prefab.go.transform.Find("option_music").gameObject;
-		SetToggle(musook, GameContext.Instance.setting_music);
+		// option_notification drives notify and option_sound drives sound.
+		GameObject musicSwitch = prefab.go.transform.Find("option_music").gameObject;
+		SetToggle(musicSwitch, GameContext.Instance.setting_music);
 
-        GameObject soundook = prefab.go.transform.Find("option_notification").gameObject;
-		SetToggle(soundook, GameContext.Instance.setting_notify);
+        GameObject notifySwitch = prefab.go.transform.Find("option_notification").gameObject;
+		SetToggle(notifySwitch, GameContext.Instance.setting_notify);
 		
-		GameObject voiceook = prefab.go.transform.Find("option_sound").gameObject;
-		SetToggle(voiceook, GameContext.Instance.setting_sound);
+		GameObject soundSwitch = prefab.go.transform.Find("option_sound").gameObject;
+		SetToggle(soundSwitch, GameContext.Instance.setting_sound);
 		
 		SetProgress();
 
