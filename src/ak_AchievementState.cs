@@ -162,16 +162,16 @@ public class ak_AchievementState : ak_NGUIPanelState {
 	/// 播放获取金币的特效，特效直接写死
 	/// </summary>
 	private void playGoldEffect(){
-		GameObject transform = GetHolderByName("AchievementPanel").GetGameObject("achievement_right/achievement_effect");
+		GameObject effectAnchor = GetHolderByName("AchievementPanel").GetGameObject("achievement_right/achievement_effect");
 
 		GameObject effectGo = ak_ResourcesProvider.Instantiate<GameObject>("Prefabs/Effects/FX_gold_01A");
 		effectGo.layer = LayerMask.NameToLayer("UIEffect");
 		Camera camera =NGUITools.FindCameraForLayer(effectGo.layer);
-		Camera position = NGUITools.FindCameraForLayer(transform.layer);
+		Camera anchorCamera = NGUITools.FindCameraForLayer(effectAnchor.layer);
 
-		if (camera == null || position == null)
+		if (camera == null || anchorCamera == null)
 			return;
-		Vector3 screenPos = position.WorldToScreenPoint (transform.transform.position);
+		Vector3 screenPos = anchorCamera.WorldToScreenPoint (effectAnchor.transform.position);
 		// z = 1 puts the effect one unit in front of the effect camera; with z = 0
 		// ScreenToWorldPoint would return the camera's own position under perspective.
 		screenPos.z = 1;
