@@ -99,13 +99,13 @@ public class ak_PauseState : ak_NGUIDialogState
 		SingletonScript<ak_InGameManager>.Instance.OnPause(true);
 		base.Reset (messages);
 		
-		string c = SingletonScript<ak_Global>.Instance.CurrentChapterId;
-		string s = SingletonScript<ak_Global>.Instance.CurrentStageId;
+		string chapterId = SingletonScript<ak_Global>.Instance.CurrentChapterId;
+		string stageId = SingletonScript<ak_Global>.Instance.CurrentStageId;
 
-		var stageConfig = ak_GameData.Instance.GetStageConfig(c, s);
+		var stageConfig = ak_GameData.Instance.GetStageConfig(chapterId, stageId);
 		if (stageConfig == null)
 		{
-			Debug.LogError(string.Format("chapter : {0}, starge : {1} - config is null", c, s));
+			Debug.LogError(string.Format("chapter : {0}, starge : {1} - config is null", chapterId, stageId));
 			// Without stage config the panel keeps whatever text it showed before.
 			return;
 		}
