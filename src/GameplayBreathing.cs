@@ -23,9 +23,9 @@ public class GameplayBreathing:AkTutorial
 		SingletonScript<AkTutorialManager>.Instance.Show () ;
 		SingletonScript<AkTutorialManager>.Instance.ShowDialog ("Try [ff0000]Breath[-] Holding to raise Accuracy", new Vector2(0.0f, 0.32f), new Vector2(200,26));
 
-		GameObject o =  GetState<ak_PlayingState>().GetHolderByName("PlayingPanel").GetGameObject("gaming_ack") ;
-		Transform t = copy(o).transform;
-		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (o, ArrowDirection.TopLeft);	
+		GameObject button =  GetState<ak_PlayingState>().GetHolderByName("PlayingPanel").GetGameObject("gaming_ack") ;
+		copy(button);
+		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (button, ArrowDirection.TopLeft);	
 	}
 
 	protected override void onEnd ()

@@ -40,9 +40,9 @@ public class GameplayRpg:AkTutorial
 	{
 		SingletonScript<ak_InGameManager>.Instance.OnPause (true);
 		SingletonScript<AkTutorialManager>.Instance.Show () ;
-		GameObject o = GetState<ak_PlayingState>().GetHolderByName("PlayingPanel").GetGameObject("gaming_ack");
-		GameObject en = copy (o);
-		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (o, ArrowDirection.TopLeft);	
+		GameObject button = GetState<ak_PlayingState>().GetHolderByName("PlayingPanel").GetGameObject("gaming_ack");
+		copy (button);
+		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (button, ArrowDirection.TopLeft);	
 		SingletonScript<AkTutorialManager>.Instance.ShowDialog ("[ff0000]Tap[-] to avoid RPG damage", new Vector2(0.0f, 0.32f), new Vector2(160,26));
 
 	}

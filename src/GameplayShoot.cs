@@ -55,9 +55,9 @@ public class GameplayShoot:AkTutorial
 	{
 		SingletonScript<ak_InGameManager>.Instance.OnPause (true);
 		SingletonScript<AkTutorialManager>.Instance.Show () ;
-		GameObject o =  GetState<ak_PlayingState>().GetHolderByName("PlayingPanel").GetGameObject("gaming_act");
-		GameObject en =  copy(o);
-		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (o);	
+		GameObject button =  GetState<ak_PlayingState>().GetHolderByName("PlayingPanel").GetGameObject("gaming_act");
+		copy(button);
+		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (button);	
 		SingletonScript<AkTutorialManager>.Instance.ShowDialog ("[ff0000]Hold[-] to aim" , new Vector2(0.0f, 0.32f), new Vector2(90,26));
 		
 

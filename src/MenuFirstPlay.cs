@@ -18,9 +18,9 @@ public class MenuFirstPlay:AkTutorial
 		base.onStart ();
 		SingletonScript<AkTutorialManager>.Instance.Show () ;
 	
-		GameObject o =  GetState<ak_MenuState>().GetHolderByName("MenuPanel").GetGameObject("main_button/main_mission");
-		GameObject en =  copy(o);
-		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (o, ArrowDirection.TopLeft);	
+		GameObject button =  GetState<ak_MenuState>().GetHolderByName("MenuPanel").GetGameObject("main_button/main_mission");
+		copy(button);
+		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (button, ArrowDirection.TopLeft);	
 	}
 	
 	protected override void onEnd ()

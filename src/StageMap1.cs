@@ -26,9 +26,9 @@ public class StageMap1:AkTutorial
 		SingletonScript<AkTutorialManager>.Instance.Show () ;
 		var stageView = GetState<ak_StageMapState>().GetHolderByName("StageMapPanel");
 		GameObject level = stageView.GetGameObject("level_level/level_container/level_button1") ;
-		GameObject en = copy(level);
+		GameObject levelCopy = copy(level);
 		// The copy is set up as the stage1 button so it shows the right stage.
-		GetState<ak_StageMapState>().initStageButton(en, ak_GameData.Instance.GetStageConfig("stage1") ,1,true) ;
+		GetState<ak_StageMapState>().initStageButton(levelCopy, ak_GameData.Instance.GetStageConfig("stage1") ,1,true) ;
 		SingletonScript<AkTutorialManager>.Instance.ShowGuideArrow (level, ArrowDirection.BottomRight);	
 		SingletonScript<AkTutorialManager>.Instance.ShowDialog ("[ff0000]Tap[-] to select a Mission" , new Vector2(0.0f, 0.32f), new Vector2(120,26));
 

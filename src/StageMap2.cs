@@ -22,24 +22,24 @@ public class StageMap2 : AkTutorial
 
         ak_NGUIPrefabHolder _holder = GetState<ak_StageMapState>().GetHolderByName("StageMapPanel");
 
-        GameObject _go = _holder.GetGameObject("level_missionmessage_panel/level_bunnon/level_start");
-        GameObject _leftmask = copy(_go);
+        GameObject startButton = _holder.GetGameObject("level_missionmessage_panel/level_bunnon/level_start");
+        GameObject startCopy = copy(startButton);
 
-        GameObject _textclone = _holder.GetGameObject("level_missionmessage_panel/level_bunnon/level_start_label");
+        GameObject startLabel = _holder.GetGameObject("level_missionmessage_panel/level_bunnon/level_start_label");
         // The start label and energy cost are cloned under the copied button, so they show
         // together with that copy.
-        GameObject _new = Object.Instantiate(_textclone) as GameObject;
+        GameObject startLabelCopy = Object.Instantiate(startLabel) as GameObject;
         // Unity appends "(Clone)" to instantiated names, so it is removed here to keep the
         // original's name.
-        _new.name = _new.name.Replace("(Clone)", string.Empty);
-        _new.transform.parent = _leftmask.transform;
+        startLabelCopy.name = startLabelCopy.name.Replace("(Clone)", string.Empty);
+        startLabelCopy.transform.parent = startCopy.transform;
 
-        GameObject _energyclone = _holder.GetGameObject("level_missionmessage_panel/level_bunnon/level_energy_cost");
-        GameObject _new1 = Object.Instantiate(_energyclone) as GameObject;
-        _new1.name = _new1.name.Replace("(Clone)", string.Empty);
-        _new1.transform.parent = _leftmask.transform;
+        GameObject energyCost = _holder.GetGameObject("level_missionmessage_panel/level_bunnon/level_energy_cost");
+        GameObject energyCostCopy = Object.Instantiate(energyCost) as GameObject;
+        energyCostCopy.name = energyCostCopy.name.Replace("(Clone)", string.Empty);
+        energyCostCopy.transform.parent = startCopy.transform;
 
-        AkTutorialManager.Instance.ShowGuideArrow(_go, ArrowDirection.TopLeft);
+        AkTutorialManager.Instance.ShowGuideArrow(startButton, ArrowDirection.TopLeft);
 
         AkTutorialManager.Instance.ShowDialog("[ff0000]Tap[-] to start", new Vector2(0f, 0.32f), new Vector2(120, 26));
     }
@@ -56,8 +56,7 @@ public class StageMap2 : AkTutorial
     /// </summary>
     public override void OnClick(GameObject go, object obj)
     {
-        string _name = go.name;
-        switch (_name)
+        switch (go.name)
         {
             case "level_yellow":
                 GetState<ak_StageMapState>().OnClick(go, obj);

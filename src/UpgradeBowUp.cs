@@ -19,11 +19,11 @@ public class UpgradeBowUp : AkTutorial
         AkTutorialManager.Instance.Show();
 
         ak_NGUIPrefabHolder _holder = GetState<ak_WeaponUpgradeState>().GetHolderByName("WeaponPanel");
-        GameObject _go = _holder.GetGameObject("upgrade_right/upgrade_upgrade");
+        GameObject button = _holder.GetGameObject("upgrade_right/upgrade_upgrade");
 
-        GameObject _leftmask = copy(_go);
+        copy(button);
 
-        AkTutorialManager.Instance.ShowGuideArrow(_go, ArrowDirection.TopLeft);
+        AkTutorialManager.Instance.ShowGuideArrow(button, ArrowDirection.TopLeft);
 
         AkTutorialManager.Instance.ShowDialog("Tap to [ff0000]UPGRADE[-] the bow", new Vector2(0f, 0.32f), new Vector2(140, 26));
     }
@@ -36,8 +36,7 @@ public class UpgradeBowUp : AkTutorial
 
     public override void OnClick(GameObject go, object obj)
     {
-        string _name = go.name;
-        switch (_name)
+        switch (go.name)
         {
             case "upgrade_start_green":
                 // The upgrade is applied first. The mask is hidden with HideMaskStillBlock rather

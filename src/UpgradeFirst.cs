@@ -19,12 +19,12 @@ public class UpgradeFirst : AkTutorial
         AkTutorialManager.Instance.Show();
 
         ak_NGUIPrefabHolder _holder = GetState<ak_MenuState>().GetHolderByName("MenuPanel");
-        GameObject _go = _holder.GetGameObject("main_button/main_upgrade");
+        GameObject button = _holder.GetGameObject("main_button/main_upgrade");
 
 
-        GameObject _leftmask = copy(_go);
+        copy(button);
 
-        AkTutorialManager.Instance.ShowGuideArrow(_go, ArrowDirection.TopLeft);
+        AkTutorialManager.Instance.ShowGuideArrow(button, ArrowDirection.TopLeft);
     }
 
     protected override void onEnd()
@@ -35,8 +35,7 @@ public class UpgradeFirst : AkTutorial
 
     public override void OnClick(GameObject go, object obj)
     {
-        string _name = go.name;
-        switch (_name)
+        switch (go.name)
         {
             case "main_blue":
                 // If the daily screen is current it is closed first. The menu state then gets the

@@ -19,12 +19,12 @@ public class UpgradeSwitch : AkTutorial
         AkTutorialManager.Instance.Show();
 
         ak_NGUIPrefabHolder _holder = GetState<ak_WeaponUpgradeState>().GetHolderByName("WeaponPanel");
-        GameObject _go = _holder.GetGameObject("upgrade_tabs/upgrade_arrow");
+        GameObject button = _holder.GetGameObject("upgrade_tabs/upgrade_arrow");
 
-        GameObject _leftmask = copy(_go);
+        copy(button);
 
         // This arrow points BottomRight, unlike the other upgrade steps.
-        AkTutorialManager.Instance.ShowGuideArrow(_go, ArrowDirection.BottomRight);
+        AkTutorialManager.Instance.ShowGuideArrow(button, ArrowDirection.BottomRight);
 
         AkTutorialManager.Instance.ShowDialog("[ff0000]Tap[-] to view arrow", new Vector2(0f, 0.32f), new Vector2(120, 26));
     }
@@ -37,8 +37,7 @@ public class UpgradeSwitch : AkTutorial
 
     public override void OnClick(GameObject go, object obj)
     {
-        string _name = go.name;
-        switch (_name)
+        switch (go.name)
         {
             // The tab switch is applied before TutorialEnd. That call starts UpgradeArrowUp, whose
             // onStart looks up the upgrade button straight away.
