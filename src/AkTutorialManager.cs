@@ -145,17 +145,17 @@ public class AkTutorialManager:SingletonScript<AkTutorialManager>
 		}, 0.02f);
 		
 		// The direction's integer value is used directly as a z rotation in degrees.
-		int id = (int)direction ;
+		int degrees = (int)direction ;
 		
 		Transform arrowTransform = indicatorArrow.transform ;
 		Vector3 angles = arrowTransform.localEulerAngles ;
-		angles.z = id ;
+		angles.z = degrees ;
 		arrowTransform.localEulerAngles = angles ;
 		indicatorArrow.GetComponent<UIAnchor> ().relativeOffset = Vector2.zero ;
 		
 		// Converts degrees to negative radians; the tween pushes the arrow half a unit along its
 		// facing. For 90: radian is about -1.571, so to = (-0.5, 0).
-		float radian = id * -0.017453292f ;
+		float radian = degrees * -0.017453292f ;
 		indicatorArrow.GetComponentInChildren<TweenAnchor> ().to = 0.5f *new Vector2 ( Mathf.Sin(radian),Mathf.Cos(radian)) ;
 		indicatorArrow.GetComponentInChildren<TweenAnchor>().enabled = true ;
 		

@@ -41,13 +41,13 @@ public class ak_FailedState : ak_NGUIPanelState
 		case "win_yellowbutton": // 扣体力重做
 			// Retry spends the stage's energy cost first; if that fails, the energy dialog opens
 			// instead.
-			StageConfig stageInfo0 = SingletonScript<ak_Global>.Instance.GetCurrStageConfig();
+			StageConfig stageInfo = SingletonScript<ak_Global>.Instance.GetCurrStageConfig();
 			
-			if(ak_GameData.Instance.UseEnergy(stageInfo0.energy_count))
+			if(ak_GameData.Instance.UseEnergy(stageInfo.energy_count))
 			{
-				if(stageInfo0 != null)
+				if(stageInfo != null)
 				{
-                	Singleton<FlurryLogger>.Instance.Level_Restart(stageInfo0.id);
+                	Singleton<FlurryLogger>.Instance.Level_Restart(stageInfo.id);
 				}
 				Singleton<DoodleLegion>.Instance.UINext<ak_LoadingState>();
 				Singleton<DoodleLegion>.Instance.SceneLoadAsync("PlayingScene", "LoadingScene");

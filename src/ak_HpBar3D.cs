@@ -112,12 +112,12 @@ public class ak_HpBar3D : MonoBehaviour
 
     void Update()
     {
-        float sqrt = Vector3.SqrMagnitude(player.position - transform.position);
+        float sqrDistance = Vector3.SqrMagnitude(player.position - transform.position);
 		Vector3 newScale = Vector3.one;
 
         // Scale grows from 1 at the player to 6 at 70 units; e.g. 35 units gives sqr ratio 0.25
         // and scale 2.25.
-        newScale = (1 + Mathf.Lerp(0, 5, sqrt / (70f * 70f))) * newScale;
+        newScale = (1 + Mathf.Lerp(0, 5, sqrDistance / (70f * 70f))) * newScale;
         transform.localScale = newScale;
     }
 }

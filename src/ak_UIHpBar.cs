@@ -23,10 +23,10 @@ public class ak_UIHpBar : MonoBehaviour
         }
         set
         {
-            float num = Mathf.Clamp01(value);
-            if (mPercent != num)
+            float clamped = Mathf.Clamp01(value);
+            if (mPercent != clamped)
             {
-                mPercent = num;
+                mPercent = clamped;
                 ForceUpdate();
             }
         }

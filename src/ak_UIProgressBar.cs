@@ -17,10 +17,10 @@ public class ak_UIProgressBar : MonoBehaviour
         }
         set
         {
-            float num = Mathf.Clamp01(value);
-            if (mValue != num)
+            float clamped = Mathf.Clamp01(value);
+            if (mValue != clamped)
             {
-                mValue = num;
+                mValue = clamped;
                 ForceUpdate();
             }
         }
