@@ -50,7 +50,7 @@ public class ak_CollectionDialog : ak_NGUIDialogState {
 		}
 	}
 	
-	public override System.Collections.IEnumerator PushOut(jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PushOut(IUIState state, params object[] messages)
 	{
 		UnityEngine.Debug.Log (state);
 		DoodlePlatform.HideFeatureview ();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using jalriNor.Unity;
 
 /// <summary>
 /// Renders one blurred frame into an NGUI texture and then disables itself, so the blurred image
@@ -20,7 +21,7 @@ public class SimpleBlurEffect : PostEffectBase
 	void Awake()
 	{
 		// Assumes the NGUI manager holds this exact child path; a missing node throws here.
-		blurTex = ((Transform)(jalriNor.Unity.SingletonScript<ak_NGUIManager>.Instance.transform.Find("UIRoot/Camera/BlurPanel/blurTex"))).GetComponent<UITexture>();
+		blurTex = SingletonScript<ak_NGUIManager>.Instance.transform.Find("UIRoot/Camera/BlurPanel/blurTex").GetComponent<UITexture>();
 	}
 
 	/// <summary>
@@ -30,13 +31,13 @@ public class SimpleBlurEffect : PostEffectBase
 	public static void setBlurActive(bool active)
 	{
 		if (blurTex == null) {
-			blurTex = ((Transform)(jalriNor.Unity.SingletonScript<ak_NGUIManager>.Instance.transform.Find("UIRoot/Camera/BlurPanel/blurTex"))).GetComponent<UITexture>();
+			blurTex = SingletonScript<ak_NGUIManager>.Instance.transform.Find("UIRoot/Camera/BlurPanel/blurTex").GetComponent<UITexture>();
 		}
 		blurWanted = active;
 		if (active) {
 			// Showing the texture is delayed by 0.04 s, which presumably leaves time for a fresh
 			// blur frame to render. Hiding it happens at once, and a hide meanwhile wins.
-			jalriNor.Unity.SingletonScript<Handler>.Instance.HandleDelay((Handler.Message message) =>
+			SingletonScript<Handler>.Instance.HandleDelay((Handler.Message message) =>
 			{
 				blurTex.enabled = blurWanted;
 			}, 0.04f);

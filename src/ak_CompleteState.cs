@@ -92,7 +92,7 @@ public class ak_CompleteState : ak_NGUIPanelState
     /// Always returns null, so this state offers no previous state to go back to. The setter still
     /// stores the value in the base.
     /// </summary>
-    public override jalriNor.UI.IUIState LastState { get { return null; } set { base.LastState = value; } }
+    public override IUIState LastState { get { return null; } set { base.LastState = value; } }
 
     public override void HideAds()
     {
@@ -109,7 +109,7 @@ public class ak_CompleteState : ak_NGUIPanelState
         DoodlePlatform.ShowAds();
     }
 
-    public override System.Collections.IEnumerator PushIn(jalriNor.UI.IUIState state, params object[] messages)
+    public override IEnumerator PushIn(IUIState state, params object[] messages)
     {                
         // Rate checking runs only after the base push-in has finished.
         yield return base.PushIn(state, messages);
@@ -142,8 +142,7 @@ public class ak_CompleteState : ak_NGUIPanelState
             GetHolderByName("CompletePanel").GetGameObject("win_win/win_home").SetActiveRecursively(true);
 
             Camera mc = SingletonScript<ak_InGameManager>.Instance.GetMainCamera();
-            SimpleBlurEffect _SimpleBlur_1 = mc.GetComponent<SimpleBlurEffect>();
-            _SimpleBlur_1.enabled = true;
+            mc.GetComponent<SimpleBlurEffect>().enabled = true;
 
             SimpleBlurEffect.setBlurActive(true);
         }
@@ -167,7 +166,7 @@ public class ak_CompleteState : ak_NGUIPanelState
             for (int i = 0; i < cs_strs.Length; i++)
             {
                 bool cond_clear = scfg.StarClearAt(i);
-                jalriNor.Excel.StarCondConfig scond = ak_GameData.Instance.GetStarCond(cs_strs[i]);
+                StarCondConfig scond = ak_GameData.Instance.GetStarCond(cs_strs[i]);
 
                 string path = string.Format("win_win/win_mission/win_mission{0}/win_mission", i + 1);
                 // A star goal id with no config shows a placeholder text instead of failing, and
@@ -317,7 +316,7 @@ public class ak_CompleteState : ak_NGUIPanelState
         for (int i = 0; i < cs_strs.Length; i++)
         {
             bool cond_clear = scfg.StarClearAt(i);
-            jalriNor.Excel.StarCondConfig scond = ak_GameData.Instance.GetStarCond(cs_strs[i]);
+            StarCondConfig scond = ak_GameData.Instance.GetStarCond(cs_strs[i]);
             string mission_get_name = cond_clear ? "mission_get" : "mission";
             string star_level_name = cond_clear ? "star_level" : "star_icon2";
             string path1 = String.Format("win_win/win_mission/win_mission{0}/win_mission_1/", i + 1);

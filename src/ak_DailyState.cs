@@ -163,7 +163,7 @@ public class ak_DailyState : ak_NGUIDialogState
 			reward = new ak_RewardAdpter(info.reward_id, info.icon, info.reward_count);
 		}
 		
-		SingletonScript<ak_NGUIManager>.Instance.Next(typeof(ak_CollectionDialog).Name, false, new object[]{reward});
+		SingletonScript<ak_NGUIManager>.Instance.Next(typeof(ak_CollectionDialog).Name, false, reward);
 		
 		SingletonScript<SoundManager>.Instance.PlayEffect("system_getBonus", true);
 	}

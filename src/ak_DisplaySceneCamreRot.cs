@@ -2,7 +2,7 @@ using UnityEngine;
 
 using jalriNor.Unity;
 
-public class ak_DisplaySceneCamreRot : jalriNor.Unity.SingletonScript<ak_DisplaySceneCamreRot> {
+public class ak_DisplaySceneCamreRot : SingletonScript<ak_DisplaySceneCamreRot> {
     public AnimationCurve eulerAngleXCurve;
     public AnimationCurve eulerAngleYCurve;
     private Vector3 originalEulerAngle;
@@ -20,7 +20,7 @@ public class ak_DisplaySceneCamreRot : jalriNor.Unity.SingletonScript<ak_Display
     // Update is called once per frame
     void Update() {
         // Sway runs only on high or mid system level. Other devices keep the start rotation.
-        if (!jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid) {
+        if (!SysInfoManager.IsSysLevelHighOrMid) {
             return;
         }
 

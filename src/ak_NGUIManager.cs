@@ -147,7 +147,7 @@ public class ak_NGUIManager : AbsUIManager<ak_NGUIManager>
 
                 // Only on high or mid devices are the stage map and upgrade states built ahead of
                 // time to avoid a stall when opened.
-                if (jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+                if (SysInfoManager.IsSysLevelHighOrMid)
                 {
                     GetState<ak_StageMapState>();
                     GetState<ak_WeaponUpgradeState>();

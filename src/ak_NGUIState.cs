@@ -6,7 +6,7 @@ using jalriNor.UI;
 [Serializable]
 public abstract class ak_NGUIState : AbsCoroutineUIState
 {
-	public UnityEngine.GameObject go;
+	public GameObject go;
 	
 	public abstract void Init();
 	public abstract void OnClick(GameObject go, object obj);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using jalriNor.Cs;
 using jalriNor.Unity;
 using jalriNor.Excel;
-using System.Collections.Generic;
 
 
  public class ak_TopbarHolder : ak_NGUIPrefabHolder {
