@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using jalriNor.Cs;
@@ -67,13 +68,13 @@ public class ak_DailyState : ak_NGUIDialogState
 		}
 	}
 	
-	public override System.Collections.IEnumerator PushOut (IUIState state, params object[] messages)
+	public override IEnumerator PushOut (IUIState state, params object[] messages)
 	{
 		DoodlePlatform.HideFeatureview();
 		return base.PushOut (state, messages);
 	}
 	
-	public override System.Collections.IEnumerator PopOut (IUIState state, params object[] messages)
+	public override IEnumerator PopOut (IUIState state, params object[] messages)
 	{
 		checkLto();
 		DoodlePlatform.HideFeatureview();

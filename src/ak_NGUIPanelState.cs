@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using jalriNor.UI;
 
 public class ak_NGUIPanelState : ak_NGUIState
 {
@@ -28,7 +29,7 @@ public class ak_NGUIPanelState : ak_NGUIState
 	/// Entering or returning shows the panel, refills it via Reset and shows ads; a null state
 	/// counts as a panel state. Any other state type changes nothing.
 	/// </summary>
-	public override IEnumerator PopIn (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PopIn (IUIState state, params object[] messages)
 	{
 		if (state is ak_NGUIPanelState || state == null)
 		{
@@ -43,7 +44,7 @@ public class ak_NGUIPanelState : ak_NGUIState
 	/// Leaving hides both the panel and its ads; for a state of another type the routine yields
 	/// nothing at all.
 	/// </summary>
-	public override IEnumerator PopOut (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PopOut (IUIState state, params object[] messages)
 	{
 		if (state is ak_NGUIPanelState || state == null)
 		{
@@ -57,7 +58,7 @@ public class ak_NGUIPanelState : ak_NGUIState
 	{
 	}
 
-	public override IEnumerator PushIn (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PushIn (IUIState state, params object[] messages)
 	{
 		if (state is ak_NGUIPanelState || state == null)
 		{
@@ -68,7 +69,7 @@ public class ak_NGUIPanelState : ak_NGUIState
 		yield return null;
 	}
 
-	public override IEnumerator PushOut (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PushOut (IUIState state, params object[] messages)
 	{
 		if (state is ak_NGUIPanelState || state == null)
 		{

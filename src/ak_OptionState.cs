@@ -4,6 +4,7 @@ using jalriNor.Cs;
 using System.Collections.Generic;
 using System;
 using jalriNor.Unity;
+using jalriNor.UI;
 
 public class ak_OptionState : ak_NGUIDialogState
 {
@@ -104,13 +105,13 @@ public class ak_OptionState : ak_NGUIDialogState
         this.Reset();
     }
 
-	public override IEnumerator PushOut (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PushOut (IUIState state, params object[] messages)
 	{
 		DoodlePlatform.HideFeatureview();
 		return base.PushOut (state, messages);
 	}
 	
-	public override IEnumerator PopOut (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PopOut (IUIState state, params object[] messages)
 	{
 		DoodlePlatform.HideFeatureview();
 		return base.PopOut (state, messages);

@@ -4,6 +4,7 @@ using jalriNor.Excel;
 using System.Collections.Generic;
 using System;
 using jalriNor.Unity;
+using jalriNor.UI;
 
 public class ak_PauseState : ak_NGUIDialogState
 {
@@ -11,7 +12,7 @@ public class ak_PauseState : ak_NGUIDialogState
 	/// Going back from pause always returns to the playing screen, whatever the stored previous
 	/// state is.
 	/// </summary>
-	public override jalriNor.UI.IUIState LastState {
+	public override IUIState LastState {
 		get {
 			return SingletonScript<ak_NGUIManager>.Instance.GetState (typeof(ak_PlayingState).Name);
 		}
@@ -76,7 +77,7 @@ public class ak_PauseState : ak_NGUIDialogState
 		}
 	}
 	
-	public override IEnumerator PushOut (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PushOut (IUIState state, params object[] messages)
 	{
 		// Leaving the pause screen by any route unpauses the game and hides the feature view.
 		SingletonScript<ak_InGameManager>.Instance.OnPause(false);
@@ -85,7 +86,7 @@ public class ak_PauseState : ak_NGUIDialogState
 		return base.PushOut (state, messages);
 	}
 	
-	public override IEnumerator PopOut (jalriNor.UI.IUIState state, params object[] messages)
+	public override IEnumerator PopOut (IUIState state, params object[] messages)
 	{
 		SingletonScript<ak_InGameManager>.Instance.OnPause(false);
 		DoodlePlatform.HideFeatureview();
