@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
 
 using jalriNor.Cs;
 using jalriNor.Excel;
@@ -24,8 +26,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 
 	private int select_bow_btn;
 
-	private System.Collections.Generic.List<string> bowFileds
-		= new System.Collections.Generic.List<string>
+	private List<string> bowFileds
+		= new List<string>
 		  {
 			        "base_atk",
 			        "speed",
@@ -33,8 +35,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "convergent"
 		  };
 
-	private System.Collections.Generic.List<string> bowFiledIcon
-		= new System.Collections.Generic.List<string>
+	private List<string> bowFiledIcon
+		= new List<string>
 		  {
 			        "baseattack_icon",
 			        "bowspeed_icon",
@@ -42,8 +44,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        string.Empty,
 		  };
 
-	private System.Collections.Generic.List<string> arrowFileds
-		= new System.Collections.Generic.List<string>
+	private List<string> arrowFileds
+		= new List<string>
 		  {
 			        "arrow_atk",
 			        "normal_crt",
@@ -52,8 +54,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "normal_crt",
 		  };
 
-	private System.Collections.Generic.List<string> arrowFiledIcon
-		= new System.Collections.Generic.List<string>
+	private List<string> arrowFiledIcon
+		= new List<string>
 		  {
 			        "baseattack_icon",
 			        "arrowcritical_icon",
@@ -62,8 +64,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "arrowcritical_icon"
 		  };
 
-	private System.Collections.Generic.List<string> arrowFiledName
-		= new System.Collections.Generic.List<string>
+	private List<string> arrowFiledName
+		= new List<string>
 		  {
 			        "BASE ATTACK",
 			        "CRITICAL",
@@ -72,8 +74,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        "CRITICAL"
 		  };
 
-	private System.Collections.Generic.Dictionary<string, float> propertyMaxDict
-		= new System.Collections.Generic.Dictionary<string, float>
+	private Dictionary<string, float> propertyMaxDict
+		= new Dictionary<string, float>
 		  {
 			        { "arrow_atk", 500f },
 			        { "normal_crt", 25f },
@@ -85,11 +87,11 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			        { "convergent", 140f }
 		  };
 
-	private static System.Collections.Generic.Dictionary<string, int> clickActionMap;
+	private static Dictionary<string, int> clickActionMap;
 
-	private static System.Collections.Generic.Dictionary<string, int> displayValueMap;
+	private static Dictionary<string, int> displayValueMap;
 
-	private static System.Collections.Generic.Dictionary<string, int> propertyFormatMap;
+	private static Dictionary<string, int> propertyFormatMap;
 
 	public override void Init()
 	{
@@ -103,7 +105,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		ak_NGUIPrefabHolder holder = GetHolderByName("WeaponPanel");
 
 		GameObject uiItem1 = holder.GetComponent<Transform>("arrow_buttons/Grid/upgrade_btn0").gameObject;
-		System.Collections.Generic.List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
+		List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
 		uiTable1 = holder.GetComponent<UITable>("arrow_buttons/Grid");
 		GetComponent<UILabel>(uiItem1, "upgrade_bowname").text = weaponInfos[0].name;
 		ak_NGUIResHelper.SetIcon(GetComponent<UISprite>(uiItem1, "upgrade_icon_bow1_pic"), weaponInfos[0].icon);
@@ -172,49 +174,48 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			{
 				if (ak_WeaponUpgradeState.clickActionMap == null)
 				{
-                    System.Collections.Generic.Dictionary<string, int> dDictionary = new System.Collections.Generic.Dictionary<string, int>(7);
-					dDictionary.Add("upgrade_bow1_bg", 0);
-					dDictionary.Add("upgrade_bow2_bg", 0);
-					dDictionary.Add("upgrade_bow_blue_bg", 1);
-					dDictionary.Add("upgrade_bow_yellow_bg", 1);
-					dDictionary.Add("upgrade_start_yellow", 2);
-					dDictionary.Add("upgrade_blue", 3);
-					dDictionary.Add("upgrade_start_green", 4);
-					clickActionMap = dDictionary;
+                    Dictionary<string, int> map = new Dictionary<string, int>(7);
+					map.Add("upgrade_bow1_bg", 0);
+					map.Add("upgrade_bow2_bg", 0);
+					map.Add("upgrade_bow_blue_bg", 1);
+					map.Add("upgrade_bow_yellow_bg", 1);
+					map.Add("upgrade_start_yellow", 2);
+					map.Add("upgrade_blue", 3);
+					map.Add("upgrade_start_green", 4);
+					clickActionMap = map;
 				}
-                int num;
-                if (clickActionMap.TryGetValue(goName, out num))
+                int clickAction;
+                if (clickActionMap.TryGetValue(goName, out clickAction))
 				{
-					switch (num)
+					switch (clickAction)
 					{
 					case 0:
                     {
                         // The clicked sprite sits two levels under the upgrade_btnNN row, so the
                         // grandparent's name carries the button index.
-                        Transform transform = go.transform.parent.parent;
-                        int num2 = int.Parse(transform.name.Substring(11));
+                        Transform row = go.transform.parent.parent;
+                        int buttonIndex = int.Parse(row.name.Substring(11));
                         // One click path serves both tabs, so the parsed index goes to whichever
                         // selection belongs to the open page.
-                        bool flag = this.currentType == UpgradeType.Arrow;
-                        if (flag)
+                        bool isArrow = this.currentType == UpgradeType.Arrow;
+                        if (isArrow)
                         {
-                            this.select_arrow_btn = num2;
+                            this.select_arrow_btn = buttonIndex;
                         }
                         else
                         {
-                            this.select_bow_btn = num2;
+                            this.select_bow_btn = buttonIndex;
                         }
                         this.resetLeft();
                         this.resetRight();
-                        this.scrollEffect(flag);
+                        this.scrollEffect(isArrow);
                         SingletonScript<Handler>.Instance.StartCoroutine(this.selectWeaponEffectC());
                         SingletonScript<SoundManager>.Instance.PlayEffect("system_button", true);
                         break;
                     }
 					case 1:
                     {
-                        Transform transform2 = go.transform.parent;
-                        this.switchPage(transform2.name);
+                        this.switchPage(go.transform.parent.name);
                         SingletonScript<Handler>.Instance.StartCoroutine(this.selectWeaponEffectC());
                         SingletonScript<SoundManager>.Instance.PlayEffect("system_seceltChange", true);
                         break;
@@ -233,11 +234,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
                         {
                             UnityEngine.Debug.Log("bucks/golds is not enough");
                             // "item02" opens shop page 2 and any other currency opens page 1.
-                            ShopType shopType = (ShopType)((!itemConfig.price2.Equals("item02")) ? 1 : 2);
-                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(new object[]
-						    {
-                                shopType
-						    });
+                            ShopType shopType = (!itemConfig.price2.Equals("item02")) ? ShopType.Buck : ShopType.Gold;
+                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(shopType);
                             break;
                         }
                         else
@@ -281,11 +279,8 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
                         if (upgradeInfo2.cost_amount > ak_GameData.Instance.GetItemConfig(upgradeInfo2.cost_type).count)
                         {
                             UnityEngine.Debug.Log("bucks/golds is not enough");
-                            ShopType shopType2 = (ShopType)((!upgradeInfo2.cost_type.Equals("item02")) ? 1 : 2);
-                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(new object[]
-						    {
-                                shopType2
-						    });
+                            ShopType shopType2 = (!upgradeInfo2.cost_type.Equals("item02")) ? ShopType.Buck : ShopType.Gold;
+                            Singleton<DoodleLegion>.Instance.UINext<ak_ShopState>(shopType2);
                             break;
                         }
                         else
@@ -388,7 +383,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		base.Reset(messages);
 		((ak_TopbarHolder)GetHolderByName("common_topbar")).ResetView();
 
-		System.Collections.Generic.List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
+		List<WeaponInfo> weaponInfos = ak_GameData.Instance.SelectAll<WeaponInfo>();
 		// The saved equipped bow picks the initial bow selection. If no bow is flagged as
 		// equipped, the previous select_bow_btn is kept.
 		for (int i = 4; i < weaponInfos.Count; i++)
@@ -447,7 +442,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 	/// repositioned. The table is activated twice on later frames so every child ends up active
 	/// after that reposition.
 	/// </summary>
-	System.Collections.IEnumerator initArrowButtonsC()
+	IEnumerator initArrowButtonsC()
 	{
 		yield return null;
 		yield return null;
@@ -460,7 +455,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		uiTable1.gameObject.SetActiveRecursively(true);
 	}
 
-	System.Collections.IEnumerator initBowButtonsC()
+	IEnumerator initBowButtonsC()
 	{
 		yield return null;
 		yield return null;
@@ -586,12 +581,12 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		UIScrollView sv = null;
 		if (isArrowPage)
 		{
-			grid = GetHolderByName("WeaponPanel").GetComponent<UnityEngine	.Transform>("arrow_buttons/Grid");
+			grid = GetHolderByName("WeaponPanel").GetComponent<Transform>("arrow_buttons/Grid");
 			sv = GetHolderByName("WeaponPanel").GetComponent<UIScrollView>("arrow_buttons");
 		}
 		else
 		{
-			grid = GetHolderByName("WeaponPanel").GetComponent<UnityEngine.Transform>("bow_buttons/" + "Grid");
+			grid = GetHolderByName("WeaponPanel").GetComponent<Transform>("bow_buttons/" + "Grid");
 			sv = GetHolderByName("WeaponPanel").GetComponent<UIScrollView>("bow_buttons");
 		}
 
@@ -799,12 +794,11 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 	private float displayValue(string fieldName, float value)
 	{
 		float result = value;
-		string text = fieldName;
-		if (text != null)
+		if (fieldName != null)
 		{
 			if (ak_WeaponUpgradeState.displayValueMap == null)
 			{
-				ak_WeaponUpgradeState.displayValueMap = new System.Collections.Generic.Dictionary<string, int>(6)
+				ak_WeaponUpgradeState.displayValueMap = new Dictionary<string, int>(6)
 				{
 					{
 						"base_atk",
@@ -832,10 +826,10 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 					}
 				};
 			}
-            int num;
-            if (ak_WeaponUpgradeState.displayValueMap.TryGetValue(text, out num))
+            int field;
+            if (ak_WeaponUpgradeState.displayValueMap.TryGetValue(fieldName, out field))
 			{
-				switch (num)
+				switch (field)
 				{
 				case 0:
 					// The bar starts from an offset baseline. For example, base_atk 1.2 gives 120
@@ -870,12 +864,11 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 	private string propertyFormat(string fieldName, float value)
 	{
 		string result = value.ToString();
-		string text = fieldName;
-		if (text != null)
+		if (fieldName != null)
 		{
 			if (ak_WeaponUpgradeState.propertyFormatMap == null)
 			{
-				ak_WeaponUpgradeState.propertyFormatMap = new System.Collections.Generic.Dictionary<string, int>(6)
+				ak_WeaponUpgradeState.propertyFormatMap = new Dictionary<string, int>(6)
 				{
 					{
 						"base_atk",
@@ -903,10 +896,10 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 					}
 				};
 			}
-            int num;
-            if (ak_WeaponUpgradeState.propertyFormatMap.TryGetValue(text, out num))
+            int field;
+            if (ak_WeaponUpgradeState.propertyFormatMap.TryGetValue(fieldName, out field))
 			{
-				switch (num)
+				switch (field)
 				{
 				case 0:
 					result = ((int)(value * 100f)).ToString();
@@ -934,7 +927,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		return result;
 	}
 
-	System.Collections.IEnumerator selectWeaponEffectC()
+	IEnumerator selectWeaponEffectC()
 	{
 		GameObject go = GetHolderByName("WeaponPanel").GetGameObject("upgrade_right");
 		TweenAnchor ta = go.GetComponent<TweenAnchor>();
@@ -958,10 +951,10 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		if (body != null)
 		{
 			Material newMat = SingletonScript<ak_TextureFinder>.Instance.GetBowMat(weaponInfo.material);
-			Renderer[] rendererComponentsInChildren = body.GetComponentsInChildren<Renderer>();
-			for (int i = 0; i < rendererComponentsInChildren.Length; i++)
+			Renderer[] renderers = body.GetComponentsInChildren<Renderer>();
+			for (int i = 0; i < renderers.Length; i++)
 			{
-				Renderer renderer = rendererComponentsInChildren[i];
+				Renderer renderer = renderers[i];
 				renderer.sharedMaterial = newMat;
 			}
 		}
@@ -995,7 +988,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 		// Power is computed from the equipped bow plus the four arrows. Each flag marks which
 		// single item is assumed upgraded for the preview: the bow on the bow page, or the
 		// selected arrow on the arrow page.
-		System.Collections.Generic.List<WeaponInfo> weaponInfoList = new System.Collections.Generic.List<WeaponInfo>
+		List<WeaponInfo> weaponInfoList = new List<WeaponInfo>
 		{
 			{
 				ak_GameData.Instance.GetEquipedBowInfo()
@@ -1014,7 +1007,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 			}
 		};
 		bool is_arrow = currentType == UpgradeType.Arrow;
-		System.Collections.Generic.List<bool> list = new System.Collections.Generic.List<bool>
+		List<bool> upgradedFlags = new List<bool>
 		{
 			{
 				this.currentType == UpgradeType.Bow
@@ -1032,7 +1025,7 @@ public class ak_WeaponUpgradeState : ak_NGUIPanelState
 				is_arrow && this.select_arrow_btn == 3
 			}
 		};
-		return (int)ak_GameData.Instance.CalcPower(weaponInfoList, list);
+		return (int)ak_GameData.Instance.CalcPower(weaponInfoList, upgradedFlags);
 	}
 
     public override IUIState LastState
