@@ -88,8 +88,7 @@ public class ak_PlayerMoveController : MonoBehaviour
 			// while the agent sits on the same link.
 			if (this.nav.isOnOffMeshLink && !this.jumping)
 			{
-				OffMeshLinkData currentOffMeshLinkData = this.nav.currentOffMeshLinkData;
-				base.StartCoroutine(Locomotion_Jump(currentOffMeshLinkData));
+				base.StartCoroutine(Locomotion_Jump(this.nav.currentOffMeshLinkData));
 			}
 			focusOnTareget(aimPoint, true);
 		}
@@ -104,7 +103,7 @@ public class ak_PlayerMoveController : MonoBehaviour
 		this.jumping = true;
 		GetComponent<ak_Player>().BowCamera.PlayerHand.GetComponent<Animation>().Stop("walk");
 		
-		float jumpDuration = 4f;
+		float jumpSpeed = 4f;
 		Vector3 startPos = base.transform.position;
 		Vector3 endPos = link.endPos;
 		Vector3 horizontalDiff = endPos - startPos;
@@ -116,9 +115,9 @@ public class ak_PlayerMoveController : MonoBehaviour
 		
 		nav.Stop(true);
 		base.transform.rotation = faceTarget;
-		// Despite its name, jumpDuration acts as a speed: a 12-unit horizontal gap takes 12 / 4 =
+		// jumpSpeed is in units per second: a 12-unit horizontal gap takes 12 / 4 =
 		// 3 seconds, and a zero-length gap skips the loop.
-		float duration = horizontalDiff.magnitude / jumpDuration;
+		float duration = horizontalDiff.magnitude / jumpSpeed;
 		for (float i = 0f; i < duration; i += Time.deltaTime)
 		{
 			float percentageComplete = i / duration;
@@ -342,34 +341,31 @@ public class ak_PlayerMoveController : MonoBehaviour
 		Quaternion rotationToTarget = Quaternion.LookRotation(direction);
 		rotationToTarget.eulerAngles = new Vector3(rotationToTarget.eulerAngles.x, 0f, 0f);
 		mainCamera.transform.localRotation = Quaternion.Lerp(mainCamera.transform.localRotation, rotationToTarget, 5f * Time.deltaTime);
-		Quaternion b = Quaternion.LookRotation(direction);
-		b.eulerAngles = new Vector3(0f, b.eulerAngles.y, 0f);
-		base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, b, 8f * Time.deltaTime);
+		Quaternion bodyRotationToTarget = Quaternion.LookRotation(direction);
+		bodyRotationToTarget.eulerAngles = new Vector3(0f, bodyRotationToTarget.eulerAngles.y, 0f);
+		base.transform.localRotation = Quaternion.Lerp(base.transform.localRotation, bodyRotationToTarget, 8f * Time.deltaTime);
 		// These are squared angles between the facing and the goal's facing rather than cosines, so
 		// a wrap such as 359 against 1 reads as 2 degrees apart.
-		float cosa1 = Mathf.Pow(Vector3.Angle(rotationToTarget * Vector3.forward, mainCamera.transform.localRotation * Vector3.forward), 2);
-		float cosa2 = Mathf.Pow(Vector3.Angle(b * Vector3.forward, base.transform.localRotation * Vector3.forward), 2);
+		float cameraAngleSqr = Mathf.Pow(Vector3.Angle(rotationToTarget * Vector3.forward, mainCamera.transform.localRotation * Vector3.forward), 2);
+		float bodyAngleSqr = Mathf.Pow(Vector3.Angle(bodyRotationToTarget * Vector3.forward, base.transform.localRotation * Vector3.forward), 2);
 		// Hands the current pitch to the look controller once aiming has settled, or once a move
 		// that focused while walking has stopped.
-		if ((cosa1 < 0.01f && cosa2 < 0.01f) || (movingFocus && !this.isMoving))
+		if ((cameraAngleSqr < 0.01f && bodyAngleSqr < 0.01f) || (movingFocus && !this.isMoving))
 		{
-			Vector3 vector3 = mainCamera.transform.eulerAngles;
-			float num2;
-			if (vector3.x > 180f)
+			float rotationX;
+			if (mainCamera.transform.eulerAngles.x > 180f)
 			{
-				Vector3 vector2 = mainCamera.transform.eulerAngles;
-				num2 = vector2.x - 360f;
+				rotationX = mainCamera.transform.eulerAngles.x - 360f;
 			}
 			else
 			{
-				num2 = mainCamera.transform.eulerAngles.x;
+				rotationX = mainCamera.transform.eulerAngles.x;
 			}
-			float rotationX = num2;
 			
 			jalriNor.Unity.SingletonScript<ak_SimpleConctrol>.Instance.resetXY();
 			jalriNor.Unity.SingletonScript<ak_SimpleConctrol>.Instance.SetY(rotationX);
 		}
-		return new Vector2(cosa1, cosa2);
+		return new Vector2(cameraAngleSqr, bodyAngleSqr);
 	}
 
 
