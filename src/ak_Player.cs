@@ -55,7 +55,7 @@ public class ak_Player : ak_Character
 
         if (playerHealth.IsDead())
         {
-            ak_InGameManager.Instance.OnStageFailed("You Are Dead!");
+            ak_InGameManager.Instance.OnStageFailed(ak_WaveManager.DEAD_FAIL_DESC);
         }
     }
 
