@@ -294,12 +294,12 @@ public class ak_InGameManager : SingletonScript<ak_InGameManager> {
 		ArrowList = ak_Singleton<ak_GlobalConfig>.Instance().ArrowList;
 		CurrentArrowType = (ArrowType)ak_Singleton<ak_GlobalConfig>.Instance().ArrowList[0].type;
 		BowList = new List<ak_ShootStrategy>();
-		Transform hand = player.GetComponent<ak_Player>().BowCamera.transform;
-		Transform bowController = hand.GetChild(0);
+		Transform bowCamera = player.GetComponent<ak_Player>().BowCamera.transform;
+		Transform bowHolder = bowCamera.GetChild(0);
 		Transform child = null;
-		for(int i=0;i<bowController.childCount;i++)
+		for(int i=0;i<bowHolder.childCount;i++)
 		{
-			child = bowController.GetChild(i);
+			child = bowHolder.GetChild(i);
 			if(child.GetComponent<ak_ShootStrategy>() != null)
 			{
 				BowList.Add(child.GetComponent<ak_ShootStrategy>());
@@ -824,7 +824,7 @@ public class ak_InGameManager : SingletonScript<ak_InGameManager> {
 		StageConfig stgCfg = ak_Global.Instance.GetCurrStageConfig();
 		if(stgCfg != null) {
 			if(!stgCfg.StageCleared()) {
-				jalriNor.Excel.Achievements.UpdateAchievementData(AchievementType.Mission,1);
+				Achievements.UpdateAchievementData(AchievementType.Mission,1);
 			}
 			// Rewards are handled before the star number is updated, which may let HanleRewards
 			// compare curNum with the stars stored before this run.
