@@ -35,13 +35,13 @@ public class TrajectoryHelper  {
 		}
 		else
 		{
-			float tmp = Mathf.Pow(V, 4) - G * (G * X * X - 2 * Y * V * V);
-			if (tmp < 0)
+			float discriminant = Mathf.Pow(V, 4) - G * (G * X * X - 2 * Y * V * V);
+			if (discriminant < 0)
 			{
 				return Vector2.zero;
 			}
-			float res1 = Mathf.Atan((-V * V + Mathf.Sqrt(tmp)) / (G * X));
-			float res2 = Mathf.Atan((-V * V - Mathf.Sqrt(tmp)) / (G * X));
+			float res1 = Mathf.Atan((-V * V + Mathf.Sqrt(discriminant)) / (G * X));
+			float res2 = Mathf.Atan((-V * V - Mathf.Sqrt(discriminant)) / (G * X));
 			if (res1 > res2)
 			{
 				res1 = res2;

@@ -70,8 +70,8 @@ public class ak_ArrowFactory : SingletonScript<ak_ArrowFactory>
     public GameObject NewHitEffect(ArrowType type, Vector3 position, Quaternion rot)
     {
         // Effects are loaded on every call, not cached.
-        GameObject arrow = Resources.Load(EffectPathRoot + effectNames[(int)type]) as GameObject;
-        return Instantiate(arrow, position, rot) as GameObject;
+        GameObject effect = Resources.Load(EffectPathRoot + effectNames[(int)type]) as GameObject;
+        return Instantiate(effect, position, rot) as GameObject;
     }
     public void ReleaseHitEffectObj(GameObject obj)
     {

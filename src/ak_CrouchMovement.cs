@@ -38,7 +38,7 @@ public class ak_CrouchMovement : MonoBehaviour {
 			Vector3 targetPos 	= Target.position - new Vector3(0f,0.9f,0f);
 			
 			// Example: 0.9 / 8 gives about 0.11 s extra hold time.
-			float diffDist = Vector3.Magnitude((startPos -targetPos)) / CrouchSpeed;
+			float duration = Vector3.Magnitude((startPos -targetPos)) / CrouchSpeed;
 
 			
 			// The agent is off during the crouch so it does not snap Target back onto the navmesh.
@@ -50,7 +50,7 @@ public class ak_CrouchMovement : MonoBehaviour {
             defending = true;
 			float t = 0f;
 			
-			while (t < 2.5f + diffDist)
+			while (t < 2.5f + duration)
 			{
 				
 			

@@ -37,10 +37,10 @@ public class ak_Environment : ak_BaseGameEntity
             // closer, up to 3 past about 60 units from the camera.
             const float minSize = 20 * 20;
             const float maxSize = 60 * 60;
-            float sqrt = Vector3.SqrMagnitude(effect.transform.position - SingletonScript<ak_InGameManager>.Instance.GetMainCamera().transform.position);
+            float sqrDistance = Vector3.SqrMagnitude(effect.transform.position - SingletonScript<ak_InGameManager>.Instance.GetMainCamera().transform.position);
 
             // Example: 40 units gives (1600-400)/3200 + 1 = 1.375.
-            float newSize = 1 + (sqrt - minSize) / (maxSize - minSize);
+            float newSize = 1 + (sqrDistance - minSize) / (maxSize - minSize);
 
             newSize = Mathf.Clamp(newSize, 1, 3);
 

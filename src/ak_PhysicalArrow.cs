@@ -465,7 +465,7 @@ public class ak_PhysicalArrow : ak_BallisticObject
     Vector3 hitPoint = Vector3.zero;
     
     // we need save current position too
-    float currentDist = 0.0f;
+    float simulatedTime = 0.0f;
 
     Vector3 currentVelocity         = new Vector3(this.velocity.x, this.velocity.y, this.velocity.z);
     Vector3 currentPosition         = this.transform.position;
@@ -485,9 +485,9 @@ public class ak_PhysicalArrow : ak_BallisticObject
     while (eachPathCount != 0)
     {
       // calculating alg.
-      currentDist += deltaTime;
+      simulatedTime += deltaTime;
       
-      currentVelocity.y = this.verticalStartSpeed + ak_PhysicalArrow.Gravity * currentDist;
+      currentVelocity.y = this.verticalStartSpeed + ak_PhysicalArrow.Gravity * simulatedTime;
 
       currentPosition_current += currentVelocity * deltaTime;
 
@@ -529,7 +529,7 @@ public class ak_PhysicalArrow : ak_BallisticObject
     
     // FlyTime is the simulated time to the hit, which checkLastShoot stretches by the slow-motion
     // ratio.
-    this.FlyTime = currentDist;
+    this.FlyTime = simulatedTime;
 
     yield return null;
   }
