@@ -16,7 +16,7 @@ public class ak_NormalShoot : ak_ShootStrategy
 	public override void LaunchArrow(float lerpRate, Vector3 position, float force)
 	{
 		base.LaunchArrow(lerpRate, position, force);
-		GameObject arrowObj = addArrow(arrowType, lerpRate, position, force);
+		addArrow(arrowType, lerpRate, position, force);
 	}
 
 	/// <summary>

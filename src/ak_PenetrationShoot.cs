@@ -5,7 +5,7 @@ public class ak_PenetrationShoot : ak_NormalShoot
 	public override void LaunchArrow(float lerpRate, Vector3 position, float force)
 	{
 		// Does not call base.LaunchArrow, so only one arrow, the penetration type, is spawned.
-		GameObject arrowObj = addArrow(ArrowType.Penetration, lerpRate, position, force);
+		addArrow(ArrowType.Penetration, lerpRate, position, force);
 	}
 
 	public override void AfterShoot(bool shooted = false)

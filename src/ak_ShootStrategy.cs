@@ -365,7 +365,7 @@ public class ak_ShootStrategy : MonoBehaviour
 				arrowForce *= upgradeConfig.speed;
 			}
 			// 发射箭
-		LaunchArrow(Mathf.Clamp01((float)currentLerpTime / lerpTime), arrowPosition.position, arrowForce);
+		LaunchArrow(Mathf.Clamp01(currentLerpTime / lerpTime), arrowPosition.position, arrowForce);
 			shooted = true;
 		}	
 		//射箭相关动作逻辑
@@ -515,14 +515,14 @@ public class ak_ShootStrategy : MonoBehaviour
 		}
 		// This is the discriminant of the projectile angle equation. A negative value means the
 		// speed cannot reach the point, and a zero vector is returned.
-		float tmp = Mathf.Pow(V, 4) - G * (G * X * X - 2 * Y * V * V);
-		if (tmp < 0)
+		float discriminant = Mathf.Pow(V, 4) - G * (G * X * X - 2 * Y * V * V);
+		if (discriminant < 0)
 		{
 			return Vector2.zero;
 		}
-		float theta1 = Mathf.Atan((-V * V + Mathf.Sqrt(tmp)) / (G * X));
+		float theta1 = Mathf.Atan((-V * V + Mathf.Sqrt(discriminant)) / (G * X));
 
-		float theta2 = Mathf.Atan((-V * V - Mathf.Sqrt(tmp)) / (G * X));
+		float theta2 = Mathf.Atan((-V * V - Mathf.Sqrt(discriminant)) / (G * X));
 		// The smaller of the two solutions is kept, giving the flatter trajectory.
 		if(theta1 > theta2)
 		{
