@@ -3,7 +3,7 @@ using jalriNor.Unity;
 
 public class ak_BowArrowCamera : SingletonScript<ak_BowArrowCamera>
 {
-    public UnityEngine.Camera renderCamera;
+    public Camera renderCamera;
     public RenderTexture renderTexture;
     public bool rotate;
     public Transform target;

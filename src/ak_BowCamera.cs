@@ -87,7 +87,7 @@ public class ak_BowCamera : MonoBehaviour
     
     yield return null;
     
-    if (jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+    if (SysInfoManager.IsSysLevelHighOrMid)
     {
     arrow1 = Instantiate(Resources.Load(this.arrowPrefabPath + "arrow1"))
         as GameObject;

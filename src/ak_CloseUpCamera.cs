@@ -10,13 +10,13 @@ public class ak_CloseUpCamera : MonoBehaviour {
     private float distance = 3f;
 
     [SerializeField]
-    private UnityEngine.Transform mainCamera;
+    private Transform mainCamera;
 
     [SerializeField]
-    private UnityEngine.Transform bowCamera;
+    private Transform bowCamera;
 
     [SerializeField]
-    private UnityEngine.Transform target;
+    private Transform target;
 
     [SerializeField]
     private float height = 1f;
@@ -37,10 +37,10 @@ public class ak_CloseUpCamera : MonoBehaviour {
     private float bumperCameraHeight = 1f;
 
     [SerializeField]
-    private UnityEngine.Vector3 bumperRayOffset;
+    private Vector3 bumperRayOffset;
 
     [SerializeField]
-    private UnityEngine.Vector3 targetLookAtOffset;
+    private Vector3 targetLookAtOffset;
 
     [SerializeField]
     private float stayTime = 2f;
@@ -68,36 +68,36 @@ public class ak_CloseUpCamera : MonoBehaviour {
         }
         // Goal point in the target's local space. For example, height 1 and distance 3 give local
         // (0, 1, 3), in front of the target.
-        UnityEngine.Vector3 destination = this.target.TransformPoint(0f, this.height, this.distance);
-        UnityEngine.RaycastHit hitInfo;
+        Vector3 destination = this.target.TransformPoint(0f, this.height, this.distance);
+        RaycastHit hitInfo;
 
-        UnityEngine.Vector3 bumperDirection = this.target.transform.TransformDirection(UnityEngine.Vector3.forward);
+        Vector3 bumperDirection = this.target.transform.TransformDirection(Vector3.forward);
         // Ray goes from the target toward its goal. If it hits something other than the target, the
         // camera is pulled to the hit point's x and z so the obstacle does not block the view.
-        if (UnityEngine.Physics.Raycast(this.target.TransformPoint(this.bumperRayOffset), bumperDirection, out hitInfo, this.bumperDistanceCheck)) {
+        if (Physics.Raycast(this.target.TransformPoint(this.bumperRayOffset), bumperDirection, out hitInfo, this.bumperDistanceCheck)) {
             if (hitInfo.transform != this.target) {
                 destination.x = hitInfo.point.x;
                 destination.z = hitInfo.point.z;
-                destination.y = UnityEngine.Mathf.Lerp(hitInfo.point.y + this.bumperCameraHeight, destination.y, UnityEngine.Time.deltaTime * this.damping);
+                destination.y = Mathf.Lerp(hitInfo.point.y + this.bumperCameraHeight, destination.y, Time.deltaTime * this.damping);
             }
         }
 
         // Eases toward the goal. With damping 5 and a 0.02 step, each step covers 10% of the
         // remaining gap.
-        this.transform.position = UnityEngine.Vector3.Lerp(this.transform.position, destination, UnityEngine.Time.deltaTime * this.damping);
-        UnityEngine.Vector3 targetPosition = this.target.TransformPoint(this.targetLookAtOffset);
+        this.transform.position = Vector3.Lerp(this.transform.position, destination, Time.deltaTime * this.damping);
+        Vector3 targetPosition = this.target.TransformPoint(this.targetLookAtOffset);
 
         if (this.smoothRotation) {
-            UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(targetPosition - this.transform.position, this.target.up);
-            this.transform.rotation = UnityEngine.Quaternion.Slerp(this.transform.rotation, rotation, UnityEngine.Time.deltaTime * this.rotationDamping);
+            Quaternion rotation = Quaternion.LookRotation(targetPosition - this.transform.position, this.target.up);
+            this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * this.rotationDamping);
         } else {
-            this.transform.rotation = UnityEngine.Quaternion.LookRotation(targetPosition - this.transform.position, this.target.up);
+            this.transform.rotation = Quaternion.LookRotation(targetPosition - this.transform.position, this.target.up);
         }
 
         // カメラの座標が近づいている か?を調べる
         if ((destination - this.transform.position).sqrMagnitude <= 0.01f) {
             // カメラの座標がほぼ同じなら規定の時間待って処理.
-            this.stayTimer = this.stayTimer + UnityEngine.Time.fixedDeltaTime;
+            this.stayTimer = this.stayTimer + Time.fixedDeltaTime;
             // stayTimer is reset only in OnEnable, so time spent within 0.1 units adds up even if
             // the camera drifts out in between.
             if (this.stayTimer >= this.stayTime) {
@@ -116,7 +116,7 @@ public class ak_CloseUpCamera : MonoBehaviour {
         }
     }
 
-    public void SetTarget(UnityEngine.Transform target) {
+    public void SetTarget(Transform target) {
         this.target = target;
     }
 

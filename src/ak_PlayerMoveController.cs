@@ -73,7 +73,7 @@ public class ak_PlayerMoveController : MonoBehaviour
 			{
 				PlayerEulerAngles = base.transform.rotation.eulerAngles;
 				isMoving = false;
-				jalriNor.Unity.SingletonScript<SoundManager>.Instance.StopEffect("player_walk");
+				SingletonScript<SoundManager>.Instance.StopEffect("player_walk");
 				GetComponent<ak_Player>().BowCamera.PlayerHand.GetComponent<Animation>().Stop("walk");
 				nav.Stop();
 				if (aimPoint != null)
@@ -179,13 +179,13 @@ public class ak_PlayerMoveController : MonoBehaviour
 		{
 			// Expects at least five underscore-separated integers; the first field is ignored and
 			// int.Parse throws on any non-integer field.
-			string[] limits = jalriNor.Unity.SingletonScript<ak_Global>.Instance.GetCurrStageConfig().camera_limits.Split(new[] { '_' });
+			string[] limits = SingletonScript<ak_Global>.Instance.GetCurrStageConfig().camera_limits.Split(new[] { '_' });
 			xMinLimit = int.Parse(limits[1]);
 			xMaxLimit = int.Parse(limits[2]);
 			yMinLimit = int.Parse(limits[3]);
 			yMaxLimit = int.Parse(limits[4]);
 		}
-		jalriNor.Unity.SingletonScript<ak_SimpleConctrol>.Instance.InitCameraConstraints(xMinLimit, xMaxLimit, yMinLimit, yMaxLimit);
+		SingletonScript<ak_SimpleConctrol>.Instance.InitCameraConstraints(xMinLimit, xMaxLimit, yMinLimit, yMaxLimit);
 	}
 	
 	public void WaveInit(Transform aimPoint, Transform actionPoint, Transform facingDirection, Transform[] defendingPoints)
@@ -315,7 +315,7 @@ public class ak_PlayerMoveController : MonoBehaviour
 			rotationX = Mathf.Lerp(rotationX, 0f, 5f * Time.deltaTime);
 			v.x = rotationX;
 
-			jalriNor.Unity.SingletonScript<ak_SimpleConctrol>.Instance.SetX(rotationX);
+			SingletonScript<ak_SimpleConctrol>.Instance.SetX(rotationX);
 			mainCamera.transform.eulerAngles = v;
 			yield return null;
 		}
@@ -362,8 +362,8 @@ public class ak_PlayerMoveController : MonoBehaviour
 				rotationX = mainCamera.transform.eulerAngles.x;
 			}
 			
-			jalriNor.Unity.SingletonScript<ak_SimpleConctrol>.Instance.resetXY();
-			jalriNor.Unity.SingletonScript<ak_SimpleConctrol>.Instance.SetY(rotationX);
+			SingletonScript<ak_SimpleConctrol>.Instance.resetXY();
+			SingletonScript<ak_SimpleConctrol>.Instance.SetY(rotationX);
 		}
 		return new Vector2(cameraAngleSqr, bodyAngleSqr);
 	}
@@ -386,7 +386,7 @@ public class ak_PlayerMoveController : MonoBehaviour
 		nav.SetDestination(target);
 		
 		this.isMoving = true;
-		jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("player_walk");
+		SingletonScript<SoundManager>.Instance.PlayEffect("player_walk");
 		GetComponent<ak_Player>().BowCamera.PlayerHand.GetComponent<Animation>().Play("walk");
 
 		// Waits to the end of the frame so the new path can be computed before remainingDistance

@@ -696,17 +696,17 @@ public class ak_WaveManager : MonoBehaviour {
 		}
 	}
 
-	public static LitJson.JsonData Wave2JsonData(Wave wave) {
-		LitJson.JsonData data = new LitJson.JsonData();
+	public static JsonData Wave2JsonData(Wave wave) {
+		JsonData data = new JsonData();
 		data["wave_mode"] = (int)wave.Mode;
-		data["action_position"] = new LitJson.JsonData(new ak_Vector3(wave.ActionPosition.position).ToString());
+		data["action_position"] = new JsonData(new ak_Vector3(wave.ActionPosition.position).ToString());
 		if (wave.FacingDirection!=null) {
-			data["facing_direction"] = new LitJson.JsonData(new ak_Vector3(wave.FacingDirection.position).ToString());
+			data["facing_direction"] = new JsonData(new ak_Vector3(wave.FacingDirection.position).ToString());
 		}
 		if (wave.ItemManager != null) {
 			data["items"] = wave.ItemManager.Items2String();
 		}
-		data["points"] = new LitJson.JsonData();
+		data["points"] = new JsonData();
 		for (int i = 0; i < wave.SpawnPoints.Length; i++) {
 			// Spawn points are keyed "0", "1", and so on. Generate reads them back by the same
 			// keys up to Count.
@@ -716,14 +716,14 @@ public class ak_WaveManager : MonoBehaviour {
 		if (wave.DefendingPoints == null || wave.DefendingPoints.Length == 0) {
 			data["defending_points"] = null;
 		} else {
-			data["defending_points"] = new LitJson.JsonData();
+			data["defending_points"] = new JsonData();
 			for (int i = 0; i < wave.DefendingPoints.Length; i++) {
 				// Null entries stay as null so the indices of the other defending points keep
 				// their positions on load.
 				if (wave.DefendingPoints[i] == null) {
 					data["defending_points"][i.ToString()] = null;
 				} else {
-					data["defending_points"][i.ToString()] = new LitJson.JsonData(new ak_Vector3(wave.DefendingPoints[i].position).ToString());
+					data["defending_points"][i.ToString()] = new JsonData(new ak_Vector3(wave.DefendingPoints[i].position).ToString());
 				}
 			}
 		}
@@ -735,7 +735,7 @@ public class ak_WaveManager : MonoBehaviour {
 		return data;
 	}
 
-	public Wave Generate(LitJson.JsonData data, GameObject playerRoute, Transform parent) {
+	public Wave Generate(JsonData data, GameObject playerRoute, Transform parent) {
 		Wave wave = new Wave();
 
 		GameObject point = new GameObject("ationPoint");
