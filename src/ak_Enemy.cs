@@ -84,10 +84,10 @@ public class ak_Enemy : ak_Character
             return;
         }
 
-        bool stop = !isDead && FoundByOthers();
+        bool found = !isDead && FoundByOthers();
         if (!isDead)
         {
-            ShowWarn(stop);
+            ShowWarn(found);
         }
     }
 
@@ -292,8 +292,8 @@ public class ak_Enemy : ak_Character
             {
                 Debug.Log("please kill him silently");
 
-                string key3 = "silent_kill_found";
-                Singleton<GameContext>.Instance.SetKv(key3, Singleton<GameContext>.Instance.GetKv<int>(key3) + 1);
+                string foundKey = "silent_kill_found";
+                Singleton<GameContext>.Instance.SetKv(foundKey, Singleton<GameContext>.Instance.GetKv<int>(foundKey) + 1);
             }
             else
             {
@@ -303,8 +303,8 @@ public class ak_Enemy : ak_Character
 
         if (headShootKill)
         {
-            string key1 = "head_shoot_kill";
-            Singleton<GameContext>.Instance.SetKv(key1, Singleton<GameContext>.Instance.GetKv<int>(key1) + 1);
+            string headShotKey = "head_shoot_kill";
+            Singleton<GameContext>.Instance.SetKv(headShotKey, Singleton<GameContext>.Instance.GetKv<int>(headShotKey) + 1);
 
 
             //HeadShot achievement
@@ -312,8 +312,8 @@ public class ak_Enemy : ak_Character
         }
         else
         {
-            string key2 = "not_head_shoot_kill";
-            Singleton<GameContext>.Instance.SetKv(key2, Singleton<GameContext>.Instance.GetKv<int>(key2) + 1);
+            string notHeadShotKey = "not_head_shoot_kill";
+            Singleton<GameContext>.Instance.SetKv(notHeadShotKey, Singleton<GameContext>.Instance.GetKv<int>(notHeadShotKey) + 1);
         }
 
 
@@ -333,13 +333,13 @@ public class ak_Enemy : ak_Character
                 // each side range its own.
                 float angle = MathfHelper.AlignedAngle (transform.forward, hitArrow.transform.forward, transform.up);
                 if (angle < -135f || angle > 135f)
-                    deadAnim = ak_SimpleSoldierAINew.deadAnims[1];
+                    deadAnim = ak_SimpleSoldierAINew.deadAnims[ak_SimpleSoldierAINew.FRONT];
                 else if (angle >= -45 && angle < 45)
-                    deadAnim = ak_SimpleSoldierAINew.deadAnims[2];
+                    deadAnim = ak_SimpleSoldierAINew.deadAnims[ak_SimpleSoldierAINew.BACK];
                 else if (angle >= -135f && angle < -45)
-                    deadAnim = ak_SimpleSoldierAINew.deadAnims[3];
+                    deadAnim = ak_SimpleSoldierAINew.deadAnims[ak_SimpleSoldierAINew.LEFT];
                 else if (angle >= 45 && angle <= 135)
-                    deadAnim = ak_SimpleSoldierAINew.deadAnims[4];
+                    deadAnim = ak_SimpleSoldierAINew.deadAnims[ak_SimpleSoldierAINew.RIGHT];
                 else
                     deadAnim = ak_SimpleSoldierAINew.deadAnims[0];
 
@@ -362,11 +362,11 @@ public class ak_Enemy : ak_Character
         ak_EnemyDeath deathEvent = new ak_EnemyDeath(this, (hitArrow != null));
         ak_EventManager.Instance.Post(deathEvent);
 
-        String[] sq = deadSounds.Split(',');
+        String[] sounds = deadSounds.Split(',');
         // Int Range excludes the upper bound, so each of the listed sounds can be picked.
-        String sd = sq[UnityEngine.Random.Range (0, sq.Length)];
+        String sound = sounds[UnityEngine.Random.Range (0, sounds.Length)];
 
-        SoundManager.Instance.PlayEffect(sd, false);
+        SoundManager.Instance.PlayEffect(sound, false);
     }
 
     /// <summary>
