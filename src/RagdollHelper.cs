@@ -14,7 +14,7 @@ public class RagdollHelper : MonoBehaviour {
 
 
     
-    private bool flag = false;
+    private bool ragdollOn = false;
 	// Use this for initialization
 	void Start () {
 		// Begins in the animated pose with every physics body kinematic.
@@ -29,9 +29,9 @@ public class RagdollHelper : MonoBehaviour {
 		
 		if(Input.GetKeyUp(KeyCode.Q))
 		{
-            flag = !flag;
-			this.ragdolled = flag;
-			Debug.Log(flag);
+            ragdollOn = !ragdollOn;
+			this.ragdolled = ragdollOn;
+			Debug.Log(ragdollOn);
 		}
 		else if(Input.GetKeyUp(KeyCode.W))
 		{

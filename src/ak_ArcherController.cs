@@ -184,8 +184,8 @@ public class ak_ArcherController : ak_AutoCharacterAIBase
         chooseWeapon();
         transform.LookAt(player);
 
-        Transform m_transform = player.GetComponent<ak_Player>().mainCamera.transform;        
-        weapon.Attack(m_transform, delegate() {
+        Transform cameraTrans = player.GetComponent<ak_Player>().mainCamera.transform;        
+        weapon.Attack(cameraTrans, delegate() {
             playAni(rolePrefix + strStandShot, WrapMode.Once);
         });
     }
@@ -198,9 +198,9 @@ public class ak_ArcherController : ak_AutoCharacterAIBase
     /// Toggles only the animated models, so the object and its coroutines keep running while
     /// invisible.
     /// </summary>
-    void hide(bool hideFlag) {
+    void hide(bool visible) {
         for (int loop = 0; loop < animations.Length; loop++) {
-            animations[loop].gameObject.SetActiveRecursively(hideFlag);
+            animations[loop].gameObject.SetActiveRecursively(visible);
         }
     }
 

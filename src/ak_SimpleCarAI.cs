@@ -66,9 +66,9 @@ public class ak_SimpleCarAI : ak_TriggeredAI {
 
 	private void activeWheels(bool active)
 	{
-		for (int _i = 0; _i < wheels.Length; _i++)
+		for (int i = 0; i < wheels.Length; i++)
 		{
-			wheels[_i].Rotate = active;
+			wheels[i].Rotate = active;
 		}
 		
 		if (active)

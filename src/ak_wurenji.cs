@@ -10,8 +10,8 @@ public class ak_wurenji : MonoBehaviour {
 	// Use this for initialization
     void Awake()
     {
-        int ken = UnityEngine.Random.Range(0, 2);
-        dir = (ken == 0) ? 1 : -1;
+        int roll = UnityEngine.Random.Range(0, 2);
+        dir = (roll == 0) ? 1 : -1;
     }
 
 	void Start () {
