@@ -53,8 +53,7 @@ public abstract class BaseItem : MonoBehaviour {
             MyOperator op = gettingOperators[i];
             // The first operator that reports success supplies the value; with no getting
             // operators the result is default(T).
-            bool isSuccess = op.GetValue(key, ref result);
-            if (isSuccess)
+            if (op.GetValue(key, ref result))
                 break;
         }
         return result;
@@ -66,8 +65,7 @@ public abstract class BaseItem : MonoBehaviour {
             MyOperator op = settingOperators[i];
             // Operators run in the order added and the first that returns true ends the chain, so
             // order decides which rule wins.
-            bool isSuccess = op.SetValue(key, value, operation);
-            if (isSuccess)
+            if (op.SetValue(key, value, operation))
                 break;
         }
     }
@@ -78,12 +76,11 @@ public class DecreaseHp : MyOperator {
     }
 
     public override bool SetValue<T>(string key, T value, MyOperationEnum operation) {
-        bool isContainsKey = property.ContainsKey(key);
-        if (!isContainsKey)
+        if (!property.ContainsKey(key))
             return false;
         // This operator only handles Decrease; it declines anything else so later operators can
         // try.
-        if ((int) operation != (int) MyOperationEnum.Decrease)
+        if (operation != MyOperationEnum.Decrease)
             return false;
         // The stored value must be boxed as exactly T, or the cast throws.
         property[key] = Sub((T) (property[key]), value);
@@ -96,10 +93,9 @@ public class IncreaseHp : MyOperator {
     }
 
     public override bool SetValue<T>(string key, T value, MyOperationEnum operation) {
-        bool isContainsKey = property.ContainsKey(key);
-        if (!isContainsKey)
+        if (!property.ContainsKey(key))
             return false;
-        if ((int) operation != (int) MyOperationEnum.Add)
+        if (operation != MyOperationEnum.Add)
             return false;
         property[key] = Add((T) (property[key]), value);
         return base.SetValue(key, value, operation);
@@ -112,7 +108,7 @@ public class CantIncreaseHp : MyOperator {
 
     public override bool SetValue<T>(string key, T value, MyOperationEnum operation) {
         // Claims an Add without changing the value, which blocks every operator after it.
-        if ((int) operation == (int) MyOperationEnum.Add) {
+        if (operation == MyOperationEnum.Add) {
             Debug.Log("can not increase hp");
             return true;
         }
@@ -128,7 +124,7 @@ public class CantDecreaseHp : MyOperator {
 
     public override bool SetValue<T>(string key, T value, MyOperationEnum operation) {
         // Claims a Decrease without changing the value, which blocks every operator after it.
-        if ((int) operation == (int) MyOperationEnum.Decrease) {
+        if (operation == MyOperationEnum.Decrease) {
             Debug.Log("can not decrease hp");
             return true;
         }

@@ -92,8 +92,7 @@ public class ModelTest {
         var temps = model.SelectAll<T>();
         for (int i = 0; i < temps.Count; i++)
         {
-            FieldInfo[] fs;
-            fs = temps[i].GetType().GetFields();
+            FieldInfo[] fs = temps[i].GetType().GetFields();
             dic.Add((string)fs[0].GetValue(temps[i]), temps[i]);
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using jalriNor.Unity;
 using UnityEngine;
 
@@ -87,7 +86,6 @@ public class ak_EnemyHealth : ak_Health
         }
     }
 
-    [DebuggerHidden]
     IEnumerator showHpBarC()
     {
         Show();

@@ -40,7 +40,7 @@ public class ak_EnemyWeaponRPG : ak_EnemyWeapon
     {
         var missilePrefab = ak_ObjectPool.GetInstance().MisslePrefab;
         // The missile starts 0.8 units above the weapon.
-        var firePos = (UnityEngine.Vector3)this.transform.position + new Vector3(0, 0.8f, 0);
+        var firePos = this.transform.position + new Vector3(0, 0.8f, 0);
         var firRotation = this.transform.rotation;
         GameObject missle = ak_ObjectPool.GetInstance().New(missilePrefab.name, missilePrefab, firePos, firRotation);
 

@@ -51,7 +51,7 @@ public class ak_Grenade : MonoBehaviour {
     private void OnTriggerEnter(Collider other) {
         // The explosion effect is spawned on every trigger contact, including a direct hit on the
         // player.
-        GameObject o = Instantiate(ExplosionEffectObj, transform.position, Quaternion.identity) as GameObject;
+        Instantiate(ExplosionEffectObj, transform.position, Quaternion.identity);
         if (other.CompareTag("Player")) {
             // A direct hit deals the full damage and skips the area blast, so the player is never
             // hit twice by one grenade.

@@ -198,7 +198,6 @@ public class ak_SimpleShielderAI : ak_SimpleSoldierAINew
     public override IEnumerator StateExit(ak_AIControllerBase<CharacterStateEnum>.ControllerFSMState state)
     {
 
-        CharacterStateEnum oldState = state.enumValue;
         switch (state.enumValue)
         {
             case CharacterStateEnum.Idle:   
