@@ -209,13 +209,13 @@ public class ak_AIEventsAgent : MonoBehaviour
 		case EntityEventType.PlayAnimation:
 		{
 			var AnimName = entityEvent.Param;
-			triggeredAI.ChangeState(CharacterStateEnum.PlayAnimation, new object[]{AnimName});
+			triggeredAI.ChangeState(CharacterStateEnum.PlayAnimation, AnimName);
 			yield return new WaitForSeconds(entityEvent.Duration);
 		}break;
 		case EntityEventType.PlayRandomIdle:
 		{
 			var AnimName = entityEvent.Param;
-			triggeredAI.ChangeState(CharacterStateEnum.PlayAnimation, new object[]{AnimName});
+			triggeredAI.ChangeState(CharacterStateEnum.PlayAnimation, AnimName);
 			yield return new WaitForSeconds(entityEvent.Duration);
 		}break;
 		case EntityEventType.Delay: 
@@ -478,7 +478,7 @@ public class ak_AIEventsAgent : MonoBehaviour
 			eventAi.Events = new ak_EntityEvent[eventsData["events"].Count];
 			// Created waypoints are parented beside the enemy, not under it, so moving the enemy
 			// does not drag its move targets along.
-			GameObject waypoints = new GameObject(string.Format("WayPoints"));
+			GameObject waypoints = new GameObject("WayPoints");
 			waypoints.transform.parent = enemy.transform.parent;
 			for (int i = 0; i < eventAi.Events.Length; i++) {
 				eventAi.Events[i] = generateEvent(eventsData["events"][i.ToString()], i, enemy.transform, waypoints.transform);
@@ -528,8 +528,7 @@ public class ak_AIEventsAgent : MonoBehaviour
 
 		ak_TriggeredAI ai = enemy.GetComponent<ak_TriggeredAI>();
 		if (ai != null) {
-			bool b = more.Keys.Contains("fight_back") && more["fight_back"].ToString() != "0";
-			ai.ShouldFightBackWhileHit = b;
+			ai.ShouldFightBackWhileHit = more.Keys.Contains("fight_back") && more["fight_back"].ToString() != "0";
 
 			if (more.Keys.Contains("move_speed")) {
 				ai.MoveSpeed = float.Parse(more["move_speed"].ToString());

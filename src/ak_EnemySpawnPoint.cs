@@ -207,10 +207,9 @@ public class ak_EnemySpawnPoint : MonoBehaviour
             {
                 enemy.GetComponent<ak_TriggeredAI>().WakeUp();
             }
-            int i;
             // If any configured enemy is a KillSilently target, every spawned enemy from this
             // point gets sight and warn indicators.
-            for (i = 0; i < Enemys.Length; i++)
+            for (int i = 0; i < Enemys.Length; i++)
             {
                 if (Enemys[i].MissionType == CharacterMissionEnum.KillSilently)
                 {
@@ -406,7 +405,7 @@ public class ak_EnemySpawnPoint : MonoBehaviour
             {
                 // Enemies are saved as a comma-joined id list, e.g. "e1,e2,e3", which Generate
                 // splits back on ','.
-                str += string.Format("{0}", Enemys[i].SpawnItemConfig.id);
+                str += Enemys[i].SpawnItemConfig.id;
 
 				if (i < Enemys.Length - 1)
 				{
@@ -414,7 +413,7 @@ public class ak_EnemySpawnPoint : MonoBehaviour
 				}
             }
 
-			data["enemies"] = string.Format("{0}", str);
+			data["enemies"] = str;
         }
         else
         {
@@ -478,7 +477,7 @@ public class ak_EnemySpawnPoint : MonoBehaviour
                 // The missing config is only logged after Generate has already received the null.
                 if (info == null)
                 {
-                   UnityEngine.Debug.LogError("SpawnItemConfig is null, id : " + arrId[i]);
+                   Debug.LogError("SpawnItemConfig is null, id : " + arrId[i]);
 
                 }
             }
