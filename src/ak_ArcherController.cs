@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using LitJson;
 
 public class ak_ArcherController : ak_AutoCharacterAIBase
 {
@@ -205,12 +206,12 @@ public class ak_ArcherController : ak_AutoCharacterAIBase
     }
 
 	#region export
-    public override LitJson.JsonData ExportAsJson() {
-        LitJson.JsonData jb = base.ExportAsJson();
+    public override JsonData ExportAsJson() {
+        JsonData jb = base.ExportAsJson();
 
         if ((WayPoints.Length) > 0) {
             string readableData = string.Empty;
-            jb["way_points"] = new LitJson.JsonData();
+            jb["way_points"] = new JsonData();
             for (int loop = 0; loop < (WayPoints.Length); loop++) {
                 readableData = new ak_Vector3(WayPoints[loop].transform.position).ToString();
                 jb["way_points"][loop.ToString()] = readableData;
@@ -224,11 +225,11 @@ public class ak_ArcherController : ak_AutoCharacterAIBase
     /// explicit null.
     /// </summary>
     public override string MakeReservedField() {
-        LitJson.JsonData jb = new LitJson.JsonData();
+        JsonData jb = new JsonData();
 
         if ((WayPoints.Length) > 0) {
             string readableData = string.Empty;
-            jb["way_points"] = new LitJson.JsonData();
+            jb["way_points"] = new JsonData();
             for (int loop = 0; loop < (WayPoints.Length); loop++) {
                 readableData = new ak_Vector3(WayPoints[loop].transform.position).ToString();
                 jb["way_points"][loop.ToString()] = readableData;
@@ -242,7 +243,7 @@ public class ak_ArcherController : ak_AutoCharacterAIBase
     }
     #endregion
 	#region import
-    public override void InitAI(LitJson.JsonData data, Transform parent) {
+    public override void InitAI(JsonData data, Transform parent) {
         base.InitAI(data, parent);
 
         // Skips both a missing key and an explicit null, which is how MakeReservedField writes an

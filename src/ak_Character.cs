@@ -1,4 +1,5 @@
 using UnityEngine;
+using jalriNor.Unity;
 
 /// <summary>
 /// 万物皆生物。
@@ -64,7 +65,7 @@ public class ak_Character : ak_BaseGameEntity
     {
         // Each indicator is skipped below the high or mid system level, so the matching field can
         // stay null and the Show and Hide methods must check for it.
-        if (!jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+        if (!SysInfoManager.IsSysLevelHighOrMid)
             return;
         
         string path = "Prefabs/FanSightIndicator";
@@ -93,7 +94,7 @@ public class ak_Character : ak_BaseGameEntity
     /// </summary>
     public void AddWarnIndicator()
     {
-        if (!jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+        if (!SysInfoManager.IsSysLevelHighOrMid)
             return;
 
         string path = "Prefabs/WarnIndicator";
@@ -111,7 +112,7 @@ public class ak_Character : ak_BaseGameEntity
     /// </summary>
     public void AddRpgWarnIndecator()
     {
-        if (!jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+        if (!SysInfoManager.IsSysLevelHighOrMid)
             return;
 
         string path = "Prefabs/RedWarnIndicator";
@@ -129,7 +130,7 @@ public class ak_Character : ak_BaseGameEntity
     /// </summary>
     public void AddCriticalIndicator()
     {
-        if (!jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+        if (!SysInfoManager.IsSysLevelHighOrMid)
             return;
 
         string path = "Prefabs/criticalIndicator";

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using jalriNor.Unity;
 
 /// <summary>
 /// Base enemy gun: optional countdown, a burst of rays, then a cooldown before IsReady is true
@@ -110,7 +111,7 @@ public class ak_EnemyWeapon : MonoBehaviour
         var currentTime = 0F;
 
         if(this is ak_EnemyWeaponRPG){
-            jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("rpg_countdown");
+            SingletonScript<SoundManager>.Instance.PlayEffect("rpg_countdown");
             lastCountingEnemy = this.enemy;
         }
         while (currentTime < time)
@@ -128,7 +129,7 @@ public class ak_EnemyWeapon : MonoBehaviour
         {
             if (null != lastCountingEnemy && lastCountingEnemy == enemy)
             {
-                jalriNor.Unity.SingletonScript<SoundManager>.Instance.StopEffect("rpg_countdown");
+                SingletonScript<SoundManager>.Instance.StopEffect("rpg_countdown");
             }
         }
     }
@@ -179,7 +180,7 @@ public class ak_EnemyWeapon : MonoBehaviour
 
             if (null != lastCountingEnemy && lastCountingEnemy == enemy)
             {
-                jalriNor.Unity.SingletonScript<SoundManager>.Instance.StopEffect("rpg_countdown");
+                SingletonScript<SoundManager>.Instance.StopEffect("rpg_countdown");
             }
         }
     }
@@ -209,7 +210,7 @@ public class ak_EnemyWeapon : MonoBehaviour
     public virtual void Shoot(Transform target)
     {
         // On low-end systems nothing is fired, flashed or played.
-        if (!jalriNor.Unity.SysInfoManager.IsSysLevelHighOrMid)
+        if (!SysInfoManager.IsSysLevelHighOrMid)
         {
             return;
         }
@@ -235,7 +236,7 @@ public class ak_EnemyWeapon : MonoBehaviour
         {
             soundEffName = "fx_enemyAssault_2";
         }
-        jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect(soundEffName);
+        SingletonScript<SoundManager>.Instance.PlayEffect(soundEffName);
 
     }
 

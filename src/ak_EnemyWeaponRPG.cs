@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using jalriNor.Unity;
 
 public class ak_EnemyWeaponRPG : ak_EnemyWeapon
 {
@@ -45,7 +46,7 @@ public class ak_EnemyWeaponRPG : ak_EnemyWeapon
         GameObject missle = ak_ObjectPool.GetInstance().New(missilePrefab.name, missilePrefab, firePos, firRotation);
 
         var missileAI = missle.GetComponent<ak_Missile>();
-		jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("enemy_launchRPG");
+		SingletonScript<SoundManager>.Instance.PlayEffect("enemy_launchRPG");
         // Force is applied one frame after spawning, and the target position is read then.
         yield return null;
 
@@ -56,6 +57,6 @@ public class ak_EnemyWeaponRPG : ak_EnemyWeapon
         // Fixed speed 25 and range 999, independent of this weapon's Range.
         Vector3 aimPoint = TrajectoryHelper.CalcAimPoint(firePos, to, force, ak_PhysicalArrow.Gravity, 999f, 1f);
         missileAI.AddForce((aimPoint - missle.transform.position).normalized * force);
-        jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("enemy_RPG");
+        SingletonScript<SoundManager>.Instance.PlayEffect("enemy_RPG");
     }
 }

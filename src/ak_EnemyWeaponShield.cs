@@ -1,4 +1,5 @@
 using UnityEngine;
+using jalriNor.Unity;
 
 public class ak_EnemyWeaponShield : ak_DestructibleItem
 {
@@ -19,7 +20,7 @@ public class ak_EnemyWeaponShield : ak_DestructibleItem
         triggeredAI.HittedEffect();
         var player = GameObject.FindGameObjectWithTag("Player").GetComponent<ak_Player>();
         player.EffectCamera.PlayHitEffect();
-        jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("arrow_hitShield");
+        SingletonScript<SoundManager>.Instance.PlayEffect("arrow_hitShield");
     }
 
 
@@ -31,7 +32,7 @@ public class ak_EnemyWeaponShield : ak_DestructibleItem
         // 0.3s.
         triggeredAI.ShieldAlived = false;
 
-        jalriNor.Unity.SingletonScript<Handler>.Instance.HandleDelay((message) =>
+        SingletonScript<Handler>.Instance.HandleDelay((message) =>
         {
             gameObject.SetActiveRecursively(false);
         }, 0.3f, false);
